@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FollowingHead : FollowingTarget 
+{
+	public FollowingHead ()
+	{
+	}
+}

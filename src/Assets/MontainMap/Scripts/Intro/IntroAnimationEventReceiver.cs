@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class IntroAnimationEventReceiver : MonoBehaviour {
+
+	public delegate void EventHandler();
+	public event EventHandler OnIdleAnimationEvent; 
+	
+	private void OnIdleAnimationFinish()
+	{
+		if (OnIdleAnimationEvent != null)
+		{
+			OnIdleAnimationEvent();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BearStateGoingChopping : AnimalState {
+	
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class APKDependencies : MonoBehaviour {
+
+	public Object versionFile;
+
+	public Object[] dependencies;
+
+}

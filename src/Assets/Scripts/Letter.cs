@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Letter : IDeliverable
+{
+    void Start()
+    {
+        DontDestroyOnLoad(this.gameObject);
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,128 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CatChaseLeftState : CatAnimalState
+{
+    public float catchBreathTime;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        EnterState = ChaseMouse;
+    }
+
+    IEnumerator ChaseMouse()
+    {
+        canWave = false;
+        catModelAnimationSequence.AddOnceAnimation("angryjumpleft", "OnAngryJumpLeftFinished", 0.2f, 0.0f);
+        Invoke("PlayAngryCatSound", 0.6f);
+        catModelAnimationSequence.PlaySequence();
+        CancelInvoke("MouseEscape");
+        Invoke("MouseEscape", 0.4f);
+
+        while (catModelAnimationSequence.isRunning)
+        {
+            yield return null;
+        }
+
+        catModelAnimationSequence.AddLoopingAnimation("run", 0.2f, 0.8f);
+        catModelAnimationSequence.AddOnceAnimation("runhit", "OnRunHitFinished", 0.2f, 0.0f);
+        catModelAnimationSequence.AddLoopingAnimation("run", 0.2f, 10);
+        catPathAnimationSequence.AddOnceAnimation("CatChaseMouse1", "OnCatChaseMouse1Finished", 0.2f, 0.0f);
+        catPathAnimationSequence.PlaySequence();
+        catModelAnimationSequence.PlaySequence();
+        while (catPathAnimationSequence.isRunning)
+        {
+            yield return null;
+        }
+        catModelAnimationSequence.Stop();
+        catModelAnimationSequence.AddOnceAnimation("hitmouse", "OnHitMouseFinished", 0.1f, 0);
+        catModelAnimationSequence.AddLoopingAnimation("catchbreath", 0.2f, catchBreathTime);
+        catModelAnimationSequence.PlaySequence();
+        while (catModelAnimationSequence.isRunning)
+        {
+            yield return null;
+        }
+        canWave = true;
+        catModelAnimationSequence.AddLoopingAnimation("run", 0.2f, 10);
+        catPathAnimationSequence.AddOnceAnimation("CatChaseLeftReturn", "OnCatChaseLeftReturnFinished", 0.2f, 0.0f);
+        catPathAnimationSequence.PlaySequence();
+        catModelAnimationSequence.PlaySequence();
+
+        while (catPathAnimationSequence.isRunning)
+        {
+            yield return null;
+        }
+
+        StopWaveAtPanda();
+        hasWaved = false;
+        SendStateFinishEvent();
+    }
+
+    void MouseEscape()
+    {
+        StartCoroutine(mouse1.PlayMouse1Escape());
+    }
+
+    public override void InterruptState()
+    {
+        base.InterruptState();
+    }
+
+    protected override void PlayWavingAnimation()
+    {
+        base.PlayWavingAnimation();
+        catPathAnimator.speed = 0;
+        catPathAnimationSequence.Pause();
+        catModelAnimationSequence.Pause();
+        catModelAnimator.CrossFade("wave", 0.05f);
+        Invoke("StopWaving", 2);
+    }
+
+    void StopWaving()
+    {
+        CancelInvoke("StopWaving");
+        StopWaveAtPanda();
+        catPathAnimationSequence.Resume(0.05f);
+        catModelAnimationSequence.Resume(0.05f);
+        catPathAnimator.speed = 1;
+        catModelAnimator.CrossFade("run", 0.1f);
+    }
+
+    public override void PauseAnimations()
+    {
+        base.PauseAnimations();
+        if (mouse1 != null)
+        {
+            mouse1.PauseAnimations();
+        }
+        if (mouse2 != null)
+        {
+            mouse2.PauseAnimations();
+        }
+    }
+
+    public override void PlayAnimations()
+    {
+        base.PlayAnimations();
+        if (mouse1 != null)
+        {
+            mouse1.PlayAnimations();
+        }
+        if (mouse2 != null)
+        {
+            mouse2.PlayAnimations();
+        }
+    }
+
+    void PlayCatBroomHitSound()
+    {
+        SoundManager.PlayWithInspectorVolume("catHittingBroom", "CatInMapSounds", false, 0, 1);
+    }
+
+    void PlayAngryCatSound()
+    {
+        SoundManager.PlayWithInspectorVolume("catYell", "CatInMapSounds", false, 0, 1);
+    }
+}

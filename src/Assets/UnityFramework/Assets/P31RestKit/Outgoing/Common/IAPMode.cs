@@ -1,0 +1,5 @@
+public enum IAPMode
+{
+	Disabled = 0,
+	Enabled = 1
+}

@@ -1,0 +1,6 @@
+public enum MecanimEventEmitTypes
+{
+    Default,
+    Upwards,
+    Broadcast,
+}

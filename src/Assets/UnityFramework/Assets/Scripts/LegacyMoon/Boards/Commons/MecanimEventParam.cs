@@ -1,0 +1,8 @@
+public enum MecanimEventParamTypes
+{
+    None,
+    Int32,
+    Float,
+    String,
+    Boolean
+}

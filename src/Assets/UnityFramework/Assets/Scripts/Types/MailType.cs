@@ -1,0 +1,6 @@
+public enum MailType
+{
+    Parcel,
+    ParcelWithGift,
+    Postcard
+}

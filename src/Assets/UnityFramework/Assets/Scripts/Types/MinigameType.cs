@@ -1,0 +1,5 @@
+public enum MinigameType
+{
+    ParcelMinigame,
+    PostcardMinigame
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PositionInCinematic : MonoBehaviour {
+    
+	void Start ()
+    {
+	    
+	}
+	
+	void Update ()
+    {
+	    
+	}
+}

@@ -1,0 +1,34 @@
+using System.Collections;
+using UnityEngine;
+
+public class CatHippoDoubleSwingState : AnimalState {
+
+  public BabyHippo babyHippo;
+  public BabyCat babyCat;
+
+  void Awake() {
+    base.Awake();
+    EnterState = CatSwingHippoSlide;
+  }
+
+  public override void InterruptState() {
+    base.InterruptState();
+    babyHippo.Interrupt();
+    babyCat.Interrupt();
+  }
+
+  IEnumerator CatSwingHippoSlide() {
+    babyCat.OnSeesawDone += OnSeesawDoneHandler;
+
+    babyCat.StartPlaySeesaw();
+    babyHippo.StartPlaySeesaw();
+
+    yield return null;
+  }
+
+  void OnSeesawDoneHandler() {
+    babyCat.OnSeesawDone -= OnSeesawDoneHandler;
+    SendStateFinishEvent();
+  }
+
+}

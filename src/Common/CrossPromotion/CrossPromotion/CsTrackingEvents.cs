@@ -1,0 +1,37 @@
+namespace LorleMex
+{
+	public enum CsTrackingEvents
+	{
+		OverlayShow,
+		CrossPromoSeenSplash,
+		CrossPromoClickSplash,
+		CrossPromoEnter,
+		CrossPromoExit,
+		CrossPromoClickSmallIcon,
+		CrossPromoEnterSmallIcon,
+		CrossPromoClickLargeIcon,
+		CrossPromoEnterLargeIcon,
+		CrossPromoClickTrailer,
+		CrossPromoEnterTrailer,
+		CrossPromoClickNewsLetter,
+		CrossPromoEnterNewsLetter,
+		RateBannerClick,
+		RateBannerEnter,
+		RatePopUpSeen,
+		RatePopUpClick,
+		RatePopUpEnter,
+		RatePopUpExit,
+		ParentsClick,
+		ParentsEnter,
+		ParentsExit,
+		ParentsNewsLetter,
+		ParentsFacebook,
+		ParentsPromoToggle,
+		ParentsInAppPurchaseToggle,
+		ParentsCustomToggle,
+		LockShow,
+		LockFail,
+		LockSuccess,
+		LockCancel
+	}
+}

@@ -1,0 +1,11 @@
+namespace LorleMex.ParentsPage
+{
+	public enum CsParentsPageLayerType
+	{
+		None,
+		Default,
+		InAppPurchase,
+		CustomToggle,
+		SoundSettings
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum MusicType
+{
+    Village,
+    CountrySide,
+    Mountain,
+    Forest,
+    PostOffice,
+    Intro
+}

@@ -1,0 +1,5 @@
+public enum PhysicStateEnum
+{
+    EmptyState,
+    OnGroundControl
+}

@@ -1,0 +1,9 @@
+public enum UIButtonType {
+     None,
+     ToPostOffice,
+     ToIntro,
+     Next,
+     BackPOMainScene,
+     HeadButton,
+     ToMap
+}

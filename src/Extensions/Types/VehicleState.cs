@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum VehicleState { inactive, stationed, driving }

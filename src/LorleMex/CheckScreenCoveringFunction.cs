@@ -1,0 +1,4 @@
+namespace LorleMex
+{
+	public delegate bool CheckScreenCoveringFunction();
+}

@@ -1,0 +1,11 @@
+namespace LorleMex
+{
+	public interface ICsParentsLockUnlockable
+	{
+		void OnOpen();
+		void OnTryingToOpen();
+		
+		void OnParentsLockLocked(CsParentsLockScreen parentsLockScreen);
+		void OnParentsLockUnlocked(CsParentsLockScreen parentsLockScreen);
+	}
+}

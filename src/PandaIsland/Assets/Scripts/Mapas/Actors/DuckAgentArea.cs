@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class DuckAgentArea : MonoBehaviour 
+{
+	public float radius = 1;
+}

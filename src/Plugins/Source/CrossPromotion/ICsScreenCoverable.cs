@@ -1,0 +1,7 @@
+namespace LorleMex
+{
+	public interface ICsScreenCoverable
+	{
+		bool IsScreenCovering();
+	}
+}

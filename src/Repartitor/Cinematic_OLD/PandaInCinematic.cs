@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PandaInCinematic : MonoBehaviour {
+
+    public Transform pandaHand;
+
+    public void PlayGoodbyeAnimation()
+    {
+    }
+}

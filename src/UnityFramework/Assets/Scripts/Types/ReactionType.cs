@@ -1,0 +1,6 @@
+public enum ReactionType
+{
+    Eat,
+    Rocket,
+    Happy
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Sheep : PostmanAnimal
+{
+	public Animator modelAnimator;
+	public Animator pathAnimator;
+}
