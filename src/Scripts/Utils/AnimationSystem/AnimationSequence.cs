@@ -21,12 +21,16 @@ public class AnimationSequence : MonoBehaviour {
 		this.layer = aLayer;
     }
 
-	public void AddLoopingAnimation(string anAnimationName, float aBlendDuration, float aDuration = Mathf.Infinity) {
+	public void AddLoopingAnimation(string anAnimationName, float aBlendDuration = 0.2f, float aDuration = Mathf.Infinity) {
 		LoopingAnimationAction action = new LoopingAnimationAction(animator, anAnimationName, aBlendDuration, aDuration, layer);
 		animationActionQueue.Enqueue(action);
 	}
+
+	public void AddLoopingAnimation(string anAnimationName, int repeats, float transitionDuration = 0.2f) {
+		animationActionQueue.Enqueue(new LoopingAnimationAction(animator, anAnimationName, transitionDuration, Mathf.Infinity, layer, repeats));
+	}
 		
-	public void AddOnceAnimation(string anAnimationName, string endEventName, float aBlendDuration, float normalizedTime = 0f)
+	public void AddOnceAnimation(string anAnimationName, string endEventName, float aBlendDuration = 0.2f, float normalizedTime = 0f)
 	{
 		OnceAnimationAction action = new OnceAnimationAction(animator, anAnimationName, aBlendDuration, endEventName, normalizedTime);
 		animationActionQueue.Enqueue(action);

@@ -13,12 +13,15 @@ public class LoopingAnimationAction : AnimationAction {
 
 	private float normalizedPausedPosition;
 
-    public LoopingAnimationAction(Animator anAnimator, string anAnimationName, float aBlendDuration, float aDuration, int aLayer = 0) {
+	private int repeats;
+
+    public LoopingAnimationAction(Animator anAnimator, string anAnimationName, float aBlendDuration, float aDuration, int aLayer = 0, int aRepeats = 0) {
         this.animator = anAnimator;
         this.animationName = anAnimationName;
         this.blendDuration = aBlendDuration;
 		this.duration = aDuration;
 		this.layer = aLayer;
+		this.repeats = aRepeats;
 	}
 
     public override void Execute() {
@@ -55,7 +58,7 @@ public class LoopingAnimationAction : AnimationAction {
         animator.CrossFade(animationName, blendDuration);
 
         //Till duration
-        while(timeElapsed < duration) {
+        while(timeElapsed < duration && (repeats <= 0 || animator.GetCurrentAnimatorStateInfo(layer).normalizedTime < repeats)) {
             yield return null;
 
 			if(!paused) {

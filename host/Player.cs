@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+	/// Does the Unity player's part: loads the first scene, runs frames of 1/60 s and feeds the input script's
+	/// touches and keys.
+	public class Player
+	{
+		public const float FrameTime = 1f / 60f;
+		bool held;
+
+		public Player()
+		{
+			Engine.Reset();
+			SceneRegistry.RegisterAll();
+		}
+
+		/// Loads the first scene; false when no builder has that name.
+		public bool Start(string scene)
+		{
+			if (!Engine.HasScene(scene)) return false;
+			Engine.LoadScene(scene);
+			return true;
+		}
+
+		public bool Quit { get { return Engine.QuitRequested; } }
+
+		public void Frame()
+		{
+			if (!Quit) Engine.Step(FrameTime);
+		}
+
+		public void Frames(int count)
+		{
+			for (int i = 0; i < count && !Quit; i++) Frame();
+		}
+
+		public void Wait(float seconds)
+		{
+			Frames(Mathf.RoundToInt(seconds / FrameTime));
+		}
+
+		public void RunScript(IEnumerable<string> lines)
+		{
+			foreach (string raw in lines)
+			{
+				if (Quit) return;
+				string line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				Run(line);
+			}
+		}
+
+		/// One input-script command.
+		public void Run(string line)
+		{
+			string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			Engine.Print("input", line);
+			switch (a[0])
+			{
+				case "wait":
+					Wait(F(a[1]));
+					break;
+				case "tap":
+					Press(Point(a, 1));
+					Release();
+					break;
+				case "press":
+					Press(Point(a, 1));
+					break;
+				case "move":
+					Move(new Vector2(F(a[1]), F(a[2])));
+					break;
+				case "release":
+					Release();
+					break;
+				case "drag":
+					Drag(Point(a, 1), new Vector2(F(a[2]), F(a[3])), F(a[4]));
+					break;
+				case "key":
+					Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
+					break;
+				case "event":
+					GameObject target = Find(a[1]);
+					if (target == null) Engine.Print("error", "no object " + a[1]);
+					else target.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null, SendMessageOptions.DontRequireReceiver);
+					Frame();
+					break;
+				case "dump":
+					Console.Write(Dump(a.Length > 1 ? a[1] : null));
+					break;
+				case "load":
+					Application.LoadLevel(a[1]);
+					Frame();
+					break;
+				default:
+					Engine.Print("error", "unknown command: " + line);
+					break;
+			}
+		}
+
+		static float F(string s)
+		{
+			return float.Parse(s, CultureInfo.InvariantCulture);
+		}
+
+		Vector2 Point(string[] a, int index)
+		{
+			float x;
+			if (a.Length > index + 1 && float.TryParse(a[index], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && a[0] != "drag")
+			{
+				return new Vector2(x, F(a[index + 1]));
+			}
+			return ScreenPointOf(a[index]);
+		}
+
+		public void Press(Vector2 point)
+		{
+			held = true;
+			Input.SetPointer(point, true);
+			Frame();
+		}
+
+		public void Move(Vector2 point)
+		{
+			Input.SetPointer(point, held);
+			Frame();
+		}
+
+		public void Release()
+		{
+			held = false;
+			Input.SetPointer(Input.mousePosition, false);
+			Frame();
+		}
+
+		public void Drag(Vector2 from, Vector2 delta, float seconds)
+		{
+			Press(from);
+			int frames = Math.Max(1, Mathf.RoundToInt(seconds / FrameTime));
+			for (int i = 1; i <= frames; i++) Move(from + delta * ((float)i / frames));
+			Release();
+		}
+
+		public void Tap(string name)
+		{
+			Press(ScreenPointOf(name));
+			Release();
+		}
+
+		public void Key(KeyCode key)
+		{
+			Input.PressKey(key);
+			Frame();
+			Input.ReleaseKey(key);
+			Frame();
+		}
+
+		/// A GameObject by name or by the end of its path ("Parent/Child"), active or not.
+		public static GameObject Find(string name)
+		{
+			return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && PathOf(g).EndsWith(name) && (PathOf(g) == name || PathOf(g).EndsWith("/" + name)))
+				?? Engine.Objects.FirstOrDefault(g => PathOf(g) == name || PathOf(g).EndsWith("/" + name));
+		}
+
+		static string PathOf(GameObject g)
+		{
+			return g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
+		}
+
+		/// Where a named object is on the screen: its collider's centre (else its position) seen by Camera.main.
+		public static Vector2 ScreenPointOf(string name)
+		{
+			GameObject go = Find(name);
+			if (go == null) throw new ArgumentException("no object named " + name);
+			Collider c = go.GetComponent<Collider>();
+			Vector3 world = c != null ? c.bounds.center : go.transform.position;
+			Camera cam = Camera.main;
+			if (cam == null) throw new InvalidOperationException("no main camera to see " + name);
+			Vector3 p = cam.WorldToScreenPoint(world);
+			return new Vector2(p.x, p.y);
+		}
+
+		/// The hierarchy under a named object (or the whole scene): name, active, position, components, animator states.
+		public static string Dump(string name)
+		{
+			StringBuilder sb = new StringBuilder();
+			IEnumerable<GameObject> roots = name == null
+				? Engine.Objects.Where(g => g.transform.parent == null)
+				: new[] { Find(name) }.Where(g => g != null);
+			foreach (GameObject g in roots) Dump(g, 0, sb);
+			return sb.ToString();
+		}
+
+		static void Dump(GameObject g, int depth, StringBuilder sb)
+		{
+			Vector3 p = g.transform.position;
+			sb.Append(new string(' ', depth * 2)).Append(g.name).Append(g.activeSelf ? "" : " (inactive)")
+				.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+			List<string> parts = new List<string>();
+			foreach (Component c in g.GetComponents<Component>())
+			{
+				if (c is Transform) continue;
+				Animator an = c as Animator;
+				parts.Add(an != null && an.CurrentStateName() != null ? "Animator[" + an.CurrentStateName() + "]" : c.GetType().Name);
+			}
+			if (parts.Count > 0) sb.Append(" [").Append(string.Join(", ", parts)).Append("]");
+			sb.AppendLine();
+			foreach (Transform child in g.transform) Dump(child.gameObject, depth + 1, sb);
+		}
+	}
+}

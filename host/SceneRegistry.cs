@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	/// The scene builders, by the names Application.LoadLevel and PostmanLoader use. Each scene's issue adds its builder here.
+	public static class SceneRegistry
+	{
+		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)
+		{
+		};
+
+		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
+
+		/// Registers every scene builder with the engine (as the player's build list would).
+		public static void RegisterAll()
+		{
+			foreach (KeyValuePair<string, Action> b in builders) Engine.RegisterScene(b.Key, b.Value);
+		}
+	}
+}
