@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -14,10 +15,50 @@ namespace Host
 		public const float FrameTime = 1f / 60f;
 		bool held;
 
+		/// A fresh start of the game, as a new process would be: no objects, and the game's static state as loaded.
 		public Player()
 		{
 			Engine.Reset();
+			ResetGameStatics();
 			SceneRegistry.RegisterAll();
+		}
+
+		static List<KeyValuePair<FieldInfo, object>> initialStatics;
+
+		/// Puts every static field of the game back to its value as loaded (the first time: records those values).
+		static void ResetGameStatics()
+		{
+			if (initialStatics == null)
+			{
+				initialStatics = new List<KeyValuePair<FieldInfo, object>>();
+				foreach (Type type in typeof(SoundManager).Assembly.GetTypes())
+				{
+					if (type.ContainsGenericParameters) continue;
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+					foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (!f.IsLiteral && !f.IsInitOnly) initialStatics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+					}
+				}
+			}
+			foreach (KeyValuePair<FieldInfo, object> p in initialStatics) p.Key.SetValue(null, Copy(p.Value));
+		}
+
+		/// A fresh copy of a collection (what a static initializer would build again); other values as they are.
+		static object Copy(object value)
+		{
+			Array array = value as Array;
+			if (array != null) return array.Clone();
+			if (value is System.Collections.ICollection)
+			{
+				Type t = value.GetType();
+				foreach (ConstructorInfo c in t.GetConstructors())
+				{
+					ParameterInfo[] ps = c.GetParameters();
+					if (ps.Length == 1 && ps[0].ParameterType.IsAssignableFrom(t)) return c.Invoke(new[] { value });
+				}
+			}
+			return value;
 		}
 
 		/// Loads the first scene; false when no builder has that name.
