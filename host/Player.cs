@@ -21,6 +21,19 @@ namespace Host
 			Engine.Reset();
 			ResetGameStatics();
 			SceneRegistry.RegisterAll();
+			RegisterResourceFiles();
+		}
+
+		/// The game's Resources data files, each a TextAsset by its path without the extension.
+		static void RegisterResourceFiles()
+		{
+			string root = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+			if (!System.IO.Directory.Exists(root)) return;
+			foreach (string file in System.IO.Directory.GetFiles(root, "*", System.IO.SearchOption.AllDirectories))
+			{
+				string path = System.IO.Path.ChangeExtension(System.IO.Path.GetRelativePath(root, file), null).Replace('\\', '/');
+				Engine.RegisterResource(path, new TextAsset(System.IO.File.ReadAllText(file)) { name = System.IO.Path.GetFileNameWithoutExtension(file) });
+			}
 		}
 
 		static List<KeyValuePair<FieldInfo, object>> initialStatics;
