@@ -261,7 +261,11 @@ namespace Host
 			{
 				if (c is Transform) continue;
 				Animator an = c as Animator;
-				parts.Add(an != null && an.CurrentStateName() != null ? "Animator[" + an.CurrentStateName() + "]" : c.GetType().Name);
+				TextMesh text = c as TextMesh;
+				if (an != null && an.CurrentStateName() != null) parts.Add("Animator[" + an.CurrentStateName() + "]");
+				else if (text != null) parts.Add("TextMesh[\"" + text.text + "\"]");
+				else if (c is Behaviour && !((Behaviour)c).enabled || c is Collider && !((Collider)c).enabled) parts.Add(c.GetType().Name + "(off)");
+				else parts.Add(c.GetType().Name);
 			}
 			if (parts.Count > 0) sb.Append(" [").Append(string.Join(", ", parts)).Append("]");
 			sb.AppendLine();

@@ -10,6 +10,9 @@ namespace Host
 	{
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)
 		{
+			{ "intro", Scenes.IntroScene.Build },
+			{ "MainScreenOverlay", Scenes.MainScreenOverlayScene.Build },
+			{ "PromoPage", Scenes.PromoPageScene.Build },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

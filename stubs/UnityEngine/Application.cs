@@ -18,8 +18,33 @@ namespace UnityEngine
 		LinuxPlayer = 13
 	}
 
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4
+	}
+
 	public static class Application
 	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static LogCallback logCallback;
+
+		/// Unity 4: one handler gets every Debug line.
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			logCallback = handler;
+		}
+
+		internal static void Logged(string kind, string text)
+		{
+			LogType type = kind == "error" ? LogType.Error : kind == "warning" ? LogType.Warning : LogType.Log;
+			if (logCallback != null) logCallback(text, "", type);
+		}
+
 		static RuntimePlatform? platformSetting;
 		static bool? editorSetting;
 		static string dataPathSetting;

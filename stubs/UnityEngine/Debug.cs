@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public static void Log(object message)
 		{
-			Engine.Print("log", Text(message));
+			Print("log", Text(message));
 		}
 
 		public static void Log(object message, Object context)
@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		public static void LogWarning(object message)
 		{
-			Engine.Print("warning", Text(message));
+			Print("warning", Text(message));
 		}
 
 		public static void LogWarning(object message, Object context)
@@ -28,7 +28,7 @@ namespace UnityEngine
 
 		public static void LogError(object message)
 		{
-			Engine.Print("error", Text(message));
+			Print("error", Text(message));
 		}
 
 		public static void LogError(object message, Object context)
@@ -67,6 +67,12 @@ namespace UnityEngine
 
 		public static void Break()
 		{
+		}
+
+		static void Print(string kind, string text)
+		{
+			Engine.Print(kind, text);
+			Application.Logged(kind, text);
 		}
 
 		static string Text(object message)

@@ -175,6 +175,8 @@ namespace UnityEngine
 				normal = (ray.GetPoint(t) - SphereCenter).normalized;
 				return true;
 			}
+			Vector3 scale = transform.lossyScale;
+			if (Mathf.Abs(scale.x) < 1e-6f || Mathf.Abs(scale.y) < 1e-6f || Mathf.Abs(scale.z) < 1e-6f) return false;
 			Matrix4x4 toLocal = transform.worldToLocalMatrix;
 			Vector3 o = toLocal.MultiplyPoint3x4(ray.origin);
 			Vector3 dir = toLocal.MultiplyVector(ray.direction);

@@ -1,0 +1,10 @@
+namespace LorleMex
+{
+	/// <summary>
+	/// Names of tracking event parameters.
+	/// </summary>
+	public enum CsTrackingParams
+	{
+		On
+	}
+}
