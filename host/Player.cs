@@ -22,6 +22,7 @@ namespace Host
 			ResetGameStatics();
 			SceneRegistry.RegisterAll();
 			RegisterResourceFiles();
+			ApplyDeploymentPlatformSetting();
 		}
 
 		/// The game's Resources data files, each a TextAsset by its path without the extension.
@@ -34,6 +35,19 @@ namespace Host
 				string path = System.IO.Path.ChangeExtension(System.IO.Path.GetRelativePath(root, file), null).Replace('\\', '/');
 				Engine.RegisterResource(path, new TextAsset(System.IO.File.ReadAllText(file)) { name = System.IO.Path.GetFileNameWithoutExtension(file) });
 			}
+		}
+
+		/// The POSTMAN_DEPLOYMENT_PLATFORM setting: the version file then names that store on its Platform line, as a
+		/// build for that store would.
+		static void ApplyDeploymentPlatformSetting()
+		{
+			string platform = Environment.GetEnvironmentVariable("POSTMAN_DEPLOYMENT_PLATFORM");
+			TextAsset version = Resources.Load("version") as TextAsset;
+			if (string.IsNullOrEmpty(platform) || version == null) return;
+			List<string> lines = version.text.Split('\n').ToList();
+			while (lines.Count <= (int)VersionFileParams.Platform) lines.Add("");
+			lines[(int)VersionFileParams.Platform] = platform;
+			Engine.RegisterResource("version", new TextAsset(string.Join("\n", lines)) { name = version.name });
 		}
 
 		static List<KeyValuePair<FieldInfo, object>> initialStatics;
@@ -240,7 +254,8 @@ namespace Host
 			return new Vector2(p.x, p.y);
 		}
 
-		/// The hierarchy under a named object (or the whole scene): name, active, position, components, animator states.
+		/// The hierarchy under a named object (or the whole scene): name, active, position, components, animator states,
+		/// TextMesh texts and renderers turned off.
 		public static string Dump(string name)
 		{
 			StringBuilder sb = new StringBuilder();
@@ -261,7 +276,12 @@ namespace Host
 			{
 				if (c is Transform) continue;
 				Animator an = c as Animator;
-				parts.Add(an != null && an.CurrentStateName() != null ? "Animator[" + an.CurrentStateName() + "]" : c.GetType().Name);
+				TextMesh text = c as TextMesh;
+				Renderer r = c as Renderer;
+				if (an != null && an.CurrentStateName() != null) parts.Add("Animator[" + an.CurrentStateName() + "]");
+				else if (text != null) parts.Add("TextMesh[\"" + text.text + "\"]");
+				else if (r != null && !r.enabled) parts.Add(c.GetType().Name + "(off)");
+				else parts.Add(c.GetType().Name);
 			}
 			if (parts.Count > 0) sb.Append(" [").Append(string.Join(", ", parts)).Append("]");
 			sb.AppendLine();
