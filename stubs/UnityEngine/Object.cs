@@ -262,7 +262,9 @@ namespace UnityEngine
 			}
 			if (type.IsSerializable)
 			{
-				object copy = Activator.CreateInstance(type, true);
+				// like Unity's serializer: the parameterless constructor when there is one, else no constructor at all
+				object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				CopySerializedFields(value, copy, remap, typeof(object));
 				return copy;
 			}
