@@ -13,6 +13,7 @@ namespace Host
 			{ "intro", Scenes.IntroScene.Build },
 			{ "MainScreenOverlay", Scenes.MainScreenOverlayScene.Build },
 			{ "PromoPage", Scenes.PromoPageScene.Build },
+			{ "obb", Scenes.ObbScene.Build },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
