@@ -7,7 +7,7 @@ using UnityEngine;
 public static class FlurryAgent
 {
 	private static string apiKey;
-	private static readonly List<string> events = new List<string>();
+	private static List<string> events = new List<string>();
 
 	/// Every event logged since the start, as printed.
 	public static IList<string> Events { get { return events; } }
