@@ -43,14 +43,16 @@ public class IntroTests
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		DateTime now = DateTime.Now;
-		float cloud = Player.Find("Cloud1").transform.localEulerAngles.z;
-		player.Wait(30f);
+		player.Wait(1f);
+		float cloud = Player.Find("Cloud2").transform.localEulerAngles.z;
+		player.Wait(29f);
 
 		float minuteAngle = 360f - now.Minute / 60f * 360f;
 		Assert.InRange(Mathf.DeltaAngle(Player.Find("MinuteHand").transform.localEulerAngles.z, minuteAngle), -6.1f, 6.1f);
 		float hourAngle = 360f - (now.Hour % 12 + now.Minute / 60f) / 12f * 360f;
 		Assert.InRange(Mathf.DeltaAngle(Player.Find("HourHand").transform.localEulerAngles.z, hourAngle), -1f, 1f);
-		Assert.NotEqual(cloud, Player.Find("Cloud1").transform.localEulerAngles.z);
+		Assert.InRange(Player.Find("Cloud2").transform.localEulerAngles.z, 5f, 30f);
+		Assert.NotEqual(cloud, Player.Find("Cloud2").transform.localEulerAngles.z);
 		Assert.True(IntroKit.Printed("anim: PandaModel ScratchHead") || IntroKit.Printed("anim: PandaModel LookAround"));
 	}
 

@@ -29,8 +29,9 @@ namespace Host.Scenes
 
 			GameObject clock = Object("Clock", null, new Vector3(4f, 3f, 1f));
 			Add<IntroClock>(clock, "hourHand", Object("HourHand", clock.transform).transform, "minuteHand", Object("MinuteHand", clock.transform).transform);
-			Add<IntroCloud>(Object("Cloud1", null, new Vector3(-4f, 4f, 2f)), "clockwise", true);
-			Add<IntroCloud>(Object("Cloud2", null, new Vector3(2f, 4.5f, 2f)), "clockwise", false);
+			// edge angles within [0, 360), as the code reads localEulerAngles back
+			Add<IntroCloud>(Object("Cloud1", null, new Vector3(-4f, 4f, 2f)), "clockwise", true, "leftEdgeAngle", 30f, "rightEdgeAngle", 5f, "angleSpeed", 5f);
+			Add<IntroCloud>(Object("Cloud2", null, new Vector3(2f, 4.5f, 2f)), "clockwise", false, "leftEdgeAngle", 30f, "rightEdgeAngle", 5f, "angleSpeed", 5f);
 
 			GameObject intro = Object("Intro");
 			intro.AddComponent<BackButtonListener>();
