@@ -1,0 +1,8 @@
+namespace LorleMex.ParentsPage
+{
+
+	public class CsParentsPageMusicToggle : CsParentsPageOptionToggleButton
+	{
+	}
+
+}
