@@ -14,6 +14,7 @@ namespace Host
 			{ "MainScreenOverlay", Scenes.MainScreenOverlayScene.Build },
 			{ "PromoPage", Scenes.PromoPageScene.Build },
 			{ "obb", Scenes.ObbScene.Build },
+			{ "parentspage", Scenes.ParentsPageScene.Build },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
