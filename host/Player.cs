@@ -166,6 +166,9 @@ namespace Host
 					Application.LoadLevel(a[1]);
 					Frame();
 					break;
+				case "pause":
+					Pause();
+					break;
 				default:
 					Engine.Print("error", "unknown command: " + line);
 					break;
@@ -219,6 +222,15 @@ namespace Host
 		{
 			Press(ScreenPointOf(name));
 			Release();
+		}
+
+		/// The app goes to the background and comes back, as on a device: every script gets OnApplicationPause(true),
+		/// then OnApplicationPause(false), then a frame runs.
+		public void Pause()
+		{
+			Engine.SendToAll("OnApplicationPause", true);
+			Engine.SendToAll("OnApplicationPause", false);
+			Frame();
 		}
 
 		public void Key(KeyCode key)
