@@ -68,13 +68,15 @@ namespace Host.Scenes
 			shadow.AddComponent<MeshRenderer>();
 			CsRateMePopUpShadowAnimator shadowAnimator = shadow.AddComponent<CsRateMePopUpShadowAnimator>();
 
+			// The touch area and the close button are made before the popup is scaled (parenting keeps the world
+			// scale), so they take its scale: the touch area is the popup's whole body, the close button its corner.
 			GameObject popUp = Object("PopUp", popUpRoot.transform);
-			popUp.transform.localScale = new Vector3(4f, 3f, 1f);
-			CsRateMePopUpAnimator popUpAnimator = popUp.AddComponent<CsRateMePopUpAnimator>();
 			GameObject touchArea = Button("RateMeTouchArea", popUp.transform, 0f, 0f, 0f);
 			GameObject close = Button("RateMeClose", popUp.transform, 0.45f, 0.4f, -0.1f);
 			close.transform.localScale = new Vector3(0.1f, 0.15f, 1f);
 			close.AddComponent<CsBackButtonListener>();
+			popUp.transform.localScale = new Vector3(4f, 3f, 1f);
+			CsRateMePopUpAnimator popUpAnimator = popUp.AddComponent<CsRateMePopUpAnimator>();
 
 			return Add<CsRateMePopUp>(popUpRoot, "popUpAnimator", popUpAnimator, "popUpShadowAnimator", shadowAnimator,
 				"popUpTouchArea", touchArea.GetComponent<CsUnityInputDetectorBehaviour>(), "popUpCloseButton", close.transform);
