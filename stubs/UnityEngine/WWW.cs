@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine.WWW (Unity engine): a real HTTP GET. The setting POSTMAN_PROMO_SERVER (host:port,
 // e.g. 127.0.0.1:8080) points the promotion server's name promo-server.example:8080 at a server on this machine;
 // without it, or for any address off this machine, the call fails at once as offline. The call is made when the
-// WWW is created and waited for (a few seconds at most), so the game sees it done on its first check.
+// WWW is created and waited for (a few seconds at most), so the game sees it done on its first check. No proxy is
+// used and no redirect is followed (either could lead off this machine). Each request prints a `www:` line: the
+// URL as the game asked it and what came of it.
 using System;
 using System.Net.Http;
 
@@ -10,7 +12,10 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable, IWaitable
 	{
 		const string PromoServer = "promo-server.example:8080";
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false, AllowAutoRedirect = false })
+		{
+			Timeout = TimeSpan.FromSeconds(5)
+		};
 
 		readonly string requested;
 		byte[] body;
@@ -20,6 +25,7 @@ namespace UnityEngine
 		{
 			requested = url;
 			Fetch(url);
+			Engine.Print("www", "GET " + url + " -> " + (failure ?? "200 OK (" + bytes.Length + " bytes)"));
 		}
 
 		void Fetch(string url)
