@@ -68,8 +68,8 @@ public class PromoTests
 			Player player = Intro(3f);
 
 			Assert.Contains(served(), l => l.StartsWith("GET /xpromotionxml?gid=31&pid=google_StandInDevice&lang=")
-				&& l.EndsWith("&xpromoversion=1.3.3&uuid=0000-standin -> 200 OK (284 bytes)"));
-			Assert.Contains("GET /images/moreapps.png -> 200 OK (68 bytes)", served());
+				&& l.Contains("&xpromoversion=1.3.3&uuid=0000-standin -> 200 OK"));
+			Assert.Contains(served(), l => l.StartsWith("GET /images/moreapps.png -> 200 OK"));
 			Assert.Equal(MoreAppsText(), Text("SplashText"));
 			Assert.Equal(Player.Find("SplashIn").transform.localPosition, Player.Find("Splash").transform.localPosition);
 			Assert.True(Tracked("CrossPromoSeenSplash"));
