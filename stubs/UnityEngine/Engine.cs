@@ -57,6 +57,7 @@ namespace UnityEngine
 			LoadedLevelName = "";
 			Time.Reset();
 			Input.Reset();
+			Random.Reset();
 			Camera.ResetCache();
 		}
 

@@ -132,15 +132,7 @@ namespace UnityEngine
 					float r = SphereRadius;
 					return new Bounds(SphereCenter, new Vector3(2 * r, 2 * r, 2 * r));
 				}
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Bounds local = LocalBox;
-				Bounds b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
-				Vector3 e = local.extents;
-				for (int i = 0; i < 8; i++)
-				{
-					b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-				}
-				return b;
+				return Bounds.Transformed(transform.localToWorldMatrix, LocalBox);
 			}
 		}
 

@@ -135,18 +135,7 @@ namespace UnityEngine
 
 		public Bounds bounds
 		{
-			get
-			{
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Bounds b = new Bounds(m.MultiplyPoint3x4(localBounds.center), Vector3.zero);
-				Vector3 e = localBounds.extents;
-				for (int i = 0; i < 8; i++)
-				{
-					Vector3 corner = localBounds.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z);
-					b.Encapsulate(m.MultiplyPoint3x4(corner));
-				}
-				return b;
-			}
+			get { return Bounds.Transformed(transform.localToWorldMatrix, localBounds); }
 		}
 
 		internal override void CopyStateFrom(Component source, System.Func<Object, Object> remap)

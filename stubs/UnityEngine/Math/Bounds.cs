@@ -34,6 +34,18 @@ namespace UnityEngine
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
+		/// The world box around a local box moved by a matrix (its eight corners).
+		internal static Bounds Transformed(Matrix4x4 m, Bounds local)
+		{
+			Bounds b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
+			Vector3 e = local.extents;
+			for (int i = 0; i < 8; i++)
+			{
+				b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+			}
+			return b;
+		}
+
 		public void Encapsulate(Vector3 point)
 		{
 			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));

@@ -16,6 +16,12 @@ namespace UnityEngine
 			set { InitState(value); }
 		}
 
+		/// The sequence a new player starts with.
+		internal static void Reset()
+		{
+			InitState(defaultSeed);
+		}
+
 		public static void InitState(int seed)
 		{
 			currentSeed = seed;
