@@ -97,12 +97,11 @@ public class SceneStepManager : MonoBehaviour
 	{
 		if(!GoingToScene) 
 		{
-			GoingToScene = true;
-	
 			IPostmanScene nextScene = sceneList.Find(o => o.GetSceneType() == nextSceneType);
 		
 			if(nextScene != null)
 			{
+				GoingToScene = true;
 				currentScene = nextScene;
 				nextScene.InitializeScene();
 				
