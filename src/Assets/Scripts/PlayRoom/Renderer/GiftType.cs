@@ -1,0 +1,7 @@
+/// <summary>
+/// The toys that can go into a parcel (one ParcelGift prefab each).
+/// </summary>
+public enum GiftType
+{
+    Basketball
+}
