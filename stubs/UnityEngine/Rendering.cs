@@ -219,6 +219,9 @@ namespace UnityEngine
 
 		public virtual int width { get { return w; } set { w = value; } }
 		public virtual int height { get { return h; } set { h = value; } }
+
+		/// Bias of the mip level chosen when the texture is drawn (negative: larger, sharper levels); kept, not drawn.
+		public float mipMapBias;
 	}
 
 	public class Texture2D : Texture
