@@ -146,7 +146,7 @@ namespace Host
 					Frame();
 					break;
 				case "dump":
-					Console.Write(Dump(a.Length > 1 ? a[1] : null));
+					Console.Write(Dump(a.Length > 1 ? string.Join(" ", a.Skip(1)) : null));
 					break;
 				case "load":
 					Application.LoadLevel(a[1]);
@@ -227,17 +227,25 @@ namespace Host
 			return g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
 		}
 
-		/// Where a named object is on the screen: its collider's centre (else its position) seen by Camera.main.
+		/// Where a named object is on the screen: its collider's centre (else its position) seen by Camera.main, or,
+		/// when Camera.main does not draw the object's layer (a HUD's), by the last drawn camera that does.
 		public static Vector2 ScreenPointOf(string name)
 		{
 			GameObject go = Find(name);
 			if (go == null) throw new ArgumentException("no object named " + name);
 			Collider c = go.GetComponent<Collider>();
 			Vector3 world = c != null ? c.bounds.center : go.transform.position;
-			Camera cam = Camera.main;
+			Camera cam = CameraDrawing(go.layer);
 			if (cam == null) throw new InvalidOperationException("no main camera to see " + name);
 			Vector3 p = cam.WorldToScreenPoint(world);
 			return new Vector2(p.x, p.y);
+		}
+
+		static Camera CameraDrawing(int layer)
+		{
+			Camera main = Camera.main;
+			if (main == null || (main.cullingMask & (1 << layer)) != 0) return main;
+			return Camera.allCameras.Where(cam => (cam.cullingMask & (1 << layer)) != 0).OrderByDescending(cam => cam.depth).FirstOrDefault() ?? main;
 		}
 
 		/// The hierarchy under a named object (or the whole scene): name, active, position, components, animator states.

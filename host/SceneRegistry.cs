@@ -10,6 +10,7 @@ namespace Host
 	{
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)
 		{
+			{ "postoffice", PostofficeScene.Build },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
