@@ -15,6 +15,7 @@ namespace Host
 			{ "PromoPage", Scenes.PromoPageScene.Build },
 			{ "obb", Scenes.ObbScene.Build },
 			{ "parentspage", Scenes.ParentsPageScene.Build },
+			{ "postoffice", Scenes.PostofficeScene.Build },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
