@@ -16,10 +16,6 @@ namespace UnityEngine
 		public int cullingMask = -1;
 		public Color backgroundColor = Color.black;
 
-		internal static void ResetCache()
-		{
-		}
-
 		public static Camera main
 		{
 			get

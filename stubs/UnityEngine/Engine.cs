@@ -58,7 +58,6 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Random.Reset();
-			Camera.ResetCache();
 		}
 
 		public static void RegisterScene(string name, Action builder)
@@ -71,9 +70,7 @@ namespace UnityEngine
 			return sceneBuilders.ContainsKey(name);
 		}
 
-		public static IEnumerable<string> SceneNames { get { return sceneBuilders.Keys; } }
-
-		/// A prefab or asset that Resources.Load(path) returns. Prefabs are kept inactive and out of the scene.
+		/// A prefab or asset that Resources.Load(path) returns. Prefabs are kept out of the scene (no frames, never unloaded).
 		public static void RegisterResource(string path, Object asset)
 		{
 			GameObject go = asset as GameObject;
