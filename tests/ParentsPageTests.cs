@@ -38,10 +38,7 @@ public class ParentsPageTests : IDisposable
 	static void SolveLock(Player player, bool right = true)
 	{
 		player.Tap("ForParentsButton");
-		string[] sum = Player.Find("LockQuestion").GetComponent<TextMesh>().text.Split(' ');
-		string answer = (int.Parse(sum[0]) + int.Parse(sum[2])).ToString();
-		player.Tap(Enumerable.Range(0, 3).Select(i => "LockAnswer" + i)
-			.First(n => (Player.Find(n).GetComponent<TextMesh>().text == answer) == right));
+		IntroKit.SolveLock(player, right);
 		player.Wait(0.2f);
 	}
 

@@ -100,9 +100,7 @@ public class PromoTests
 			Assert.True(Player.Find("LockPanel").activeSelf);
 			Assert.DoesNotContain(Engine.Lines, l => l.EndsWith("scene: PromoPage"));
 
-			string[] sum = Text("LockQuestion").Split(' ');
-			string right = (int.Parse(sum[0]) + int.Parse(sum[2])).ToString();
-			player.Tap(Enumerable.Range(0, 3).Select(i => "LockAnswer" + i).Single(a => Text(a) == right));
+			IntroKit.SolveLock(player, true);
 			player.Wait(0.5f);
 			Assert.Contains(Engine.Lines, l => l.EndsWith("scene: PromoPage"));
 			Assert.True(Tracked("CrossPromoEnter"));

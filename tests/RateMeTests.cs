@@ -48,14 +48,6 @@ public class RateMeTests : IDisposable
 		return CsParentsLockScreen.GetInstance().IsScreenCovering();
 	}
 
-	/// The answer a parent taps: the one showing the sum the question asks.
-	static string RightAnswer()
-	{
-		string[] terms = GameObject.Find("LockQuestion").GetComponent<TextMesh>().text.Split(' ');
-		string sum = (int.Parse(terms[0]) + int.Parse(terms[2])).ToString();
-		return Enumerable.Range(0, 3).Select(i => "LockAnswer" + i).First(a => GameObject.Find(a).GetComponent<TextMesh>().text == sum);
-	}
-
 	[Fact]
 	public void AfterEnoughPlayTimeThePopUpLeadsThroughTheLockToTheReviewPageOnce()
 	{
@@ -68,7 +60,7 @@ public class RateMeTests : IDisposable
 		Assert.True(LockOpen());
 		Assert.DoesNotContain(Engine.Lines, l => l.Contains("url:"));
 
-		player.Tap(RightAnswer());
+		IntroKit.SolveLock(player, true);
 		player.Wait(1f);
 		Assert.False(PopUp().IsScreenCovering());
 		Assert.Contains(Engine.Lines, l => l.EndsWith("url: market://details?id=com.example.pandapostman"));
