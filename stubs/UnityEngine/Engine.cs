@@ -58,6 +58,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Random.Reset();
+			NavMesh.Clear();
 		}
 
 		public static void RegisterScene(string name, Action builder)
@@ -154,6 +155,7 @@ namespace UnityEngine
 				pendingDestroys.RemoveAll(p => !p.Key);
 				LoadedLevelName = name;
 				Time.LevelLoaded();
+				NavMesh.Clear();
 			}
 			Build(builder);
 		}

@@ -28,4 +28,42 @@ public class Parcel : IDeliverable
         part.localPosition = Vector3.zero;
         part.localRotation = Quaternion.identity;
     }
+
+    /// <summary>
+    /// True once the parcel's box has been on the scooter's basket.
+    /// </summary>
+    public bool wasOnBike { get; private set; }
+
+    /// <summary>
+    /// Puts the box onto the next floor of the basket: directly (back on the bike) or thrown there.
+    /// </summary>
+    public void PutInBasket(bool directly = false)
+    {
+        Basket basket = ZenleTixPostman.zenleTixPostman.basket;
+        if (directly)
+            basket.AddParcelDirectly(this);
+        else
+            basket.AddParcelThrowing(this);
+        wasOnBike = true;
+    }
+
+    public void RemoveFromBasket(bool withAnimation)
+    {
+        Basket basket = ZenleTixPostman.zenleTixPostman.basket;
+        if (withAnimation)
+            basket.RemoveParcelWithAnimation(this);
+        else
+            basket.RemoveParcel(this);
+    }
+
+    /// <summary>
+    /// Leaves the gift on the map, by the animal who received it.
+    /// </summary>
+    public void PositionGiftOnMapForAnimal(PostmanAnimal animal)
+    {
+        parcelGift.transform.parent = animal.giftPosition;
+        parcelGift.transform.localPosition = Vector3.zero;
+        parcelGift.transform.localRotation = Quaternion.identity;
+        parcelGift.gameObject.SetActive(true);
+    }
 }

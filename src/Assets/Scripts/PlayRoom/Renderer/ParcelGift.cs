@@ -5,7 +5,22 @@ using UnityEngine;
 /// </summary>
 public class ParcelGift : MonoBehaviour {
 
+	public delegate void OnSelected();
+
+	public event OnSelected OnSelectedEvent;
+	public event OnSelected OnSelectedEventFinished;
+
 	public GiftType giftType;
+
+	/// <summary>
+	/// How the animal reacts when it takes the gift out of the box.
+	/// </summary>
+	public ReactionType reactionType;
+
+	/// <summary>
+	/// Where the gift stands, for each animal, when the animal holds it in the cinematic.
+	/// </summary>
+	public GiftCinematicManager giftCinematicManager;
 
 	/// <summary>
 	/// Puts the gift in the box on the filling table, at the box's gift position.
@@ -15,5 +30,13 @@ public class ParcelGift : MonoBehaviour {
 		transform.parent = giftPosition;
 		transform.localPosition = Vector3.zero;
 		transform.localRotation = Quaternion.identity;
+	}
+
+	/// <summary>
+	/// Puts the gift in the parcel's box in the cinematic, at the box's gift point.
+	/// </summary>
+	public void PlaceInCinematicBox(Transform giftTransform)
+	{
+		PlaceInFillableBox(giftTransform);
 	}
 }

@@ -34,4 +34,13 @@ public class CustomVector3
 	{
 		return new Vector3(x, y, z);
 	}
+
+	/// <summary>
+	/// Sets this vector to current moved toward target by at most maxDistanceDelta.
+	/// </summary>
+	public void MoveTowards(CustomVector3 current, CustomVector3 target, float maxDistanceDelta)
+	{
+		Vector3 moved = Vector3.MoveTowards(current.GetVector(), target.GetVector(), maxDistanceDelta);
+		Change(moved.x, moved.y, moved.z);
+	}
 }

@@ -1,0 +1,6 @@
+public enum DuckWayPointType
+{
+	Inside,
+	Door,
+	Outside
+}

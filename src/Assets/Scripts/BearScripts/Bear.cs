@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Bear : PostmanAnimal
+{
+	public Animator modelAnimator;
+}

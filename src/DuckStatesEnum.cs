@@ -1,0 +1,6 @@
+public enum DuckStatesEnum
+{
+	Walk,
+	Run,
+	Swim
+}

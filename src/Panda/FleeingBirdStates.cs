@@ -1,0 +1,7 @@
+public enum FleeingBirdStates
+{
+	Idle,
+	Fly,
+	Return,
+	Empty
+}

@@ -1,0 +1,6 @@
+public enum BoxStates
+{
+	Normal,
+	TouchingWater,
+	Floating
+}
