@@ -16,6 +16,7 @@ namespace Host
 			{ "obb", Scenes.ObbScene.Build },
 			{ "parentspage", Scenes.ParentsPageScene.Build },
 			{ "postoffice", Scenes.PostofficeScene.Build },
+			{ "map", Scenes.MapScene.Build },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
