@@ -65,12 +65,13 @@ namespace Host.Scenes
 				"renderersToHide", new[] { lampRenderer });
 
 			StampBoard(toto, lampRenderer);
+			ParcelScenes.Build(mailFactory, toto, scale, panda);
 
 			SceneKit.Add<SceneStepManager>(SceneKit.Object("SceneStepManager"), "sceneToStartWith", counterScene);
 		}
 
 		/// A station's placeholder camera: SceneCamera turns it off, the Main Camera takes its place.
-		static Camera Station(string name, Vector3 position, Vector3 lookAt, float fieldOfView)
+		internal static Camera Station(string name, Vector3 position, Vector3 lookAt, float fieldOfView)
 		{
 			GameObject go = SceneKit.Object(name, null, position);
 			go.transform.LookAt(lookAt);
@@ -81,7 +82,7 @@ namespace Host.Scenes
 		}
 
 		/// A LeanTween path of one curve: start, end control, start control, end.
-		static LeanTweenPath Path(string name, params Vector3[] points)
+		internal static LeanTweenPath Path(string name, params Vector3[] points)
 		{
 			LeanTweenPath path = SceneKit.Object(name).AddComponent<LeanTweenPath>();
 			path.vec3 = points;

@@ -274,7 +274,9 @@ namespace UnityEngine
 			if (go != null)
 			{
 				foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToList()) DestroyComponent(c);
+				// as Unity: every OnDestroy of the object still finds its sibling components
+				foreach (Component c in go.components.ToList()) DestroyComponent(c, false);
+				foreach (Component c in go.components) c.destroyed = true;
 				go.transform.SetParentRaw(null);
 				go.destroyed = true;
 				objects.Remove(go);
@@ -295,7 +297,7 @@ namespace UnityEngine
 			o.destroyed = true;
 		}
 
-		static void DestroyComponent(Component c)
+		static void DestroyComponent(Component c, bool markDestroyed = true)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && mb.awoken)
@@ -305,7 +307,7 @@ namespace UnityEngine
 				mb.CancelInvoke();
 				Messages.Call(mb, "OnDestroy", null);
 			}
-			c.destroyed = true;
+			if (markDestroyed) c.destroyed = true;
 		}
 
 		// ---- the frame ----

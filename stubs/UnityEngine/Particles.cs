@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.ParticleSystem and the legacy ParticleEmitter (Unity engine): nothing is drawn; the
-// play state, emission settings and the count of emitted particles are kept.
+// play state, emission settings and the count of emitted particles are kept. With its collision messages on, each
+// particle emitted while it plays flies along the system's forward axis at its start speed for its lifetime, and the
+// first collider on that line gets OnParticleCollision(the system's GameObject), as Unity sends it.
 namespace UnityEngine
 {
 	public enum ParticleSystemSimulationSpace
@@ -23,6 +25,7 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public float duration = 5f;
 		public ParticleSystemSimulationSpace simulationSpace;
+		public bool sendCollisionMessages;
 
 		public bool isPlaying { get { return playing; } }
 		public bool isStopped { get { return !playing; } }
@@ -69,7 +72,15 @@ namespace UnityEngine
 
 		void IFrameTicked.Tick(float deltaTime)
 		{
-			if (playing && enableEmission) emitted += emissionRate * deltaTime;
+			if (!playing || !enableEmission) return;
+			int before = (int)emitted;
+			emitted += emissionRate * deltaTime;
+			RaycastHit hit;
+			for (int i = before; i < (int)emitted && sendCollisionMessages; i++)
+			{
+				if (Physics.Raycast(transform.position, transform.forward, out hit, startSpeed * startLifetime))
+					hit.collider.gameObject.SendMessage("OnParticleCollision", gameObject, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		internal override void CopyStateFrom(Component source, System.Func<Object, Object> remap)

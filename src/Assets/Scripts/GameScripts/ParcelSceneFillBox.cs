@@ -290,7 +290,7 @@ public class ParcelSceneFillBox : IPostmanScene
 		wigglePosDiff = defaultWigglePosDiff;
 		wiggleSpeed = defaultWiggleSpeed;
 		fillboxSceneManager.ActivateGlassContent();
-		wiggleTime = 0;
+		wiggleBoxTime = 0;
 		customVector = new CustomVector3(transformToMove.localPosition);
 		while (customVector.y > defaultPos.y)
 		{

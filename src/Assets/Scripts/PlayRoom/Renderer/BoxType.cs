@@ -1,7 +1,9 @@
 /// <summary>
 /// The kinds of parcel box (one ParcelBox and one FillableBox prefab each).
-/// The box kinds are named with the box-choosing scene's prefabs; no code names one yet.
 /// </summary>
 public enum BoxType
 {
+    Red,
+    Blue,
+    Green
 }

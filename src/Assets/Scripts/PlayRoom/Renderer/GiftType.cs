@@ -3,5 +3,12 @@
 /// </summary>
 public enum GiftType
 {
-    Basketball
+    Basketball,
+    TeddyBear,
+    Robot,
+    Train,
+    Drum,
+    Kite,
+    Car,
+    Doll
 }

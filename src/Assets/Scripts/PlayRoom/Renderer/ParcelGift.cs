@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A toy that goes into a parcel. (The shelf and cinematic parts come with the gift scene and the map.)
+/// A toy that goes into a parcel: on a shelf of the gift scene (selected or not), in the box, then in the cinematic.
 /// </summary>
 public class ParcelGift : MonoBehaviour {
 
@@ -21,6 +21,28 @@ public class ParcelGift : MonoBehaviour {
 	/// Where the gift stands, for each animal, when the animal holds it in the cinematic.
 	/// </summary>
 	public GiftCinematicManager giftCinematicManager;
+
+	/// <summary>
+	/// Puts the gift on a shelf place (a gift holder).
+	/// </summary>
+	public void PlaceOnShelf(Transform shelfPosition)
+	{
+		transform.parent = shelfPosition;
+		transform.localPosition = Vector3.zero;
+		transform.localRotation = Quaternion.identity;
+	}
+
+	public void GiftSelected()
+	{
+		if(OnSelectedEvent != null)
+			OnSelectedEvent();
+	}
+
+	public void GiftUnselected()
+	{
+		if(OnSelectedEventFinished != null)
+			OnSelectedEventFinished();
+	}
 
 	/// <summary>
 	/// Puts the gift in the box on the filling table, at the box's gift position.

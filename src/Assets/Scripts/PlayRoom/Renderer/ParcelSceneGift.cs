@@ -91,6 +91,7 @@ public class ParcelSceneGift : IPostmanScene {
         ForceAllGiftHoldersToStopPlayingSound();
         InGameUIPostoffice.inGameUIPostoffice.ShowButton(UIButtonType.Next);
         InGameUIPostoffice.inGameUIPostoffice.ShowNextButtonHint();
+        InGameUIPostoffice.inGameUIPostoffice.OnButtonTouched -= HandleOnButtonTouched;
         InGameUIPostoffice.inGameUIPostoffice.OnButtonTouched += HandleOnButtonTouched;
     }
 
