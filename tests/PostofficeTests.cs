@@ -141,13 +141,9 @@ public class PostofficeTests
 	[Fact]
 	public void J26_TappingTheMailOnTheScaleLoadsTheIntro()
 	{
-		Player player = Arrived();
-		// what the stamp scene leaves on the scale when the mail is finished
-		MinigamesManager.minigamesManager.deliverableOnScale = new GameObject("ParcelOnScale").transform;
-		player.Run("tap ParcelPile");
-		player.Wait(1.1f);
-		player.Run("tap BackPOMainScene");
-		player.Wait(1.1f);
+		// the parcel made up to the stamp: the camera is back at the counter and the parcel's box lies on the scale
+		Player player = ParcelTests.StampedParcel();
+		Assert.NotNull(MinigamesManager.minigamesManager.deliverableOnScale);
 
 		player.Run("tap DeliverableOnScale");
 		Assert.Equal(PostmanLoader.LevelType.Intro, PostmanLoader.levelTypeLoading);

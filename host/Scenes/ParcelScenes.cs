@@ -6,7 +6,7 @@ namespace Host.Scenes
 {
 	/// The parcel game's stations in the post office: the gift shelves, the box shelf, the filling machine (lever, foam,
 	/// the box's content pieces, the lid and its path) and the stamp step at the scale with Toto's mouth; the MailFactory
-	/// generators' prefabs (kept under an inactive "Prefabs" object, out of the scene as Unity's prefab assets are);
+	/// generators' prefabs: toys, boxes, postcards (kept under an inactive "Prefabs" object, out of the scene as Unity's prefab assets are);
 	/// the mail bag, when no earlier level brought it.
 	public static class ParcelScenes
 	{
@@ -38,6 +38,10 @@ namespace Host.Scenes
 			}
 			SceneKit.Set(mailFactory.GetComponent<GiftGenerator>(), "giftPrefabs", giftPrefabs);
 			SceneKit.Set(mailFactory.GetComponent<ParcelBoxGenerator>(), "boxPrefabs", boxPrefabs);
+			Array cards = Enum.GetValues(typeof(PostcardType));
+			Postcard[] cardPrefabs = new Postcard[cards.Length];
+			for (int i = 0; i < cards.Length; i++) cardPrefabs[i] = Postcard((PostcardType)cards.GetValue(i), prefabs.transform, stampSprites);
+			SceneKit.Set(mailFactory.GetComponent<PostcardGenerator>(), "postcardPrefabs", cardPrefabs);
 
 			GiftShelves(gifts);
 			BoxShelf();
@@ -59,6 +63,17 @@ namespace Host.Scenes
 			return gift;
 		}
 
+		/// A postcard with its card (the part that goes on the scale) and the card's stamp.
+		static Postcard Postcard(PostcardType type, Transform prefabs, tk2dSpriteCollectionData sprites)
+		{
+			GameObject go = SceneKit.Object(type.ToString(), prefabs);
+			GameObject card = SceneKit.Object("PostcardModel", go.transform);
+			PostcardModel model = SceneKit.Add<PostcardModel>(card, "stamp", Stamp(card.transform, "CardStamp", sprites));
+			Postcard postcard = SceneKit.Add<Postcard>(go, "postcardType", type);
+			postcard.AttachPostcardModel(model);
+			return postcard;
+		}
+
 		/// A stamp: its tk2d sprite shows the animal's face.
 		static Stamp Stamp(Transform parent, string name, tk2dSpriteCollectionData sprites)
 		{
@@ -69,7 +84,7 @@ namespace Host.Scenes
 			return SceneKit.Add<Stamp>(go);
 		}
 
-		/// A parcel box: touchable on the shelf, its animations, lid, stamp, shadow and shelf scale.
+		/// A parcel box: its animations, lid, stamp, shadow and shelf scale.
 		static ParcelBox Box(BoxType type, Transform prefabs, tk2dSpriteCollectionData sprites)
 		{
 			GameObject go = SceneKit.Object(type + "Box", prefabs);
@@ -77,8 +92,6 @@ namespace Host.Scenes
 			animator.AddState("EmptyState", 1f, true);
 			animator.AddState("BoxSelected", 0.6f, true);
 			animator.AddState("BoxOpen", 0.5f);
-			SceneKit.Add<UnityInputDetectorBehaviour>(go);
-			SceneKit.Box(go, new Vector3(0.5f, 0.4f, 0.5f));
 			GameObject shadow = SceneKit.Object("Shadow", go.transform, new Vector3(0f, -0.2f, 0f));
 			SceneKit.Object("ShadowMesh", shadow.transform).AddComponent<SkinnedMeshRenderer>();
 			SceneKit.Object("OnShelf", go.transform).AddComponent<TransformOnShelf>();
@@ -136,12 +149,18 @@ namespace Host.Scenes
 				"giftPool", SceneKit.Add<GiftPool>(SceneKit.Object("GiftPool", null, new Vector3(-10f, -5f, 0f))));
 		}
 
-		/// One place on the shelf for each kind of box, and the ok button under them.
+		/// One place on the shelf (touchable) for each kind of box, and the ok button under them.
 		static void BoxShelf()
 		{
 			int count = Enum.GetValues(typeof(BoxType)).Length;
 			Transform[] places = new Transform[count];
-			for (int i = 0; i < count; i++) places[i] = SceneKit.Object("BoxPlace" + i, null, new Vector3(-16.8f + 0.8f * i, 1.2f, 0f)).transform;
+			for (int i = 0; i < count; i++)
+			{
+				GameObject place = SceneKit.Object("BoxPlace" + i, null, new Vector3(-16.8f + 0.8f * i, 1.2f, 0f));
+				SceneKit.Add<UnityInputDetectorBehaviour>(place);
+				SceneKit.Box(place, new Vector3(0.6f, 0.5f, 0.6f));
+				places[i] = place.transform;
+			}
 			GameObject ok = SceneKit.Object("OkButton", null, new Vector3(-16f, 0.5f, -0.3f));
 			ok.AddComponent<MeshRenderer>();
 			SceneKit.Add<UnityInputDetectorBehaviour>(ok);

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// The box shelf of the parcel game: one box of each kind on the shelf places, in random order. A tap selects a box
-/// (the others are unselected) and shows the ok button; ok puts a box of that kind into the parcel and goes on to
+/// The box shelf of the parcel game: one box of each kind on the shelf places, in random order. A tap on a place selects
+/// its box (the others are unselected) and shows the ok button; ok puts a box of that kind into the parcel and goes on to
 /// the filling table.
 /// </summary>
 public class ParcelSceneBox : IPostmanScene {
@@ -23,10 +23,10 @@ public class ParcelSceneBox : IPostmanScene {
     void Start()
     {
         boxPool.GenerateGifts();
-        foreach (ParcelBox box in boxPool.GetComponentsInChildren<ParcelBox>())
+        foreach (Transform place in boxPlaces)
         {
-            ParcelBox touchedBox = box;
-            box.GetComponent<UnityInputDetectorBehaviour>().OnTouch += delegate(UnityInputDetectorTouch touch) { SelectBox(touchedBox); };
+            Transform touchedPlace = place;
+            place.GetComponent<UnityInputDetectorBehaviour>().OnTouch += delegate(UnityInputDetectorTouch touch) { SelectBox(touchedPlace.GetComponentInChildren<ParcelBox>()); };
         }
         okButton.OnTouchedEvent += HandleOnOkTouched;
         okButton.Hide();
