@@ -298,7 +298,9 @@ namespace Host
 				Animator an = c as Animator;
 				TextMesh text = c as TextMesh;
 				Renderer r = c as Renderer;
+				Rigidbody body = c as Rigidbody;
 				if (an != null && an.CurrentStateName() != null) parts.Add("Animator[" + an.CurrentStateName() + "]");
+				else if (body != null) parts.Add(string.Format(CultureInfo.InvariantCulture, "Rigidbody[speed {0:0.##}]", body.velocity.magnitude));
 				else if (text != null) parts.Add("TextMesh[\"" + text.text + "\"]");
 				else if (r != null && !r.enabled || c is Behaviour && !((Behaviour)c).enabled || c is Collider && !((Collider)c).enabled) parts.Add(c.GetType().Name + "(off)");
 				else parts.Add(c.GetType().Name);

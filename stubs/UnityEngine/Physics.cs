@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics (Unity engine), plainly: colliders are boxes, spheres or capsules (a capsule is
 // tested as its box); Physics.Raycast/RaycastAll test them; trigger and collision messages come from overlaps
-// checked each fixed step; a Rigidbody integrates velocity, forces and gravity (no contact response);
+// checked each fixed step; a Rigidbody integrates velocity, forces and gravity, and a solid collider of a moving
+// Rigidbody is pushed out of the solid colliders without one (its velocity into them is taken away);
 // CharacterController.Move moves.
 using System;
 using System.Collections.Generic;
@@ -206,6 +207,47 @@ namespace UnityEngine
 				return (box.transform.TransformPoint(closest) - sphere.SphereCenter).sqrMagnitude <= sphere.SphereRadius * sphere.SphereRadius;
 			}
 			return bounds.Intersects(other.bounds);
+		}
+
+		/// The shortest move that takes this collider out of a fixed one (a sphere against a box or a sphere; a box by
+		/// the boxes' bounds).
+		internal Vector3 Separation(Collider other)
+		{
+			if (IsSphere && other.IsSphere)
+			{
+				Vector3 d = SphereCenter - other.SphereCenter;
+				return (d.sqrMagnitude > 1e-12f ? d.normalized : Vector3.up) * (SphereRadius + other.SphereRadius - d.magnitude);
+			}
+			if (IsSphere)
+			{
+				Transform t = other.transform;
+				Vector3 local = t.InverseTransformPoint(SphereCenter);
+				Bounds lb = other.LocalBox;
+				Vector3 closest = Vector3.Max(lb.min, Vector3.Min(lb.max, local));
+				Vector3 away = SphereCenter - t.TransformPoint(closest);
+				if (away.sqrMagnitude > 1e-12f) return away.normalized * (SphereRadius - away.magnitude);
+				Vector3 s = t.lossyScale, best = Vector3.up;
+				float depth = float.MaxValue;
+				for (int i = 0; i < 3; i++)
+				{
+					Vector3 axis = Vector3.zero;
+					axis[i] = 1f;
+					float up = (lb.max[i] - local[i]) * Mathf.Abs(s[i]), down = (local[i] - lb.min[i]) * Mathf.Abs(s[i]);
+					if (up < depth) { depth = up; best = t.TransformDirection(axis).normalized; }
+					if (down < depth) { depth = down; best = -t.TransformDirection(axis).normalized; }
+				}
+				return best * (depth + SphereRadius);
+			}
+			Bounds a = bounds, b = other.bounds;
+			Vector3 push = Vector3.zero;
+			float least = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+				if (up < least) { least = up; push = Vector3.zero; push[i] = up; }
+				if (down < least) { least = down; push = Vector3.zero; push[i] = -down; }
+			}
+			return push;
 		}
 
 		internal override void CopyStateFrom(Component source, Func<Object, Object> remap)
@@ -514,7 +556,25 @@ namespace UnityEngine
 				if (!now.ContainsKey(p.Key)) Notify(p.Value.Key, p.Value.Value, "Exit");
 			}
 			contacts.Clear();
-			foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> p in now) contacts[p.Key] = p.Value;
+			foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> p in now)
+			{
+				contacts[p.Key] = p.Value;
+				Separate(p.Value.Key, p.Value.Value);
+				Separate(p.Value.Value, p.Value.Key);
+			}
+		}
+
+		/// Contact response: a solid collider of a moving Rigidbody leaves a solid collider that has none.
+		static void Separate(Collider a, Collider b)
+		{
+			Rigidbody r = a.attachedRigidbody;
+			if (!a || !b || a.isTrigger || b.isTrigger || r == null || r.isKinematic || b.attachedRigidbody != null || !a.Overlaps(b)) return;
+			Vector3 push = a.Separation(b);
+			if (push.sqrMagnitude < 1e-12f) return;
+			r.transform.position += push;
+			Vector3 normal = push.normalized;
+			float into = Vector3.Dot(r.velocity, normal);
+			if (into < 0f) r.velocity -= normal * into;
 		}
 
 		static void Notify(Collider a, Collider b, string phase)

@@ -12,7 +12,7 @@ public class Skidmark : MonoBehaviour {
 	}
 	
 	public IEnumerator DetachParentAfter(float time) {
-		CoroutineHelper.Wait(time);
+		yield return CoroutineHelper.Wait(time);
 		transform.parent = null;
 		
 		StartCoroutine(FadeOut(lifeTime));
@@ -21,7 +21,7 @@ public class Skidmark : MonoBehaviour {
 	}
 	
 	public IEnumerator FadeOut(float delay) {
-		CoroutineHelper.Wait(delay);
+		yield return CoroutineHelper.Wait(delay);
 		while(this.renderer.material.color.a > 0) {
 			Color newColor = renderer.material.color;
 			newColor.a -= 0.01f;

@@ -151,7 +151,7 @@ public class MusicPlayer : MonoBehaviour
 	private void StartBirdSounds()
 	{
 		AudioSource sound = SoundManager.PlayWithInspectorVolume("birds", "PandaOnBikeSounds");
-		Invoke("StartBirdSounds", sound.clip.length + Mathf2.BetterRandomInt(3, 7));
+		Invoke("StartBirdSounds", (sound != null ? sound.clip.length : 0f) + Mathf2.BetterRandomInt(3, 7));
 	}
 
 	private void StopBirdSounds()

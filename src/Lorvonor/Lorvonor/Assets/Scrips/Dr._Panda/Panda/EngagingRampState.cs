@@ -14,6 +14,7 @@ public class EngagingRampState : PandaState {
 		EnterState = EnterEngagingRampState;
 
 		DoOnTriggerEnter = OnTriggerEnterStandard;
+		DoOnCollisionEnter = OnCollisionEnter;
 
 	}
 
