@@ -65,12 +65,13 @@ namespace Host.Scenes
 				"renderersToHide", new[] { lampRenderer });
 
 			StampBoard(toto, lampRenderer);
+			PostcardScenes.Build();
 
 			SceneKit.Add<SceneStepManager>(SceneKit.Object("SceneStepManager"), "sceneToStartWith", counterScene);
 		}
 
 		/// A station's placeholder camera: SceneCamera turns it off, the Main Camera takes its place.
-		static Camera Station(string name, Vector3 position, Vector3 lookAt, float fieldOfView)
+		internal static Camera Station(string name, Vector3 position, Vector3 lookAt, float fieldOfView)
 		{
 			GameObject go = SceneKit.Object(name, null, position);
 			go.transform.LookAt(lookAt);
@@ -257,7 +258,7 @@ namespace Host.Scenes
 				"mipmapHelper", boardMipmap);
 		}
 
-		static MipmapHelper Textured(GameObject go)
+		internal static MipmapHelper Textured(GameObject go)
 		{
 			go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { mainTexture = new Texture2D(16, 16) };
 			return SceneKit.Add<MipmapHelper>(go);

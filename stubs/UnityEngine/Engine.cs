@@ -77,7 +77,7 @@ namespace UnityEngine
 			if (go != null)
 			{
 				go.keepOnLoad = true;
-				objects.Remove(go);
+				foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) objects.Remove(t.gameObject);
 			}
 			resources[path] = asset;
 		}

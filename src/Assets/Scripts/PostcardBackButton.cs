@@ -24,13 +24,13 @@ public class PostcardBackButton : MonoBehaviour {
 		}
 		else
 		{
-			Destroy(postcardBackButton);
+			Destroy(this);
 		}
 	}
 	
 	void OnDestroy()
 	{
-		if (postcardBackButton != this)
+		if (postcardBackButton == this)
 		{
 			postcardBackButton = null;
 		}

@@ -25,14 +25,14 @@ public class PostcardHolderManager : MonoBehaviour {
 		}
 		else
 		{
-			Destroy(postcardHolderManager);
+			Destroy(this);
 		}
 		shelfRotation = GetComponentInChildren<DragRotation>();
 	}
 	
 	void OnDestroy()
 	{
-		if (postcardHolderManager != this)
+		if (postcardHolderManager == this)
 		{
 			postcardHolderManager = null;
 		}

@@ -22,13 +22,13 @@ public class PostcardNextButton : MonoBehaviour {
 		}
 		else
 		{
-			Destroy(postcardNextButton);
+			Destroy(this);
 		}
 	}
 	
 	void OnDestroy()
 	{
-		if (postcardNextButton != this)
+		if (postcardNextButton == this)
 		{
 			postcardNextButton = null;
 		}

@@ -63,7 +63,7 @@ public class MinigamesManager : MonoBehaviour
             else
             {
                 PostcardModel postcardModel = deliverableOnScale.GetComponent<PostcardModel>();
-                postcardInCreation.AttachPostcardModel(postcardModel);
+                postcardModel.postcard.AttachPostcardModel(postcardModel);
             }
             deliverableOnScale = null;
         }

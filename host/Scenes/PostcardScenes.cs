@@ -1,0 +1,103 @@
+using UnityEngine;
+
+namespace Host.Scenes
+{
+	/// The postcard minigame of the post office level: the rotating rack of postcards (PostcardScene), the fade
+	/// screen, and the postcard prefabs of the mail factory, each with a card whose texture can be read and drawn on.
+	public static class PostcardScenes
+	{
+		static readonly string[] Sounds = { "PapercardIn", "PapercardOut" };
+
+		/// The postcard types on the rack, one holder each: four around the rack, two rows.
+		const int Cards = 8;
+
+		public static void Build()
+		{
+			SceneKit.SoundSet("PostcardSounds", "PostcardSounds", true, 1f, Sounds);
+			Postcard[] prefabs = new Postcard[Cards];
+			for (int i = 0; i < Cards; i++) prefabs[i] = PostcardPrefab((PostcardType)i);
+			SceneKit.Set(Object.FindObjectOfType<PostcardGenerator>(), "postcardPrefabs", prefabs);
+
+			FadeScreen fade = Fade();
+			Rack(fade);
+		}
+
+		/// The fade screen: its camera draws the black screen while on; its clip darkens for one second (then sends
+		/// OnEnterAnimationEvent) and clears the next (then OnExitAnimationEvent).
+		static FadeScreen Fade()
+		{
+			GameObject go = SceneKit.Object("FadeScreen");
+			Camera camera = SceneKit.Object("FadeCamera", go.transform).AddComponent<Camera>();
+			camera.cullingMask = 0;
+			camera.depth = 2f;
+			Animation animation = go.AddComponent<Animation>();
+			animation.AddClip(new AnimationClip("Fade", 2f, WrapMode.Once,
+				new AnimationEvent(1f, "OnEnterAnimationEvent"), new AnimationEvent(2f, "OnExitAnimationEvent")), "Fade");
+			return go.AddComponent<FadeScreen>();
+		}
+
+		/// The rack: a shelf turning about its upright axis, the holders around it (each with its postcard), a board
+		/// behind it that takes the drags, and the point in front of the camera where a chosen card shows.
+		static void Rack(FadeScreen fade)
+		{
+			GameObject scene = SceneKit.Object("PostcardRackScene", null, new Vector3(12f, 1.5f, 3f));
+			GameObject manager = SceneKit.Object("PostcardHolderManager", scene.transform);
+			GameObject shelf = SceneKit.Object("PostcardShelf", manager.transform);
+			PostcardShelf postcardShelf = SceneKit.Add<PostcardShelf>(shelf);
+			SceneKit.Add<DragRotation>(shelf, "axisPoint", shelf.transform);
+
+			GameObject back = SceneKit.Object("PostcardRackBack", scene.transform, new Vector3(0f, 0f, 0.8f));
+			SceneKit.Add<UnityInputDetectorBehaviour>(back);
+			SceneKit.Box(back, new Vector3(2.4f, 2f, 0.05f));
+			DragDetector dragDetector = SceneKit.Add<DragDetector>(back, "shelf", postcardShelf);
+
+			for (int i = 0; i < Cards; i++)
+			{
+				float angle = 90f * (i % 4);
+				GameObject holder = SceneKit.Object("PostcardHolder" + (i + 1), shelf.transform, new Vector3(
+					0.5f * Mathf.Sin(angle * Mathf.Deg2Rad), i < 4 ? 0.25f : -0.25f, -0.5f * Mathf.Cos(angle * Mathf.Deg2Rad)));
+				holder.transform.localEulerAngles = new Vector3(0f, -angle, 0f);
+				SceneKit.Box(holder, new Vector3(0.3f, 0.4f, 0.02f));
+				SceneKit.Add<UnityInputDetectorBehaviour>(holder);
+				SceneKit.Add<PostcardHolder>(holder, "postcardType", (PostcardType)i);
+				SceneKit.Add<SelectDetector>(holder, "dragDetector", dragDetector);
+				SceneKit.Add<Postcard>(SceneKit.Object("Card", holder.transform), "postcardType", (PostcardType)i);
+			}
+
+			GameObject showPoint = SceneKit.Object("ShowPostcardPoint", null, new Vector3(12f, 1.5f, 1.8f));
+			SceneKit.Add<PostcardHolderManager>(manager, "showPostcardPoint", showPoint.transform);
+			SceneKit.Add<global::PostcardScene>(scene,
+				"sceneCamera", PostofficeScene.Station("PostcardRackCamera", new Vector3(12f, 1.5f, 0f), scene.transform.position, 40f),
+				"fadeScreen", fade,
+				"mipmapHelper", PostofficeScene.Textured(SceneKit.Object("RackPanel", scene.transform, new Vector3(0f, -0.9f, 0f))));
+		}
+
+		/// A postcard of the mail factory, kept out of the scene: the card (its texture, its collider spanning the
+		/// texture from PaintingOrigin to PaintingTop, its stamp with the animals' sprites) under the postcard.
+		static Postcard PostcardPrefab(PostcardType type)
+		{
+			GameObject go = SceneKit.Object("Postcard_" + type);
+			GameObject card = SceneKit.Object("Card", go.transform);
+			Texture2D texture = new Texture2D(64, 48);
+			Color32[] paper = new Color32[64 * 48];
+			for (int i = 0; i < paper.Length; i++) paper[i] = new Color32(250, 240, 220, 255);
+			texture.SetPixels32(paper);
+			card.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { mainTexture = texture };
+			SceneKit.Box(card, new Vector3(0.8f, 0.6f, 0.01f));
+			SceneKit.Object("PaintingOrigin", card.transform, new Vector3(-0.4f, -0.3f, 0f));
+			SceneKit.Object("PaintingTop", card.transform, new Vector3(0.4f, 0.3f, 0f));
+
+			GameObject stamp = SceneKit.Object("CardStamp", card.transform, new Vector3(0.3f, 0.2f, -0.01f));
+			GameObject sprite = SceneKit.Object("CardStampSprite", stamp.transform);
+			sprite.AddComponent<MeshRenderer>();
+			string[] animals = System.Enum.GetNames(typeof(AnimalType));
+			for (int i = 0; i < animals.Length; i++) animals[i] = animals[i].ToLower();
+			SceneKit.Add<tk2dSprite>(sprite, "collection", SceneKit.Add<tk2dSpriteCollectionData>(sprite, "spriteNames", animals));
+			SceneKit.Add<PostcardModel>(card, "stamp", SceneKit.Add<Stamp>(stamp));
+
+			Postcard postcard = SceneKit.Add<Postcard>(go, "postcardType", type);
+			Engine.RegisterResource("Postcards/" + type, go);
+			return postcard;
+		}
+	}
+}
