@@ -66,6 +66,7 @@ namespace Host.Scenes
 
 			StampBoard(toto, lampRenderer);
 			PostcardScenes.Build();
+			ParcelScenes.Build(mailFactory, toto, scale, panda);
 
 			SceneKit.Add<SceneStepManager>(SceneKit.Object("SceneStepManager"), "sceneToStartWith", counterScene);
 		}
@@ -82,7 +83,7 @@ namespace Host.Scenes
 		}
 
 		/// A LeanTween path of one curve: start, end control, start control, end.
-		static LeanTweenPath Path(string name, params Vector3[] points)
+		internal static LeanTweenPath Path(string name, params Vector3[] points)
 		{
 			LeanTweenPath path = SceneKit.Object(name).AddComponent<LeanTweenPath>();
 			path.vec3 = points;
