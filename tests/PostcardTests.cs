@@ -26,6 +26,31 @@ public class PostcardTests
 			.OrderBy(g => Vector3.Distance(g.transform.position, Camera.main.transform.position)).First().name;
 	}
 
+	/// At the drawing table with the first card of the rack, the tools in view.
+	static Player AtTable()
+	{
+		Player player = AtRack();
+		player.Run("tap PostcardHolder1");
+		player.Wait(4.5f);
+		return player;
+	}
+
+	static readonly Color32 Paper = new Color32(250, 240, 220, 255);
+	static readonly Color32 Red = new Color32(220, 30, 30, 255);
+
+	/// A pixel of the card's texture (64 x 48 texels over the card).
+	static Color32 Pixel(int x, int y)
+	{
+		return ((Texture2D)Player.Find("PostcardModel").GetComponent<Renderer>().material.mainTexture).GetPixel(x, y);
+	}
+
+	/// A red stroke from the middle of the card, 100 pixels to the right (texels 32 to about 55 of row 24).
+	static void RedStroke(Player player)
+	{
+		player.Run("tap Crayon0");
+		player.Run("drag PostcardModel 100 0 0.5");
+	}
+
 	static PostcardHolder Selected()
 	{
 		return PostcardHolderManager.postcardHolderManager.GetPostcardHolderSelected;
@@ -53,6 +78,8 @@ public class PostcardTests
 
 		player.Wait(2f);
 		Assert.Contains(Engine.Lines, l => l.EndsWith("anim: FadeScreen Fade"));
+		Assert.IsType<DrawPostcardScene>(SceneStepManager.sceneStepManager.currentScene);
+		Assert.Equal(Player.Find("DrawTableCamera").transform.position, Camera.main.transform.position);
 		Assert.Equal(holder.transform.parent, shelf);
 	}
 
@@ -71,5 +98,86 @@ public class PostcardTests
 		player.Run("tap " + front);
 		Assert.Equal(front, Selected().name);
 		Assert.Equal(0f, Quaternion.Angle(still, shelf.rotation), 2);
+	}
+
+	[Fact]
+	public void J24_ACrayonDrawsOnTheCardAndNextTakesThePostcardToTheScale()
+	{
+		Player player = AtTable();
+		Assert.False(Player.Find("Next").activeSelf);
+		RedStroke(player);
+		Assert.Equal(Red, Pixel(45, 24));
+		Assert.True(Player.Find("Next").activeSelf);
+
+		Postcard postcard = Player.Find("PostcardModel").GetComponent<PostcardModel>().postcard;
+		player.Run("tap Next");
+		player.Wait(2.5f);
+		Assert.Same(postcard, MinigamesManager.minigamesManager.postcardInCreation);
+		Assert.Equal(AnimalType.Bear, postcard.addressee);
+		Assert.Null(postcard.GetComponentInChildren<PostcardCanvas>());
+		Assert.Equal(Red, Pixel(45, 24));
+		Assert.IsType<ParcelSceneStickStamp>(SceneStepManager.sceneStepManager.currentScene);
+	}
+
+	[Fact]
+	public void TheCrayonPaintsItsPatternAlongTheStrokeOnly()
+	{
+		Player player = AtTable();
+		RedStroke(player);
+		Assert.Equal(Red, Pixel(33, 24));
+		Assert.Equal(Red, Pixel(54, 26));
+		Assert.Equal(Paper, Pixel(45, 28));
+		Assert.Equal(Paper, Pixel(28, 24));
+	}
+
+	[Fact]
+	public void TheEraserBringsBackTheCardAsItWasWhereItPasses()
+	{
+		Player player = AtTable();
+		RedStroke(player);
+		player.Run("tap PostcardEraser");
+		player.Run("drag PostcardModel 50 0 0.3");
+		Assert.Equal(Paper, Pixel(40, 24));
+		Assert.Equal(Paper, Pixel(32, 24));
+		Assert.Equal(Red, Pixel(52, 24));
+	}
+
+	[Fact]
+	public void ASignetLetGoOverTheCardPrintsItsImageThere()
+	{
+		Player player = AtTable();
+		Transform signet = Player.Find("SignetSun").transform;
+		Vector3 home = signet.position;
+		player.Run("press SignetSun");
+		player.Run("move 600 420");
+		player.Run("release");
+		Color32 sun = new Color32(240, 180, 20, 255);
+		Assert.Equal(sun, Pixel(52, 32));
+		Assert.Equal(Paper, Pixel(32, 24));
+		player.Wait(1f);
+		Assert.Equal(home, signet.position);
+	}
+
+	[Fact]
+	public void J25_TheStampLickedByTotoGoesOnThePostcardWhichGoesIntoTheBag()
+	{
+		Player player = AtTable();
+		RedStroke(player);
+		player.Run("tap Next");
+		player.Wait(4f);
+		Postcard postcard = MinigamesManager.minigamesManager.postcardInCreation;
+		Assert.Equal(Player.Find("ScaleTop").transform, postcard.postcardModel.transform.parent);
+
+		player.Run("press StampToStick");
+		player.Run("move 600 300");
+		player.Run("press TotoMouth");
+		player.Wait(1f);
+		player.Run("release");
+		player.Wait(4f);
+		Assert.Same(postcard, Bag.bag.GetDeliverableFor(AnimalType.Bear));
+		Assert.Equal(Bag.bag.transform, postcard.transform.parent);
+		Assert.True(Player.Find("CardStampSprite").GetComponent<Renderer>().enabled);
+		Assert.Equal(AnimalType.Bear, postcard.postcardModel.stamp.animalType);
+		Assert.IsType<PostofficeScene>(SceneStepManager.sceneStepManager.currentScene);
 	}
 }

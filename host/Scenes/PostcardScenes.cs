@@ -6,7 +6,14 @@ namespace Host.Scenes
 	/// screen, and the postcard prefabs of the mail factory, each with a card whose texture can be read and drawn on.
 	public static class PostcardScenes
 	{
-		static readonly string[] Sounds = { "PapercardIn", "PapercardOut" };
+		static readonly string[] Sounds =
+		{
+			"PapercardIn", "PapercardOut", "SelectPen", "Eraser", "StampOnDraw", "penAppear0", "penAppear1", "penAppear2",
+			"penAppear3", "penAppear4", "penAppear5", "penAppear6", "penAppear7", "penAppear8"
+		};
+
+		/// The layer of the drawing tools, drawn by the toolset's camera.
+		const int ToolLayer = 8;
 
 		/// The postcard types on the rack, one holder each: four around the rack, two rows.
 		const int Cards = 8;
@@ -20,6 +27,7 @@ namespace Host.Scenes
 
 			FadeScreen fade = Fade();
 			Rack(fade);
+			Table(fade);
 		}
 
 		/// The fade screen: its camera draws the black screen while on; its clip darkens for one second (then sends
@@ -72,12 +80,90 @@ namespace Host.Scenes
 				"mipmapHelper", PostofficeScene.Textured(SceneKit.Object("RackPanel", scene.transform, new Vector3(0f, -0.9f, 0f))));
 		}
 
+		/// The drawing table: the place where the card lies (its area takes the signets), the table's cameras, and the
+		/// toolset with its camera: crayons hidden left of the view, the eraser above it, the signets right of it.
+		static void Table(FadeScreen fade)
+		{
+			Vector3 table = new Vector3(20f, 1f, 3f);
+			GameObject placeHolder = SceneKit.Object("PostcardPlaceHolder", null, table);
+			SceneKit.Box(placeHolder, new Vector3(1.6f, 1.2f, 0.01f)).center = new Vector3(0f, 0f, 0.05f);
+			SceneKit.Add<DrawAreaCollider>(placeHolder);
+
+			GameObject toolset = SceneKit.Object("DrawPostcardToolset", null, new Vector3(20f, 1f, 0f));
+			Camera toolCamera = toolset.AddComponent<Camera>();
+			toolCamera.cullingMask = 1 << ToolLayer;
+			toolCamera.depth = 0.5f;
+			toolCamera.fieldOfView = 40f;
+			toolCamera.enabled = false;
+			Color32[] colours = { new Color32(220, 30, 30, 255), new Color32(30, 160, 40, 255), new Color32(30, 60, 220, 255) };
+			for (int i = 0; i < colours.Length; i++)
+			{
+				Tool("Crayon" + i, toolset.transform, new Vector3(-1.4f, 0.4f - 0.25f * i, 2.5f), new Vector3(0.3f, 0.06f, 0.06f), "pattern", Brush(5, colours[i]));
+			}
+			GameObject eraser = Tool("PostcardEraser", toolset.transform, new Vector3(1f, 1.3f, 2.5f), new Vector3(0.2f, 0.12f, 0.1f), "pattern", Brush(7, Color.white), "isEraser", true);
+			eraser.AddComponent<Animation>().AddClip(new AnimationClip("EraserRub", 0.5f), "EraserRub");
+
+			GameObject surface = SceneKit.Object("SignetDragSurface", toolset.transform, new Vector3(0f, 0f, 2.6f));
+			BoxCollider dragSurface = SceneKit.Box(surface, new Vector3(3f, 2.2f, 0.01f));
+			dragSurface.enabled = false;
+			PostcardSignet[] signets =
+			{
+				Signet("SignetSun", toolset.transform, -0.2f, Brush(9, new Color32(240, 180, 20, 255)), toolCamera, dragSurface),
+				Signet("SignetSea", toolset.transform, -0.55f, Brush(13, new Color32(20, 90, 200, 255)), toolCamera, dragSurface)
+			};
+			SceneKit.Add<DrawPostcardToolset>(toolset, "signets", signets);
+
+			GameObject tableView = SceneKit.Object("TableCamera", null, new Vector3(20f, 1f, 0f));
+			Camera tableCamera = tableView.AddComponent<Camera>();
+			tableCamera.enabled = false;
+			SceneKit.Add<DrawPostcardScene>(SceneKit.Object("DrawPostcardScene"),
+				"sceneCamera", PostofficeScene.Station("DrawTableCamera", new Vector3(20f, 1f, 0f), table, 40f),
+				"tableCamera", tableCamera,
+				"cameraTransition", PostofficeScene.Station("DrawTableLeaveCamera", new Vector3(20f, 1f, -0.5f), new Vector3(20f, 1f, 3f), 40f),
+				"placeHolder", placeHolder.transform,
+				"fadeScreen", fade);
+		}
+
+		/// A drawing tool of the toolset (a crayon, the eraser): a button on the tools' layer.
+		static GameObject Tool(string name, Transform toolset, Vector3 localPosition, Vector3 size, params object[] fields)
+		{
+			GameObject go = SceneKit.Object(name, toolset, localPosition);
+			go.layer = ToolLayer;
+			SceneKit.Box(go, size);
+			SceneKit.Add<DrawPostcardButton>(go, fields);
+			return go;
+		}
+
+		/// A signet, hidden right of the view: dragged on the drag surface, it prints its image where it is let go on the card.
+		static PostcardSignet Signet(string name, Transform toolset, float y, Texture2D image, Camera toolCamera, Collider dragSurface)
+		{
+			GameObject go = SceneKit.Object(name, toolset, new Vector3(1.9f, y, 2.5f));
+			go.layer = ToolLayer;
+			SceneKit.Box(go, new Vector3(0.2f, 0.2f, 0.1f));
+			SceneKit.Add<UnityInputDetectorBehaviour>(go);
+			SceneKit.Add<Drag>(go, "colliders", new System.Collections.Generic.List<Collider> { dragSurface });
+			return SceneKit.Add<PostcardSignet>(go, "stamp", image, "drawingCamera", toolCamera, "tableCamera", toolCamera);
+		}
+
+		/// A round brush or image of a colour, transparent around the disc.
+		static Texture2D Brush(int size, Color32 colour)
+		{
+			Texture2D brush = new Texture2D(size, size);
+			Color32[] pixels = new Color32[size * size];
+			float r = size / 2f;
+			for (int y = 0; y < size; y++)
+				for (int x = 0; x < size; x++)
+					if ((x + 0.5f - r) * (x + 0.5f - r) + (y + 0.5f - r) * (y + 0.5f - r) <= r * r) pixels[y * size + x] = colour;
+			brush.SetPixels32(pixels);
+			return brush;
+		}
+
 		/// A postcard of the mail factory, kept out of the scene: the card (its texture, its collider spanning the
 		/// texture from PaintingOrigin to PaintingTop, its stamp with the animals' sprites) under the postcard.
 		static Postcard PostcardPrefab(PostcardType type)
 		{
 			GameObject go = SceneKit.Object("Postcard_" + type);
-			GameObject card = SceneKit.Object("Card", go.transform);
+			GameObject card = SceneKit.Object("PostcardModel", go.transform);
 			Texture2D texture = new Texture2D(64, 48);
 			Color32[] paper = new Color32[64 * 48];
 			for (int i = 0; i < paper.Length; i++) paper[i] = new Color32(250, 240, 220, 255);

@@ -53,6 +53,7 @@ public class DrawPostcardScene : IPostmanScene
 		CreatePostcardOnTable();
 
 		DrawPostcardToolset.drawPostcardToolset.StartSignetSlideInCoroutine();
+		DrawPostcardToolset.drawPostcardToolset.StartCrayonSlideInCoroutine();
 		StartCoroutine(StartPenEnteringSounds());
 
 		postcardCanvas = postcard.AddPaintingComponent();

@@ -13,6 +13,7 @@ public class Postcard : IDeliverable
 
     public PostcardModel postcardModel { get; private set; }
 
+    private PostcardCanvas canvas;
     private Vector3 offTablePosition;
 
     void Awake()
@@ -62,5 +63,26 @@ public class Postcard : IDeliverable
         LeanTweenParams tweenParams = new LeanTweenParams();
         tweenParams.easeType = LeanTweenType.easeOutQuad;
         LeanTween.moveLocal(gameObject, localPosition, 0.5f, tweenParams.ToHash());
+    }
+
+    /// <summary>
+    /// The card can be painted on: a PostcardCanvas on the model.
+    /// </summary>
+    public PostcardCanvas AddPaintingComponent()
+    {
+        canvas = postcardModel.gameObject.AddComponent<PostcardCanvas>();
+        return canvas;
+    }
+
+    /// <summary>
+    /// Painting ends; the drawing stays on the card's texture.
+    /// </summary>
+    public void DestroyPaintingComponent()
+    {
+        if (canvas != null)
+        {
+            canvas.Dispose();
+            canvas = null;
+        }
     }
 }
