@@ -65,6 +65,7 @@ namespace Host.Scenes
 				"renderersToHide", new[] { lampRenderer });
 
 			StampBoard(toto, lampRenderer);
+			PostcardScenes.Build();
 			ParcelScenes.Build(mailFactory, toto, scale, panda);
 
 			SceneKit.Add<SceneStepManager>(SceneKit.Object("SceneStepManager"), "sceneToStartWith", counterScene);
@@ -258,7 +259,7 @@ namespace Host.Scenes
 				"mipmapHelper", boardMipmap);
 		}
 
-		static MipmapHelper Textured(GameObject go)
+		internal static MipmapHelper Textured(GameObject go)
 		{
 			go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { mainTexture = new Texture2D(16, 16) };
 			return SceneKit.Add<MipmapHelper>(go);
