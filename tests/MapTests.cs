@@ -25,6 +25,7 @@ public class MapTests
 	{
 		Panda.position = new Vector3(x, 0.5f, z);
 		Panda.rotation = Quaternion.identity;
+		Panda.GetComponent<Rigidbody>().velocity = Vector3.zero;
 	}
 
 	/// Holds a touch on the ground at a world point (seen from where the camera is now).
@@ -32,6 +33,13 @@ public class MapTests
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
 		player.Press(new Vector2(p.x, p.y));
+	}
+
+	/// Keeps the finger on a world point as the camera moves (a frame), pressing first when not held.
+	static void Aim(Player player, float x, float z)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
+		if (Input.GetMouseButton(0)) player.Move(new Vector2(p.x, p.y)); else player.Press(new Vector2(p.x, p.y));
 	}
 
 	static int Count(string line)
@@ -68,5 +76,189 @@ public class MapTests
 
 		Assert.True(Speed < 0.1f);
 		Assert.Equal(Vector3.up * 0.5f, Panda.position);
+	}
+
+	/// Rides from a place on the ground toward a point ahead (a lane of the map) for some seconds.
+	static void Ride(Player player, float x, float z, float toZ, float seconds)
+	{
+		Place(x, z);
+		player.Frame();
+		Hold(player, x, toZ);
+		player.Wait(seconds);
+	}
+
+	[Fact]
+	public void J33_RidingIntoWaterChangesTheRidingSoundAndAHardTurnAtSpeedSkids()
+	{
+		Player player = Map();
+		Ride(player, 45f, -5f, 20f, 2f);
+		Assert.Equal(GroundTypeEnum.Water, ScooterGroundReader.groundRayHitData.groundType);
+		Assert.Equal(1, Count("play enterWater enterWater"));
+		Assert.Equal(1, Count("play riding_water riding_water loop"));
+		Assert.True(Count("stop riding_grass riding_grass") >= 1);
+		player.Release();
+
+		Ride(player, -60f, 0f, 30f, 2.5f);
+		Hold(player, -54f, Panda.position.z - 12f);
+		player.Wait(1.5f);
+		Assert.Contains(Engine.Lines, l => l.Contains("play bike_brake"));
+		Assert.Contains(Engine.Objects, o => o.name == "SkidmarkGrass" && o.GetComponent<Skidmark>() != null);
+	}
+
+	[Fact]
+	public void J34_RidingStraightIntoTheRockBouncesBackAndIntoTheTreeDropsItsItem()
+	{
+		Player player = Map();
+		Ride(player, 0f, 0f, 30f, 2.5f);
+		Assert.IsType<SmashingObstacleState>(State);
+		Assert.Equal(1, Count("play hit_stone hit_stone"));
+		Assert.Equal("bump", Player.Find("PandaModel").GetComponent<Animator>().CurrentStateName(2));
+		Assert.True(PandaPhysicManager.pandaPhysicManager.GetScooterVelocity().z < -3f);
+		Assert.NotEqual(Quaternion.identity, Player.Find("Rock").transform.rotation);
+		player.Wait(1f);
+		Assert.IsType<DrivingState>(State);
+		player.Release();
+
+		Ride(player, -20f, 0f, 30f, 2.5f);
+		Assert.IsType<HitTreeState>(State);
+		Assert.Equal(1, Count("play hit_tree hit_tree"));
+		GameObject apple = Engine.Objects.Single(o => o.name == "Apple(Clone)");
+		Assert.True(apple.activeSelf && apple.transform.position.y > 2f);
+		player.Wait(1f);
+		Assert.IsType<DrivingState>(State);
+	}
+
+	[Fact]
+	public void TooSlowIntoTheRockStopsWithoutBouncing()
+	{
+		Player player = Map();
+		Ride(player, 0f, 13.7f, 30f, 1f);
+		Assert.IsNotType<SmashingObstacleState>(State);
+		Assert.Equal(0, Count("play hit_stone hit_stone"));
+		Assert.InRange(Panda.position.z, 13.9f, 14.01f);
+	}
+
+	[Fact]
+	public void J35_TheRampGivesAJumpWithATrickAndALanding()
+	{
+		Player player = Map();
+		Ride(player, 20f, 0f, 40f, 1.2f);
+		float top = 0f;
+		for (int i = 0; i < 150 && !(State is DrivingState && Count("play landing landing") == 1); i++)
+		{
+			player.Frame();
+			top = Mathf.Max(top, Panda.position.y);
+		}
+		Assert.Equal(1, Count("play jump jump"));
+		Assert.Equal(1, Engine.Lines.Count(l => l.Contains("play pandaTrick0")));
+		Assert.Contains(Engine.Lines, l => l.EndsWith("anim: PandaModel prepare_jump"));
+		Assert.Contains(Engine.Lines, l => l.EndsWith("anim: PandaModel jump") || l.Contains("anim: PandaModel trick_"));
+		Assert.IsType<DrivingState>(State);
+		Assert.True(top > 2f);
+		Assert.True(Panda.position.z > 20f);
+		Assert.True(ZenleTixPostman.zenleTixPostman.groundJumpParticle.isPlaying);
+	}
+
+	[Fact]
+	public void TheRampIsLeftAfter07SecondsWhenItsTopIsNotReached()
+	{
+		Player player = Map();
+		Player.Find("RampTop").SetActive(false);
+		Ride(player, 20f, 0f, 40f, 0.5f);
+		while (!(State is EngagingRampState)) player.Frame();
+		player.Wait(0.65f);
+		Assert.IsType<EngagingRampState>(State);
+		player.Wait(0.1f);
+		Assert.IsType<DrivingState>(State);
+		Assert.DoesNotContain(Engine.Lines, l => l.Contains("pandaTrick"));
+	}
+
+	[Fact]
+	public void J36_RidingThroughTheBerryBushDropsBerries()
+	{
+		Player player = Map();
+		Rigidbody berry = Player.Find("Berry0").GetComponent<Rigidbody>();
+		Assert.True(berry.isKinematic);
+		Ride(player, -10f, 0f, 30f, 2.5f);
+		Assert.Equal(1, Count("play riding_in_bush riding_in_bush"));
+		Assert.False(berry.isKinematic);
+		Assert.True(berry.transform.position.y < 1f);
+	}
+
+	[Fact]
+	public void OffTheGroundTooLongUnblocksTheStoppedPandaAndResetsTheMovingOne()
+	{
+		Player player = Map();
+		Panda.position = new Vector3(0f, 2f, 15f);
+		player.Wait(3.5f);
+		Assert.Equal(15f, Panda.position.z, 2);
+		player.Wait(1f);
+		Assert.True(Panda.position.z > 15.5f);
+
+		Panda.position = new Vector3(60f, 200f, 60f);
+		player.Wait(4.1f);
+		Assert.InRange((Player.Find("ResetPoint").transform.position - Panda.position).magnitude, 0f, 1f);
+	}
+
+	[Fact]
+	public void J38_StoppingAtTheEntranceAfterLeavingThePostOfficeAreaLoadsThePostOffice()
+	{
+		Player player = Map();
+		Ride(player, 0f, -9f, -20f, 0.5f);
+		player.Release();
+		player.Wait(2f);
+		Assert.IsType<IdleState>(State);
+		Assert.Equal("map", Engine.LoadedLevelName);
+
+		Ride(player, 10f, 0f, 30f, 1.5f);
+		Assert.True(IdleState.hasExitPostofficeArea);
+		while (Panda.position.z > -5f) Aim(player, 0f, -10f);
+		player.Release();
+		player.Wait(3f);
+		Assert.Equal("postoffice", Engine.LoadedLevelName);
+	}
+
+	[Fact]
+	public void J41_TheCameraFollowsThePandaAndLeansTowardTheTouch()
+	{
+		Player player = Map();
+		Transform camera = Camera.main.transform;
+		Vector3 offset = camera.position - Panda.position;
+		Assert.Equal(20f, Camera.main.fieldOfView);
+		Ride(player, 0f, 0f, 10f, 1f);
+		Hold(player, 30f, Panda.position.z);
+		player.Wait(1f);
+		Assert.True(camera.localPosition.x > 1f);
+		player.Release();
+		player.Wait(4f);
+		Assert.True(Panda.position.magnitude > 5f);
+		Assert.InRange((offset - (camera.position - Panda.position)).magnitude, 0f, 0.05f);
+	}
+
+	[Fact]
+	public void J48_TheHudShowsWhoHasMailSelectsAHeadAndGoesToThePostOffice()
+	{
+		Player player = Map();
+		Postcard card = new GameObject("Card").AddComponent<Postcard>();
+		card.addressee = AnimalType.Dog;
+		Bag.bag.AddDeliverable(card);
+		InGameUIMap.inGameUIMap.UpdateHeadPanelUI();
+		player.Frame();
+		Assert.True(Player.Find("DogHead").activeSelf);
+		Assert.False(Player.Find("CatHead").activeSelf);
+
+		ButtonBase touched = null;
+		InGameUIMap.inGameUIMap.OnButtonTouched += b => touched = b;
+		player.Run("tap DogHead");
+		Assert.True(Player.Find("DogHead").GetComponent<AnimalHeadButton>().selected);
+		Assert.Equal(AnimalType.Dog, ((AnimalHeadButton)touched).GetAnimalType());
+
+		InGameUIMap.inGameUIMap.ShowBackPostOfficeHint();
+		player.Frame();
+		Assert.Contains(Engine.Lines, l => l.EndsWith("anim: ToPostOffice Hint"));
+		InGameUIMap.inGameUIMap.ListenToBackButton(UIButtonType.ToPostOffice);
+		player.Run("key Escape");
+		player.Wait(0.5f);
+		Assert.Equal("postoffice", Engine.LoadedLevelName);
 	}
 }

@@ -36,7 +36,7 @@ namespace Host.Scenes
 			PhysicMaterial normal = new PhysicMaterial { name = "PandaNormal" }, landing = new PhysicMaterial { name = "PandaLanding", bounciness = 0f, dynamicFriction = 0f };
 			SceneKit.Add<PandaAnimationManager>(panda);
 			SceneKit.Add<ScooterGroundReader>(panda, "frontWheel", frontWheel, "backWheel", backWheel, "raycastLayer", (LayerMask)groundMask, "verticalAngleSpeed", 10f, "maxGroundDistance", 0.1f);
-			SceneKit.Add<ScooterTurning>(panda, "scooterBody", t);
+			SceneKit.Add<ScooterTurning>(panda, "scooterBody", t, "lowSpeedTurningSmooth", 1f, "highSpeedTurningSmooth", 1.5f);
 			SceneKit.Add<ScooterVelocity>(panda, "acceleration", 1f, "breakSmooth", 3f);
 			panda.AddComponent<ScooterHandlebarControl>();
 			SceneKit.Add<ScooterInclinationControl>(panda, "returnSmooth", 3f);
