@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// Something on the map that is switched on while the panda is within its range and off when the panda leaves it.
@@ -10,23 +9,23 @@ public class ActivableObject : MonoBehaviour
 
 	protected bool activated;
 
+	bool watching;
+
 	protected virtual void Start()
 	{
-		StartCoroutine(WatchPandaDistance());
+		watching = true;
 	}
 
-	IEnumerator WatchPandaDistance()
+	// Checked each frame in LateUpdate, not in a coroutine or Invoke: subclasses stop all of theirs (StopAllCoroutines, CancelInvoke)
+	void LateUpdate()
 	{
-		while (true) {
-			if (ZenleTixPostman.zenleTixPostman != null) {
-				bool near = Vector3.Distance(transform.position, ZenleTixPostman.zenleTixPostman.pandaPosition.position) <= activationDistance;
-				if (near && !activated)
-					ActivateObject();
-				else if (!near && activated)
-					DeactivateObject();
-			}
-			yield return null;
-		}
+		if (!watching || ZenleTixPostman.zenleTixPostman == null)
+			return;
+		bool near = Vector3.Distance(transform.position, ZenleTixPostman.zenleTixPostman.pandaPosition.position) <= activationDistance;
+		if (near && !activated)
+			ActivateObject();
+		else if (!near && activated)
+			DeactivateObject();
 	}
 
 	public virtual void ActivateObject()

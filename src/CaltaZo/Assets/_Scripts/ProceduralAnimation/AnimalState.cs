@@ -47,6 +47,7 @@ public class AnimalState : MonoBehaviour
 	public virtual void InterruptState()
 	{
 		StopAllCoroutines();
+		CancelInvoke();
 	}
 
 	public virtual void PauseAnimations()
