@@ -69,5 +69,52 @@ namespace Host
 			for (int i = 0; i < points.Length; i++) pts[i] = SceneKit.Object(name + i, go.transform, points[i]).transform;
 			return SceneKit.Add<LeanTweenPath>(go, "pts", pts);
 		}
+	
+
+		/// An Animator on `on` with the AnimationSequence that hears its clips' end events; its table starts with
+		/// "EmptyState" (what interrupts play).
+		public static Animator Animator(GameObject on)
+		{
+			on.AddComponent<AnimationSequence>();
+			Animator animator = on.AddComponent<Animator>();
+			animator.AddState("EmptyState", 0f);
+			return animator;
+		}
+
+		/// Clips played once, each `length` long and sending at its end the event its AnimationSequence waits for:
+		/// pairs of clip name and end event.
+		public static void Once(Animator animator, float length, params string[] clipsAndEndEvents)
+		{
+			for (int i = 0; i + 1 < clipsAndEndEvents.Length; i += 2)
+				animator.AddState(clipsAndEndEvents[i], length).Event(length, "OnAnimationSequenceEvent", clipsAndEndEvents[i + 1]);
+		}
+
+		/// Looping clips, each `length` long.
+		public static void Loops(Animator animator, float length, params string[] clips)
+		{
+			foreach (string clip in clips) animator.AddState(clip, length, true);
+		}
+
+		/// The rig of an animal whose model and path are animated apart (dog, cat, racoon, hippo): the model Animator on
+		/// the animal itself (its clip events reach the states), the path Animator on its child "<Animal>Path", and a
+		/// body ("<Animal>Body", turning all round) and head ("<Animal>Head") that look at the panda; the animal faces -z,
+		/// the side of the map the panda comes from.
+		public struct Rig
+		{
+			public Animator model, path;
+			public LookObject head, body;
+		}
+
+		public static Rig ModelAndPath(PostmanAnimal animal)
+		{
+			string name = animal.animalType.ToString();
+			Rig rig = new Rig { model = Animator(animal.gameObject), path = Animator(SceneKit.Object(name + "Path", animal.transform)) };
+			Transform body = SceneKit.Object(name + "Body", animal.transform).transform;
+			Transform head = SceneKit.Object(name + "Head", body, new Vector3(0f, 1f, 0.5f)).transform;
+			rig.body = Look(body.gameObject, body, 180f);
+			rig.head = Look(head.gameObject, head);
+			animal.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+			return rig;
+		}
 	}
 }

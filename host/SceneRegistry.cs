@@ -17,6 +17,7 @@ namespace Host
 			{ "parentspage", Scenes.ParentsPageScene.Build },
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
+			{ "doginmapscene", Scenes.AnimalScenes1.Dog },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

@@ -1,0 +1,116 @@
+using System.Linq;
+using Host;
+using Host.Scenes;
+using UnityEngine;
+using Xunit;
+
+/// The animals on the map, part 1 (J50-J53, J56, J59): the "map" scene, the panda set down near an animal's loader,
+/// the animal's additive scene and its state machine.
+public class Animals1Tests
+{
+	/// The map with the panda set down `distance` in front of the animal's loader, after `seconds`.
+	static Player Near(AnimalType animal, float seconds, float distance = 8f)
+	{
+		Player player = new Player();
+		player.Start("map");
+		player.Frame();
+		Player.Find("Panda").transform.position = MapScene.AnimalPlace(animal) + new Vector3(0f, 0f, -distance);
+		player.Wait(seconds);
+		return player;
+	}
+
+	static int Count(string line)
+	{
+		return Engine.Lines.Count(l => l.EndsWith(line));
+	}
+
+	static string[] Anims(string animator)
+	{
+		return Engine.Lines.Where(l => l.Contains("anim: " + animator + " ")).Select(l => l.Substring(l.IndexOf("anim: ") + 7 + animator.Length)).ToArray();
+	}
+
+	static AnimalStateMachine Machine(AnimalType animal)
+	{
+		return AnimalMapScenes.GetAnimalFromType(animal).animalStateMachine;
+	}
+
+	static AnimalState Current(AnimalType animal)
+	{
+		return SceneKit.Get<AnimalState>(Machine(animal), "currentState");
+	}
+
+	[Fact]
+	public void J50_AnAnimalSceneLoadsWhenThePandaComesNearAndUnloadsWhenItLeaves()
+	{
+		Player player = Near(AnimalType.Dog, 1f, 50f);
+		Assert.Null(Player.Find("DogInMapScene"));
+
+		Player.Find("Panda").transform.position = MapScene.AnimalPlace(AnimalType.Dog) + new Vector3(0f, 0f, -30f);
+		player.Wait(1f);
+		Dog dog = (Dog)AnimalMapScenes.GetAnimalFromType(AnimalType.Dog);
+		Assert.Equal(MapScene.AnimalPlace(AnimalType.Dog), dog.transform.position);
+		Assert.IsType<DogStateStandIdle>(Current(AnimalType.Dog));
+		Assert.Equal("standidle", dog.dogModelAnimator.CurrentStateName());
+		Assert.Null(AnimalMapScenes.GetAnimalFromType(AnimalType.Cat));
+
+		Player.Find("Panda").transform.position = MapScene.AnimalPlace(AnimalType.Dog) + new Vector3(0f, 0f, -45f);
+		player.Wait(0.5f);
+		Assert.Null(AnimalMapScenes.GetAnimalFromType(AnimalType.Dog));
+		Assert.Null(Player.Find("DogInMapScene"));
+		Assert.Equal("EmptyState", dog.dogModelAnimator.CurrentStateName());
+		Assert.Equal(1, Count("scene: doginmapscene (additive)"));
+	}
+
+	[Fact]
+	public void J51_TheAnimalLooksAtThePassingPandaWavesOnceSaysHelloAndPausesForCinematics()
+	{
+		Player player = Near(AnimalType.Dog, 1f);
+		Dog dog = (Dog)AnimalMapScenes.GetAnimalFromType(AnimalType.Dog);
+		player.Run("event DogWatchZone AnimalWaveAtPanda");
+		player.Wait(0.5f);
+		Assert.True(dog.headLookObject.isWatchingTarget);
+		Assert.Equal(1, Count("sound: play DogVoiceHello DogVoiceHello"));
+		Assert.Equal("standwave", dog.dogModelAnimator.CurrentStateName());
+		Assert.False(Machine(AnimalType.Dog).waitingOpportunityToWaveAtPanda);
+		Vector3 toPanda = ZenleTixPostman.zenleTixPostman.pandaHeadPoint.position - dog.headLookObject.transform.position;
+		Assert.InRange(Vector3.Angle(dog.headLookObject.transform.forward, toPanda), 0f, 30f);
+
+		player.Wait(2f);
+		Assert.Equal("standidle", dog.dogModelAnimator.CurrentStateName());
+		player.Run("event DogWatchZone AnimalStopWaveAtPanda");
+		player.Wait(1f);
+		Assert.False(dog.headLookObject.isWatchingTarget);
+		Assert.Equal(1, Count("sound: play DogVoiceHello DogVoiceHello"));
+
+		Machine(AnimalType.Dog).PauseAnimations();
+		player.Wait(10f);
+		Assert.IsType<DogStateStandIdle>(Current(AnimalType.Dog));
+		Assert.Equal(0f, dog.dogModelAnimator.speed);
+		Machine(AnimalType.Dog).PlayAnimations();
+		player.Wait(6f);
+		Assert.IsNotType<DogStateStandIdle>(Current(AnimalType.Dog));
+	}
+
+	[Fact]
+	public void J52_TheDogFetchesCleansPlacesAndPutsBackItsBone()
+	{
+		Player player = Near(AnimalType.Dog, 9f);
+		Transform bone = Player.Find("DogBone").transform, brush = Player.Find("DogBrush").transform;
+		Assert.IsType<DogStateGotoCleaning>(Current(AnimalType.Dog));
+		Assert.Equal("DogMouth", bone.parent.name);
+		player.Wait(11f);
+		Assert.IsType<DogStateCleaning>(Current(AnimalType.Dog));
+		Assert.Equal(Vector3.one, brush.localScale);
+		Assert.Equal(Player.Find("DogPaw").transform.position, brush.position);
+		player.Wait(30f);
+		Assert.Equal("DogInMapScene", bone.parent.name);
+		Assert.Equal(new Vector3(3f, 0f, 2f), bone.localPosition);
+		player.Wait(10f);
+		Assert.Equal(new[] { "EmptyState", "standidle", "walk", "walk", "toCrouch", "cleaning", "walk", "holdingBone", "walk", "holdingBone",
+			"walk", "holdingBone", "walk", "standidle", "walk", "standidle" }, Anims("Dog").Take(16));
+		Assert.Equal(new[] { "EmptyState", "DogPathGotoBone", "DogPathGotoCleaning", "DogPathPlaceBone", "DogPathPlaceBone2", "DogPathPlaceBone3",
+			"DogPathPutBoneBack", "DogPathGotoIdle" }, Anims("DogPath").Take(8));
+		Assert.InRange(Count("sound: play dogBrushingBone dogBrushingBone"), 6, 10);
+		Assert.Equal(3, Count("sound: play dogVoiceHuh dogVoiceHuh"));
+	}
+}
