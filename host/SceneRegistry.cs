@@ -18,6 +18,7 @@ namespace Host
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
 			{ "doginmapscene", Scenes.AnimalScenes1.Dog },
+			{ "catinmapscene", Scenes.AnimalScenes1.Cat },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

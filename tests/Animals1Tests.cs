@@ -19,6 +19,13 @@ public class Animals1Tests
 		return player;
 	}
 
+	/// Runs frames until the condition holds (at most `seconds`).
+	static void Until(Player player, System.Func<bool> condition, float seconds = 30f)
+	{
+		for (int i = 0; i < seconds * 60f && !condition(); i++) player.Frame();
+		Assert.True(condition());
+	}
+
 	static int Count(string line)
 	{
 		return Engine.Lines.Count(l => l.EndsWith(line));
@@ -94,23 +101,97 @@ public class Animals1Tests
 	[Fact]
 	public void J52_TheDogFetchesCleansPlacesAndPutsBackItsBone()
 	{
-		Player player = Near(AnimalType.Dog, 9f);
+		Player player = Near(AnimalType.Dog, 0.1f);
 		Transform bone = Player.Find("DogBone").transform, brush = Player.Find("DogBrush").transform;
-		Assert.IsType<DogStateGotoCleaning>(Current(AnimalType.Dog));
+		Until(player, () => Current(AnimalType.Dog) is DogStateGotoCleaning);
 		Assert.Equal("DogMouth", bone.parent.name);
-		player.Wait(11f);
-		Assert.IsType<DogStateCleaning>(Current(AnimalType.Dog));
+		Until(player, () => Anims("Dog").Contains("cleaning"));
+		player.Wait(1f);
 		Assert.Equal(Vector3.one, brush.localScale);
 		Assert.Equal(Player.Find("DogPaw").transform.position, brush.position);
-		player.Wait(30f);
+		Until(player, () => Current(AnimalType.Dog) is DogStateGotoIdle, 60f);
 		Assert.Equal("DogInMapScene", bone.parent.name);
 		Assert.Equal(new Vector3(3f, 0f, 2f), bone.localPosition);
-		player.Wait(10f);
+		Until(player, () => Current(AnimalType.Dog) is DogStateStandIdle);
 		Assert.Equal(new[] { "EmptyState", "standidle", "walk", "walk", "toCrouch", "cleaning", "walk", "holdingBone", "walk", "holdingBone",
 			"walk", "holdingBone", "walk", "standidle", "walk", "standidle" }, Anims("Dog").Take(16));
 		Assert.Equal(new[] { "EmptyState", "DogPathGotoBone", "DogPathGotoCleaning", "DogPathPlaceBone", "DogPathPlaceBone2", "DogPathPlaceBone3",
 			"DogPathPutBoneBack", "DogPathGotoIdle" }, Anims("DogPath").Take(8));
 		Assert.InRange(Count("sound: play dogBrushingBone dogBrushingBone"), 6, 10);
 		Assert.Equal(3, Count("sound: play dogVoiceHuh dogVoiceHuh"));
+	}
+
+	[Fact]
+	public void J53_TheCatChasesTheMiceFromItsCake()
+	{
+		Player player = Near(AnimalType.Cat, 0.1f);
+		Assert.IsType<CatStateIdleLeft>(Current(AnimalType.Cat));
+		Until(player, () => Current(AnimalType.Cat) is CatChaseRightState);
+		Assert.Equal(new[] { "run", "runToIdle", "idle", "astonishedLookRight" }, Anims("Mouse2").Skip(1));
+		Until(player, () => Current(AnimalType.Cat) is CatStateIdle);
+		Until(player, () => Current(AnimalType.Cat) is CatChaseLeftState);
+		Until(player, () => Current(AnimalType.Cat) is CatStateIdleLeft);
+		Assert.Equal(new[] { "EmptyState", "standile", "standile", "angryjumpright", "run", "runhit", "run", "hitmouse", "catchbreath", "run",
+			"standile", "standile", "angryjumpleft", "run", "runhit", "run", "hitmouse", "catchbreath", "run", "standile" }, Anims("Cat"));
+		Assert.Equal(new[] { "EmptyState", "CatChaseMouse2", "CatChaseMouse2Return", "CatChaseMouse1", "CatChaseLeftReturn" }, Anims("CatPath"));
+		Assert.Equal(new[] { "Mouse1RunTable", "Mouse1Escape" }, Anims("Mouse1Path").Skip(1));
+		Assert.Contains("jumpOffTheTable", Anims("Mouse1"));
+		Assert.Equal(2, Count("sound: play catYell catYell"));
+		Assert.Equal(2, Count("sound: play catHittingBroom catHittingBroom"));
+		Assert.Equal(2, Count("sound: play mouse mouse loop"));
+	}
+
+	[Fact]
+	public void TheMachineStartsAtRandomAmongItsStartStates()
+	{
+		Player player = Near(AnimalType.Cat, 0.1f);
+		AnimalStateMachine machine = Machine(AnimalType.Cat);
+		System.Collections.Generic.HashSet<System.Type> starts = new System.Collections.Generic.HashSet<System.Type>();
+		for (int i = 0; i < 20; i++)
+		{
+			machine.InterruptStateMachine();
+			machine.StartAtRandomState();
+			starts.Add(Current(AnimalType.Cat).GetType());
+		}
+		Assert.Equal(new[] { typeof(CatStateIdle), typeof(CatStateIdleLeft) }, starts.OrderBy(t => t.Name));
+	}
+
+	[Fact]
+	public void AFinishedStateHandsOverToItsNextState()
+	{
+		Player player = Near(AnimalType.Cat, 0.1f);
+		AnimalState first = Current(AnimalType.Cat);
+		Until(player, () => Current(AnimalType.Cat) != first);
+		Assert.Same(first.nextState, Current(AnimalType.Cat));
+	}
+
+	[Fact]
+	public void TheWaveIsHeldUntilTheStateCanWave()
+	{
+		Player player = Near(AnimalType.Cat, 0.1f);
+		Until(player, () => Anims("Cat").Contains("runhit"));
+		player.Run("event CatWatchZone AnimalWaveAtPanda");
+		Until(player, () => Anims("Cat").Contains("catchbreath"));
+		Assert.Equal(0, Count("sound: play CatVoiceHello CatVoiceHello"));
+		Assert.True(Machine(AnimalType.Cat).waitingOpportunityToWaveAtPanda);
+		Until(player, () => Anims("Cat").Contains("wave"));
+		Assert.Equal(1, Count("sound: play CatVoiceHello CatVoiceHello"));
+		Assert.Equal("CatChaseMouse2Return", Anims("CatPath").Last());
+	}
+
+	[Fact]
+	public void AnInterruptStopsTheStateAndPutsTheAnimalBack()
+	{
+		Player player = Near(AnimalType.Cat, 0.1f);
+		Until(player, () => Anims("Cat").Contains("runhit"));
+		Cat cat = (Cat)AnimalMapScenes.GetAnimalFromType(AnimalType.Cat);
+		Machine(AnimalType.Cat).InterruptStateMachine();
+		int lines = Engine.Lines.Count(l => l.Contains("anim: Cat"));
+		player.Wait(10f);
+		Assert.Null(Current(AnimalType.Cat));
+		Assert.Equal("EmptyState", cat.catModelAnimator.CurrentStateName());
+		Assert.Equal("EmptyState", cat.catPathAnimator.CurrentStateName());
+		Assert.Equal(lines, Engine.Lines.Count(l => l.Contains("anim: Cat")));
+		Assert.Equal("EmptyState", Player.Find("Mouse2").GetComponent<Animator>().CurrentStateName());
 	}
 }

@@ -35,6 +35,43 @@ namespace Host.Scenes
 			AnimalSceneKit.Sounds(scene, AnimalType.Dog, "dogBrushingBone", "dogVoiceHuh");
 		}
 
+		/// The cat guards its cake: mouse 1 runs onto the table, the cat jumps up angry and chases it with its broom, catches
+		/// its breath and walks back; mouse 2 comes out, the same on the right.
+		public static void Cat()
+		{
+			AnimalMapScene scene = AnimalSceneKit.Scene(AnimalType.Cat);
+			Cat cat = AnimalSceneKit.Animal<Cat>(scene, AnimalType.Cat, Vector3.zero);
+			AnimalSceneKit.Rig rig = AnimalSceneKit.ModelAndPath(cat);
+			AnimalSceneKit.Loops(rig.model, 1f, "standile", "wave", "run", "catchbreath");
+			AnimalSceneKit.Once(rig.model, 1f, "angryjumpleft", "OnAngryJumpLeftFinished", "angryjumpright", "OnAngryJumpRightFinished",
+				"hitmouse", "OnHitMouseFinished");
+			rig.model.AddState("runhit", 1f).Event(0.3f, "PlayCatBroomHitSound").Event(1f, "OnAnimationSequenceEvent", "OnRunHitFinished");
+			AnimalSceneKit.Once(rig.path, 3f, "CatChaseMouse1", "OnCatChaseMouse1Finished", "CatChaseLeftReturn", "OnCatChaseLeftReturnFinished",
+				"CatChaseMouse2", "OnCatChaseMouse2Finished", "CatChaseMouse2Return", "OnCatChaseMouse2ReturnFinished");
+			Set(cat, "catModelAnimator", rig.model, "catPathAnimator", rig.path, "headLookObject", rig.head, "bodyLookObject", rig.body,
+				"mouse1", Mouse(scene, "Mouse1", new Vector3(-2f, 1f, 1f)), "mouse2", Mouse(scene, "Mouse2", new Vector3(2f, 0f, 1f)),
+				"catModel", SceneKit.Object("CatModel", cat.transform).transform);
+			GameObject go = cat.gameObject;
+			CatStateIdle idle = go.AddComponent<CatStateIdle>();
+			CatStateIdleLeft idleLeft = go.AddComponent<CatStateIdleLeft>();
+			AnimalSceneKit.Cycle(go.GetComponent<AnimalStateMachine>(), new AnimalState[] { idle, SceneKit.Add<CatChaseLeftState>(go, "catchBreathTime", 3f),
+				idleLeft, SceneKit.Add<CatChaseRightState>(go, "catchBreathTime", 3f) }, idle, idleLeft);
+			AnimalSceneKit.Sounds(scene, AnimalType.Cat, "catYell", "catHittingBroom", "mouse");
+		}
+
+		/// A mouse: its model Animator on itself, its path Animator on its child "<name>Path".
+		static EscapingMouse Mouse(AnimalMapScene scene, string name, Vector3 position)
+		{
+			GameObject mouse = SceneKit.Object(name, scene.transform, position);
+			Animator model = AnimalSceneKit.Animator(mouse), path = AnimalSceneKit.Animator(SceneKit.Object(name + "Path", mouse.transform));
+			AnimalSceneKit.Loops(model, 1f, "run", "idle");
+			AnimalSceneKit.Once(model, 0.5f, "runToIdle", "OnRunToIdleFinished", "astonishedLookLeft", "OnAstonishedLookLeftFinished",
+				"astonishedLookRight", "OnAstonishedLookRightFinished", "idleToRun", "OnIdleToRunFinished", "jumpOffTheTable", "OnJumpOffTableFinished");
+			AnimalSceneKit.Once(path, 2f, "Mouse1RunTable", "OnMouse1RunTableFinished", "Mouse2ComeOut", "OnMouse2ComeOutFinished",
+				"Mouse1Escape", "OnMouse1EscapeFinished", "Mouse2Escape", "OnMouse2EscapeFinished");
+			return SceneKit.Add<EscapingMouse>(mouse, "modelAnimator", model, "pathAnimator", path, "myTransform", mouse.transform);
+		}
+
 		static void Set(object target, params object[] fields)
 		{
 			for (int i = 0; i + 1 < fields.Length; i += 2) SceneKit.Set(target, (string)fields[i], fields[i + 1]);
