@@ -17,6 +17,7 @@ namespace Host
 			{ "parentspage", Scenes.ParentsPageScene.Build },
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
+			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

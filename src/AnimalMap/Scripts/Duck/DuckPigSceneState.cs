@@ -23,7 +23,7 @@ public class DuckPigSceneState : AnimalState
 		
 		duck = GetComponent<Duck>();
 		walkSpeed = duck.WalkSpeed;
-		runSpeed = duck.WalkSpeed;
+		runSpeed = duck.RunSpeed;
 		
 		wayPointManager = duck.WayPointManager;
 	}

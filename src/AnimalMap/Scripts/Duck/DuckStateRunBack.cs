@@ -15,8 +15,8 @@ public class DuckStateRunBack : DuckPigSceneState
 		
 		LeanTween.cancel(gameObject);
 		
-		duck.currentWayPoint.InUse = false;
-		duck.lastWayPoint.InUse = false;
+		if(duck.currentWayPoint != null) duck.currentWayPoint.InUse = false;
+		if(duck.lastWayPoint != null) duck.lastWayPoint.InUse = false;
 		duck.lastWayPoint = duck.currentWayPoint;
 		
 		do{

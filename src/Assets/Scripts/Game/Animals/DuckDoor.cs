@@ -77,7 +77,7 @@ public class DuckDoor : MonoBehaviour {
 	}
 
 	public void ResetDoors(){
-		LeanTween.cancel (gameObject);
+		LeanTween.cancel (door);
 		door.transform.localRotation = doorDefaultRot;
 	}
 
