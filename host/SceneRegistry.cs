@@ -17,6 +17,7 @@ namespace Host
 			{ "parentspage", Scenes.ParentsPageScene.Build },
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
+			{ "bearinmapscene", Scenes.AnimalScenes3.BuildBear },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

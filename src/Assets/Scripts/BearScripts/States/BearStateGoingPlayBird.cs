@@ -48,6 +48,7 @@ public class BearStateGoingPlayBird : BearAnimalState {
 	}
 
 	IEnumerator StartingState(){
+		canWave = false;
 		leanTweanPath.pts[0].localPosition = defaultPosForPath1stPoint;
 		yield return StartCoroutine(RotateTowardsBird());
 		StartCoroutine(TransitionToBird());

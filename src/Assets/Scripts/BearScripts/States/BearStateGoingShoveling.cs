@@ -37,6 +37,7 @@ public class BearStateGoingShoveling : BearAnimalState {
 	}
 
 	IEnumerator StartingState(){
+		canWave = false;
 		yield return StartCoroutine(RotateTowardsSnowAndGo());
 	}
 	
@@ -69,10 +70,6 @@ public class BearStateGoingShoveling : BearAnimalState {
 			yield return null;
 		}
 
-		canWave = true;
-		if(GetComponent<AnimalStateMachine>().waitingOpportunityToWaveAtPanda){
-			WaveAtPanda();
-		}
 		leanTweanPath.pts[0].position = bearTransform.position;
 
 		// Start moving towards it
@@ -81,6 +78,10 @@ public class BearStateGoingShoveling : BearAnimalState {
 		param.onCompleteTarget = gameObject;
 			
 		LeanTween.move(bearGameObject, leanTweanPath.vec3, leanTweenDuration, param.ToHash());
+		canWave = true;
+		if(GetComponent<AnimalStateMachine>().waitingOpportunityToWaveAtPanda){
+			WaveAtPanda();
+		}
 		yield break;
 	}
 	
