@@ -20,6 +20,7 @@ namespace Host
 			{ "doginmapscene", Scenes.AnimalScenes1.Dog },
 			{ "catinmapscene", Scenes.AnimalScenes1.Cat },
 			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
+			{ "bearinmapscene", Scenes.AnimalScenes3.BuildBear },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
