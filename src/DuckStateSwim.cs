@@ -43,7 +43,7 @@ public class DuckStateSwim : DuckState
 		
 		if (IsAgentOnDestination())
 		{
-			bool randomDestinationSet = false;
+			randomDestinationSet = false;
 			
 			if ( ShouldGoToGround() && shouldGoToGround && !stateMachine.pandaInEscapeArea )
 			{

@@ -14,6 +14,7 @@ namespace Host.Scenes
 			SceneKit.MainCamera(new Vector3(0f, 20f, -20f), Vector3.zero);
 			Panda();
 			AnimalLoaders();
+			MapSurroundings.Build();
 		}
 
 		static GameObject Panda()

@@ -24,6 +24,7 @@ public class BirdWalkPointsManager : MonoBehaviour {
     private List<Transform> GetWalkPoints() {
         Transform[] foundPoints = GetComponentsInChildren<Transform>();
         List<Transform> points = new List<Transform>(foundPoints);
+        points.Remove(transform);
         return points;
     }
 }

@@ -32,7 +32,7 @@ public class FloatingBoxAgent : MonoBehaviour
 		if(jumpingParticles != null)
 		{
 			particleTransform.position = model.position;
-			particleTransform.rotation = new Quaternion(-90,0,0,0);
+			particleTransform.rotation = Quaternion.Euler(-90,0,0);
 			jumpingParticles.Play();
 		}
 	}

@@ -1,0 +1,116 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// The map's surroundings (J42-J45, J63-J65, J6), built by the host's "map" builder; the panda rides from place to place.
+public class SurroundingsTests
+{
+	static Player Map()
+	{
+		Player player = new Player();
+		player.Start("map");
+		player.Wait(0.5f);
+		return player;
+	}
+
+	/// The panda comes to a place and stays there some seconds.
+	static void RideTo(Player player, float x, float z, float seconds = 0.5f)
+	{
+		Player.Find("Panda").transform.position = new Vector3(x, 0f, z);
+		player.Wait(seconds);
+	}
+
+	static T Get<T>(string name) where T : Component
+	{
+		return Player.Find(name).GetComponent<T>();
+	}
+
+	static int Count(string line)
+	{
+		return Engine.Lines.Count(l => l.EndsWith(line));
+	}
+
+	[Fact]
+	public void J42_AMusicRegionCrossfadesTheMusicAndTheForestPlaysBirds()
+	{
+		Player player = Map();
+		Assert.Equal(1, Count("sound: play Music Village loop"));
+		RideTo(player, -100f, 0f, 1f);
+		Assert.Equal(1, Count("sound: play birds birds"));
+		Assert.InRange(Get<AudioSource>("Music").volume, 0.01f, 0.99f);
+		Assert.Equal("Village", Get<AudioSource>("Music").clip.name);
+		player.Wait(1.5f);
+		Assert.Equal(1, Count("sound: play Music Forest loop"));
+		RideTo(player, 0f, 0f, 3f);
+		Assert.Equal(2, Count("sound: play Music Village loop"));
+		Assert.False(Get<AudioSource>("birds").isPlaying);
+	}
+
+	[Fact]
+	public void J42_TheRiverSoundsLouderTheNearerThePanda()
+	{
+		Player player = Map();
+		RideTo(player, 0f, -45f);
+		Assert.True(Get<AudioSource>("RiverLoop1").isPlaying);
+		float far = Get<AudioSource>("RiverLoop1").volume;
+		RideTo(player, 0f, -55f, 1.5f);
+		Assert.True(Get<AudioSource>("RiverLoop2").isPlaying);
+		Assert.True(Get<AudioSource>("RiverLoop1").volume > far);
+		RideTo(player, 0f, 0f);
+		Assert.False(Get<AudioSource>("RiverLoop1").isPlaying || Get<AudioSource>("RiverLoop2").isPlaying);
+	}
+
+	[Fact]
+	public void J44_TheBirdsHopFlyOffWhenThePandaComesAndLandWhenItLeaves()
+	{
+		Player player = Map();
+		Vector3 start = Player.Find("Bird1Model").transform.position;
+		RideTo(player, -200f, -25f, 3f);
+		Assert.NotEqual(start, Player.Find("Bird1Model").transform.position);
+		Assert.Equal(0f, Player.Find("Bird1Model").transform.position.y, 3);
+		RideTo(player, -200f, -5f, 1.5f);
+		Assert.Equal("fly", Get<Animator>("Bird1Model").CurrentStateName());
+		Assert.True(Player.Find("Bird1Model").transform.position.y > 5f);
+		Assert.Contains(Engine.Lines, l => l.EndsWith("sound: play birdFly birdFly"));
+		RideTo(player, -200f, -25f, 12f);
+		Assert.Equal(0f, Player.Find("Bird1Model").transform.position.y, 3);
+		Assert.NotEqual("fly", Get<Animator>("Bird1Model").CurrentStateName());
+	}
+
+	[Fact]
+	public void J45_TheWindmillTurnsNearThePandaAndTheBellRingsAfterTwoPasses()
+	{
+		Player player = Map();
+		Quaternion rest = Player.Find("WindmillFan").transform.rotation;
+		RideTo(player, 200f, -80f, 1f);
+		Assert.NotEqual(rest, Player.Find("WindmillFan").transform.rotation);
+		Assert.True(Get<AudioSource>("WindmillSound").isPlaying);
+		RideTo(player, 200f, 0f);
+		Assert.False(Get<AudioSource>("WindmillSound").isPlaying);
+		RideTo(player, 300f, -90f, 3f);
+		RideTo(player, 300f, 0f);
+		Assert.Equal(0, Count("sound: play BellSound BellSound"));
+		RideTo(player, 300f, -90f, 1.5f);
+		Assert.NotEqual(0f, Player.Find("Bell").transform.localEulerAngles.x, 1);
+		player.Wait(2f);
+		Assert.Equal(2, Count("sound: play BellSound BellSound"));
+		RideTo(player, 400f, -100f);
+		Assert.True(Get<ParticleSystem>("FallingLeaves").enableEmission);
+		RideTo(player, 430f, -100f);
+		Assert.False(Get<ParticleSystem>("FallingLeaves").enableEmission);
+	}
+
+	[Fact]
+	public void J6_TheNearSoundSetsLoadAndTheFarOnesUnload()
+	{
+		Player player = Map();
+		Assert.Null(Get<AudioSource>("birdFly").clip);
+		RideTo(player, -200f, -20f);
+		Assert.Equal("birdFly", Get<AudioSource>("birdFly").clip.name);
+		Assert.Null(Get<AudioSource>("BellSound").clip);
+		RideTo(player, 300f, -80f);
+		Assert.Null(Get<AudioSource>("birdFly").clip);
+		Assert.Equal("BellSound", Get<AudioSource>("BellSound").clip.name);
+	}
+}
