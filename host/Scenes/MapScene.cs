@@ -36,6 +36,7 @@ namespace Host.Scenes
 			Hud();
 			World();
 			AnimalLoaders();
+			MapSurroundings.Build();
 		}
 
 		static void StartPoints()
