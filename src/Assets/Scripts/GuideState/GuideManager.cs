@@ -693,7 +693,7 @@ public class GuideManager : MonoBehaviour
     {
         int lastInvisibleCorner = GetIndexOfTheClosestInvisiblePathCorner();
         int lastVisibleCorner   = IndexOfTheVisiblePathCorner();
-        Vector3 spawnVector     = path.corners[lastVisibleCorner];
+        Vector3 spawnVector     = path.corners[Mathf.Max(lastVisibleCorner, 0)];
         
         if (lastInvisibleCorner != -1 && lastInvisibleCorner != lastVisibleCorner)
         {
