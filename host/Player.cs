@@ -156,7 +156,7 @@ namespace Host
 				case "event":
 					GameObject target = Find(a[1]);
 					if (target == null) Engine.Print("error", "no object " + a[1]);
-					else target.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null, SendMessageOptions.DontRequireReceiver);
+					else target.SendMessage(a[2], EventArgument(target, a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null), SendMessageOptions.DontRequireReceiver);
 					Frame();
 					break;
 				case "dump":
@@ -242,6 +242,19 @@ namespace Host
 		}
 
 		/// A GameObject by name or by the end of its path ("Parent/Child"), active or not.
+		/// An event's argument: the named object (or its component) when the method takes an object, else the text.
+		static object EventArgument(GameObject target, string method, string text)
+		{
+			foreach (Component c in target.GetComponents<Component>())
+			{
+				MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(i => i.Name == method && i.GetParameters().Length == 1);
+				Type p = m == null ? null : m.GetParameters()[0].ParameterType;
+				GameObject named = text != null && (p == typeof(GameObject) || typeof(Component).IsAssignableFrom(p)) ? Find(text) : null;
+				if (named != null) return p == typeof(GameObject) ? named : (object)named.GetComponent(p);
+			}
+			return text;
+		}
+
 		public static GameObject Find(string name)
 		{
 			return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && PathOf(g).EndsWith(name) && (PathOf(g) == name || PathOf(g).EndsWith("/" + name)))

@@ -36,6 +36,7 @@ namespace Host.Scenes
 			Hud();
 			World();
 			AnimalLoaders();
+			MapGuide.Build();
 		}
 
 		static void StartPoints()

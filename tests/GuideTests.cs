@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// The guides of the map (J46, J47), built by the host's "map" builder and driven by its input commands: the panda
+/// starts 54 m in front of the cat's guide position, facing it.
+public class GuideTests
+{
+	static Player Map()
+	{
+		Player player = new Player();
+		player.Start("map");
+		player.Wait(0.5f);
+		Panda.position = new Vector3(100f, 0.5f, 40f);
+		player.Wait(0.5f);
+		return player;
+	}
+
+	static Transform Panda { get { return Player.Find("Panda").transform; } }
+
+	static Transform Squirrel { get { return Player.Find("Squirrel").transform; } }
+
+	static Vector3 CatGuide { get { return Player.Find("CatGuidePosition").transform.position; } }
+
+	static string SquirrelState { get { return Player.Find("SquirrelModel").GetComponent<Animator>().CurrentStateName(); } }
+
+	/// Rides straight on (a touch held 10 m ahead of the panda) until the panda reaches z, calling each frame back.
+	static void RideTo(Player player, float z, System.Action each = null)
+	{
+		while (Panda.position.z < z)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(Panda.position + new Vector3(0f, -0.5f, 10f));
+			player.Press(new Vector2(p.x, p.y));
+			player.Wait(Player.FrameTime);
+			if (each != null) each();
+		}
+		player.Release();
+	}
+
+	/// The squirrel called by the cat's head, once it has come to the panda.
+	static Player Called()
+	{
+		Player player = Map();
+		player.Run("event CatHead Show");
+		player.Run("tap CatHead");
+		player.Wait(3f);
+		return player;
+	}
+
+	[Fact]
+	public void J46_TheCatsHeadSendsTheSquirrelAheadToTheCatWhereItWaves()
+	{
+		Player player = Called();
+		Assert.Equal("lookme", SquirrelState);
+		Assert.InRange(Squirrel.position.z - Panda.position.z, 3f, 6.1f);
+		Assert.Equal(100f, Squirrel.position.x, 1);
+
+		float lead = 10f;
+		RideTo(player, 60f, () => lead = Mathf.Min(lead, Squirrel.position.z - Panda.position.z));
+		Assert.Equal("run", SquirrelState);
+		Assert.True(lead > 0f && Squirrel.position.z > 60f, "lead " + lead + " " + Squirrel.position + Panda.position);
+
+		player.Wait(3f);
+		Assert.Equal("lookme", SquirrelState);
+		RideTo(player, 86f);
+		player.Wait(4f);
+		Transform model = Player.Find("SquirrelModel").transform;
+		Assert.True(Vector3.Distance(model.position, CatGuide) < 1f);
+		Assert.Equal("lookme", SquirrelState);
+		Assert.True(model.GetComponent<Collider>().enabled);
+	}
+}
