@@ -37,6 +37,7 @@ namespace Host.Scenes
 			World();
 			AnimalLoaders();
 			MapSurroundings.Build();
+			MapGuide.Build();
 		}
 
 		static void StartPoints()
