@@ -174,9 +174,24 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J36_RidingThroughTheBerryBushDropsBerries()
+	public void J36_PassingAnAnimalThePandaLooksAndRingsAndRidingThroughTheBerryBushDropsBerries()
 	{
 		Player player = Map();
+		GameObject dog = new GameObject("Dog");
+		dog.transform.position = new Vector3(-36f, 0f, 15f);
+		dog.AddComponent<AnimalStateMachine>();
+		GameObject zone = new GameObject("DogWatchZone");
+		zone.transform.position = dog.transform.position;
+		zone.layer = 2;
+		SceneKit.Sphere(zone, 6f, true);
+		SceneKit.Add<AnimalWatchInteraction>(zone, "animal", dog.AddComponent<Dog>());
+		Ride(player, -40f, 0f, 40f, 2f);
+		Assert.Equal(1, Count("play ringing ringing"));
+		Assert.Equal("look", Player.Find("PandaModel").GetComponent<Animator>().CurrentStateName(3));
+		player.Wait(1.5f);
+		Assert.Equal("no_look", Player.Find("PandaModel").GetComponent<Animator>().CurrentStateName(3));
+		player.Release();
+
 		Rigidbody berry = Player.Find("Berry0").GetComponent<Rigidbody>();
 		Assert.True(berry.isKinematic);
 		Ride(player, -10f, 0f, 30f, 2.5f);
