@@ -5,9 +5,10 @@ namespace Host.Scenes
 {
 	/// The panda on its scooter, as the map holds it: the root "Panda" (tag Player, on the Ignore Raycast layer so
 	/// touches and ground rays pass it) is the sphere of the scooter's body (radius 0.5, its centre the root) with the
-	/// Rigidbody, the state machine and the scooter physics; its children are the panda's Animator (PandaAnimation),
-	/// the scooter's Animator (ScooterAnimation), the wheels the ground rays start from, the skid-mark creator with
-	/// a skid mark per ground type, the particle points, the jump dust, the shadow projector and the sounds.
+	/// Rigidbody, the state machine, the scooter physics and a NavMeshObstacle (the guide keeps off it); its children
+	/// are the panda's Animator (PandaAnimation), the scooter's Animator (ScooterAnimation), the wheels the ground
+	/// rays start from, the skid-mark creator with a skid mark per ground type, the particle points, the jump dust
+	/// and the shadow projector.
 	public static class MapPanda
 	{
 		public static GameObject Build(Vector3 position, int groundMask, int obstacleMask)
@@ -50,6 +51,7 @@ namespace Host.Scenes
 			PandaSoundManager sounds = SceneKit.Add<PandaSoundManager>(panda, "skiddmarkTrigger", skid);
 			SceneKit.Add<ZenleTixPostman>(panda, "_pandaSoundManager", sounds, "_pandaPosition", pandaPosition, "_pandaHeadPoint", head,
 				"_bikeGroundParticlePoint", groundParticlePoint, "_fieldShadowParticlePoint", fieldShadowPoint, "_groundJumpParticle", jumpDust);
+			panda.AddComponent<NavMeshObstacle>();
 			panda.AddComponent<PandaStateMachine>();
 			return panda;
 		}
