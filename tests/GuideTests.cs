@@ -71,4 +71,75 @@ public class GuideTests
 		Assert.Equal("lookme", SquirrelState);
 		Assert.True(model.GetComponent<Collider>().enabled);
 	}
+
+	[Fact]
+	public void J47_GuideToLeadsTheGuideThroughItsStates()
+	{
+		Player player = Map();
+		Transform guide = Player.Find("Guide").transform;
+		GuideFSM fsm = guide.GetComponent<GuideFSM>();
+		List<GuideStates> states = new List<GuideStates>();
+		float nearest = float.MaxValue;
+		System.Action seen = () =>
+		{
+			if (states.Count == 0 || states.Last() != fsm.State) states.Add(fsm.State);
+			nearest = Mathf.Min(nearest, Vector3.Distance(guide.position, CatGuide));
+		};
+		player.Run("event Guide GuideTo CatGuidePosition");
+		for (int i = 0; i < 120; i++)
+		{
+			player.Wait(Player.FrameTime);
+			seen();
+		}
+		Assert.Equal(new[] { GuideStates.following, GuideStates.waiting }, states);
+		Assert.InRange(guide.position.z, 50f, 60f);
+
+		RideTo(player, 75f, seen);
+		for (int i = 0; i < 180; i++)
+		{
+			player.Wait(Player.FrameTime);
+			seen();
+		}
+		Assert.Equal(GuideStates.guiding, states[2]);
+		Assert.True(nearest < 2.3f, "nearest " + nearest);
+
+		player.Run("event Guide Leave");
+		player.Wait(3f);
+		Assert.Equal(GuideStates.inactive, fsm.State);
+		Assert.Equal(new Vector3(-300f, 0f, -50f), guide.position);
+	}
+
+	[Fact]
+	public void TooFarFromTheStoppedPandaTheSquirrelRunsBackFast()
+	{
+		Player player = Called();
+		NavMeshAgent agent = Squirrel.GetComponent<NavMeshAgent>();
+		float waitingAt = Squirrel.position.z;
+		Panda.position = new Vector3(100f, 0.5f, 16f);
+		player.Wait(0.5f);
+		Assert.Equal("run", SquirrelState);
+		Assert.Equal(9f, agent.speed);
+		Assert.True(Squirrel.position.z < waitingAt - 2f);
+
+		player.Wait(4f);
+		Assert.Equal("lookme", SquirrelState);
+		Assert.InRange(Squirrel.position.z - Panda.position.z, 3f, 6.1f);
+		Assert.Equal(8f, agent.speed);
+	}
+
+	[Fact]
+	public void DeselectedTheSquirrelRunsOffAndIsDoneOnceOffScreen()
+	{
+		Player player = Called();
+		player.Run("tap CatHead");
+		player.Wait(0.5f);
+		Assert.Equal("run", SquirrelState);
+		Assert.True(Squirrel.position.z > 48f);
+		Assert.False(Player.Find("SquirrelIcon").activeSelf);
+
+		player.Wait(2f);
+		Assert.Equal(Vector3.zero, Squirrel.position);
+		Assert.False(Player.Find("SquirrelModel").GetComponent<Animator>().enabled);
+		Assert.True(Player.Find("SquirrelIcon").activeSelf);
+	}
 }
