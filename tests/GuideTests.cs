@@ -60,7 +60,7 @@ public class GuideTests
 		float lead = 10f;
 		RideTo(player, 60f, () => lead = Mathf.Min(lead, Squirrel.position.z - Panda.position.z));
 		Assert.Equal("run", SquirrelState);
-		Assert.True(lead > 0f && Squirrel.position.z > 60f, "lead " + lead + " " + Squirrel.position + Panda.position);
+		Assert.True(lead > 0f && Squirrel.position.z > 60f);
 
 		player.Wait(3f);
 		Assert.Equal("lookme", SquirrelState);
@@ -101,7 +101,7 @@ public class GuideTests
 			seen();
 		}
 		Assert.Equal(GuideStates.guiding, states[2]);
-		Assert.True(nearest < 2.3f, "nearest " + nearest);
+		Assert.True(nearest < 2.3f);
 
 		player.Run("event Guide Leave");
 		player.Wait(3f);
