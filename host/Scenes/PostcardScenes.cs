@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Host.Scenes
 {
 	/// The postcard minigame of the post office level: the rotating rack of postcards (PostcardScene), the fade
-	/// screen, and the postcard prefabs of the mail factory, each with a card whose texture can be read and drawn on.
+	/// screen, the drawing table with its crayons, eraser and signets (DrawPostcardScene), and the postcard prefabs of
+	/// the mail factory, each with a card whose texture can be read and drawn on. The stamp step is ParcelScenes'.
 	public static class PostcardScenes
 	{
 		static readonly string[] Sounds =
