@@ -19,6 +19,7 @@ namespace Host
 			{ "map", Scenes.MapScene.Build },
 			{ "doginmapscene", Scenes.AnimalScenes1.Dog },
 			{ "catinmapscene", Scenes.AnimalScenes1.Cat },
+			{ "racooninmapscene", Scenes.AnimalScenes1.Racoon },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

@@ -194,4 +194,22 @@ public class Animals1Tests
 		Assert.Equal(lines, Engine.Lines.Count(l => l.Contains("anim: Cat")));
 		Assert.Equal("EmptyState", Player.Find("Mouse2").GetComponent<Animator>().CurrentStateName());
 	}
+
+	[Fact]
+	public void J59_TheRacoonChecksTheFruitAtHisStallAndWaves()
+	{
+		Player player = Near(AnimalType.Racoon, 0.1f);
+		Until(player, () => Current(AnimalType.Racoon) is RacoonStateCheckFruits);
+		Until(player, () => Anims("Racoon").Contains("checkfruit"));
+		player.Run("event RacoonWatchZone AnimalWaveAtPanda");
+		player.Wait(0.5f);
+		Assert.Equal(1, Count("sound: play RacoonVoiceHello RacoonVoiceHello"));
+		Assert.Equal("wave", Anims("Racoon").Last());
+		player.Wait(2f);
+		player.Run("event RacoonWatchZone AnimalStopWaveAtPanda");
+		Until(player, () => Current(AnimalType.Racoon) is RacoonStateIdle);
+		Assert.Equal(new[] { "EmptyState", "idle", "walk", "checkfruit", "wave", "checkfruit", "checkfruit", "walk", "checkfruit", "walk", "idle" }, Anims("Racoon"));
+		Assert.Equal(new[] { "EmptyState", "RacoonPathGoingCheckFruits1", "RacoonPathGoingCheckFruits2", "RacoonPathGoingCheckFruits3" }, Anims("RacoonPath"));
+		Assert.Equal(1, Count("sound: play RacoonVoiceHello RacoonVoiceHello"));
+	}
 }

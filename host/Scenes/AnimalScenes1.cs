@@ -72,6 +72,22 @@ namespace Host.Scenes
 			return SceneKit.Add<EscapingMouse>(mouse, "modelAnimator", model, "pathAnimator", path, "myTransform", mouse.transform);
 		}
 
+		/// The racoon idles at his fruit stall and walks round it in three legs, checking the fruit between them.
+		public static void Racoon()
+		{
+			AnimalMapScene scene = AnimalSceneKit.Scene(AnimalType.Racoon);
+			Racoon racoon = AnimalSceneKit.Animal<Racoon>(scene, AnimalType.Racoon, Vector3.zero);
+			AnimalSceneKit.Rig rig = AnimalSceneKit.ModelAndPath(racoon);
+			AnimalSceneKit.Loops(rig.model, 1f, "idle", "walk", "wave");
+			AnimalSceneKit.Once(rig.model, 2f, "checkfruit", "OnCheckFruitFinished");
+			AnimalSceneKit.Once(rig.path, 3f, "RacoonPathGoingCheckFruits1", "OnGoingCheckFruits1Finished",
+				"RacoonPathGoingCheckFruits2", "OnGoingCheckFruits2Finished", "RacoonPathGoingCheckFruits3", "OnGoingCheckFruits3Finished");
+			Set(racoon, "racoonModelAnimator", rig.model, "racoonPathAnimator", rig.path, "headLookObject", rig.head, "bodyLookObject", rig.body);
+			RacoonStateIdle idle = racoon.gameObject.AddComponent<RacoonStateIdle>();
+			AnimalSceneKit.Cycle(racoon.GetComponent<AnimalStateMachine>(), new AnimalState[] { idle, racoon.gameObject.AddComponent<RacoonStateCheckFruits>() }, idle);
+			AnimalSceneKit.Sounds(scene, AnimalType.Racoon);
+		}
+
 		static void Set(object target, params object[] fields)
 		{
 			for (int i = 0; i + 1 < fields.Length; i += 2) SceneKit.Set(target, (string)fields[i], fields[i + 1]);
