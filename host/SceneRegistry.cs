@@ -20,6 +20,7 @@ namespace Host
 			{ "doginmapscene", Scenes.AnimalScenes1.Dog },
 			{ "catinmapscene", Scenes.AnimalScenes1.Cat },
 			{ "racooninmapscene", Scenes.AnimalScenes1.Racoon },
+			{ "hippoinmapscene", Scenes.AnimalScenes1.Hippo },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

@@ -212,4 +212,32 @@ public class Animals1Tests
 		Assert.Equal(new[] { "EmptyState", "RacoonPathGoingCheckFruits1", "RacoonPathGoingCheckFruits2", "RacoonPathGoingCheckFruits3" }, Anims("RacoonPath"));
 		Assert.Equal(1, Count("sound: play RacoonVoiceHello RacoonVoiceHello"));
 	}
+
+	[Fact]
+	public void J56_TheHippoHammersShovelsCementAndLaysBricks()
+	{
+		Player player = Near(AnimalType.Hippo, 1f);
+		player.Run("event HippoWatchZone AnimalWaveAtPanda");
+		player.Wait(0.5f);
+		Assert.Equal("idlewave", Anims("Hippo").Last());
+		Assert.Equal(1, Count("sound: play HippoVoiceHello HippoVoiceHello"));
+		player.Run("event HippoWatchZone AnimalStopWaveAtPanda");
+		Until(player, () => Anims("Hippo").Contains("hammer"));
+		Assert.Equal("HippoHand", Player.Find("HippoHammer").transform.parent.name);
+		Until(player, () => Current(AnimalType.Hippo) is HippoStateShoveling);
+		Assert.Equal("HippoInMapScene", Player.Find("HippoHammer").transform.parent.name);
+		Until(player, () => Anims("Hippo").Contains("shovelSand"));
+		player.Wait(5f);
+		Assert.Equal("HippoHand", Player.Find("HippoShovel").transform.parent.name);
+		Assert.NotEqual(0f, Player.Find("CementBlenderBody").transform.eulerAngles.z);
+		Until(player, () => Current(AnimalType.Hippo) is HippoStateGotoBricks);
+		Assert.True(Player.Find("HippoSand").GetComponent<ParticleSystem>().isPlaying);
+		Until(player, () => Current(AnimalType.Hippo) is HippoStateGotoLadders);
+		for (int i = 1; i <= 3; i++)
+			Assert.Equal(Player.Find("HippoWallPlace" + i).transform.position, Player.Find("HippoBrick" + i).transform.position);
+		Assert.Equal(new[] { "EmptyState", "HippoPathGotoLadders", "HippoPathGotoLadders", "HippoPathUpLadder", "HippoPathDownLadder", "HippoPathGotoShoveling",
+			"HippoPathGotoBricks", "HippoPathGotoLadders" }, Anims("HippoPath"));
+		Assert.Equal(new[] { "takehammer", "hammer", "hammer_put", "downladder", "walk", "takeShovel", "shovelSand", "putShovel", "walk",
+			"placeBrick_loop_01", "placeBrick_loop_02", "placeBrick_loop_03", "walk" }, Anims("Hippo").SkipWhile(a => a != "takehammer"));
+	}
 }

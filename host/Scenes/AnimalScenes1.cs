@@ -88,6 +88,44 @@ namespace Host.Scenes
 			AnimalSceneKit.Sounds(scene, AnimalType.Racoon);
 		}
 
+		/// The hippo builds his house: walks to the ladder and climbs it, hammers, climbs down and walks to the cement mixer,
+		/// shovels sand while the mixer turns, walks to the bricks and lays three of them.
+		public static void Hippo()
+		{
+			AnimalMapScene scene = AnimalSceneKit.Scene(AnimalType.Hippo);
+			Hippo hippo = AnimalSceneKit.Animal<Hippo>(scene, AnimalType.Hippo, Vector3.zero);
+			AnimalSceneKit.Rig rig = AnimalSceneKit.ModelAndPath(hippo);
+			AnimalSceneKit.Loops(rig.model, 1f, "walk", "idlewave", "upladder", "downladder", "shovelSand");
+			rig.model.AddState("hammer", 1f, true).Event(0.5f, "PlayHammerSound");
+			rig.model.AddState("takehammer", 1f).Event(0.5f, "TakeHammer").Event(1f, "OnAnimationSequenceEvent", "OnTakeHammerFinished");
+			rig.model.AddState("hammer_put", 1f).Event(0.5f, "PutBackHammer").Event(1f, "OnAnimationSequenceEvent", "OnPutHammerFinished");
+			rig.model.AddState("takeShovel", 1f).Event(0.5f, "TakeShovel").Event(1f, "OnAnimationSequenceEvent", "OnTakeShovelFinished");
+			rig.model.AddState("putShovel", 1f).Event(0.5f, "PutShovelBack").Event(1f, "OnAnimationSequenceEvent", "OnPutShovelFinished");
+			for (int i = 1; i <= 3; i++)
+				rig.model.AddState("placeBrick_loop_0" + i, 1.5f).Event(0.3f, "TakeBrick").Event(1.2f, "PlaceBrick").Event(1.5f, "OnAnimationSequenceEvent", "OnPlaceBrickFinished");
+			AnimalSceneKit.Once(rig.path, 3f, "HippoPathGotoLadders", "OnGotoLadderFinished", "HippoPathUpLadder", "OnUpLadderFinished",
+				"HippoPathDownLadder", "OnHippoPathDownLadderFinished", "HippoPathGotoShoveling", "OnHippoPathGotoShovelingFinished",
+				"HippoPathGotoBricks", "OnHippoPathGotoBricksFinished");
+			Set(hippo, "hippoModelAnimator", rig.model, "hippoPathAnimator", rig.path, "headLookObject", rig.head, "bodyLookObject", rig.body);
+			Transform hand = SceneKit.Object("HippoHand", hippo.transform, new Vector3(0.5f, 1f, 0.5f)).transform;
+			GameObject shovel = SceneKit.Object("HippoShovel", scene.transform, new Vector3(-4f, 0f, 3f));
+			HippoHouseBrick[] bricks = new HippoHouseBrick[3];
+			for (int i = 0; i < 3; i++)
+				bricks[i] = SceneKit.Add<HippoHouseBrick>(SceneKit.Object("HippoBrick" + (i + 1), scene.transform, new Vector3(4f, 0.2f * i, 3f)),
+					"placementPoint", SceneKit.Object("HippoWallPlace" + (i + 1), scene.transform, new Vector3(i - 1f, 0.5f, 6f)).transform);
+			GameObject go = hippo.gameObject;
+			HippoStateGotoLadders ladders = go.AddComponent<HippoStateGotoLadders>();
+			AnimalSceneKit.Cycle(go.GetComponent<AnimalStateMachine>(), new AnimalState[] { ladders,
+				SceneKit.Add<HippoStateHammering>(go, "hammer", SceneKit.Add<HippoHammer>(SceneKit.Object("HippoHammer", scene.transform, new Vector3(-1f, 0f, 4f))),
+					"hippoHammerPoint", hand),
+				go.AddComponent<HippoStateGoingShoveling>(),
+				SceneKit.Add<HippoStateShoveling>(go, "hippoShovel", SceneKit.Add<HippoShovel>(shovel, "sandAttachPoint", shovel.transform,
+					"sandParticle", SceneKit.Object("HippoSand", shovel.transform).AddComponent<ParticleSystem>()), "hippoHand", hand,
+					"cementBlenderBody", SceneKit.Object("CementBlenderBody", scene.transform, new Vector3(-4f, 1f, 5f))),
+				go.AddComponent<HippoStateGotoBricks>(), SceneKit.Add<HippoStateLayBricks>(go, "hippoHand", hand, "bricks", bricks) }, ladders);
+			AnimalSceneKit.Sounds(scene, AnimalType.Hippo, "hit_nail", "cement_rotating");
+		}
+
 		static void Set(object target, params object[] fields)
 		{
 			for (int i = 0; i + 1 < fields.Length; i += 2) SceneKit.Set(target, (string)fields[i], fields[i + 1]);
