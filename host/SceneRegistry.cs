@@ -21,6 +21,8 @@ namespace Host
 			{ "catinmapscene", Scenes.AnimalScenes1.Cat },
 			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
 			{ "bearinmapscene", Scenes.AnimalScenes3.BuildBear },
+			{ "racooninmapscene", Scenes.AnimalScenes1.Racoon },
+			{ "hippoinmapscene", Scenes.AnimalScenes1.Hippo },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
