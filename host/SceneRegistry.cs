@@ -18,6 +18,7 @@ namespace Host
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
 			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
+			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

@@ -49,4 +49,28 @@ public class Animals2Tests
 		Assert.Equal("PickUpGameBoy", pig.CurrentStateName());
 		Assert.Equal(Player.Find("PigSitPosition").transform.position, pig.transform.position);
 	}
+
+	/// J55 (J9): the elephant lifts the dumbbells lying down (sweating), waves at the panda on his way to rest,
+	/// drinks or wipes his face, skips rope (sweating standing) and goes back to rest.
+	[Fact]
+	public void J55_TheElephantLiftsRestsSkipsRopeAndSweats()
+	{
+		Player player = Near(AnimalType.Elephant, new Vector3(0f, 0f, -10f), 2f);
+		player.Run("event ElephantWatchZone AnimalWaveAtPanda");
+		player.Wait(2f);
+		Assert.Equal("liftings", Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName());
+		Assert.True(Player.Find("LayDownParticle").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal("ElephantHand1", Player.Find("Dumbbell1").transform.parent.name);
+		player.Wait(5.5f);
+		Assert.Equal("wave", Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName());
+		Assert.Equal(1, Count("sound: play elephantVoiceHello elephantVoiceHello"));
+		Assert.False(Player.Find("LayDownParticle").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal("ElephantInMapScene", Player.Find("Dumbbell1").transform.parent.name);
+		player.Wait(16f);
+		Assert.Equal(1, Count("anim: ElephantModel Drink") + Count("anim: ElephantModel useTowel"));
+		Assert.Equal("skipping", Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName());
+		Assert.True(Player.Find("StandParticle").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal("ElephantHand1", Player.Find("Rope").transform.parent.name);
+		Assert.Equal(1, Count("sound: play elephantVoiceSkipping elephantVoiceSkipping"));
+	}
 }

@@ -48,6 +48,77 @@ namespace Host.Scenes
 			for (int i = 0; i < homes.Length; i++) YardDuck(scene, "Duck" + (i + 1), homes[i], points, door);
 		}
 
+		/// The elephant works out: lifts dumbbells lying down, rests (drinks or wipes his face), skips rope, sweating;
+		/// he walks between his spots along his path animator's clips, and waves on the way.
+		public static void Elephant()
+		{
+			AnimalMapScene scene = At(AnimalType.Elephant);
+			AnimalSceneKit.Sounds(scene, AnimalType.Elephant, "elephantVoiceHello", "elephantVoiceLifting", "elephantDrink", "skipping", "elephantVoiceSkipping");
+			Elephant elephant = AnimalSceneKit.Animal<Elephant>(scene, AnimalType.Elephant, Vector3.zero);
+			Animator path = Sequenced(elephant.gameObject, "EmptyState");
+			Once(path, 3f, "LiftToWipeFace", "LiftToRest", "RestToSkipping", "RestToLift", "WipeFaceToLift", "SkippingToRest");
+			Animator model = Sequenced(SceneKit.Object("ElephantModel", elephant.transform), "Empty");
+			Once(model, 1f, "laydown", "getup");
+			Once(model, 1.5f, "pickUpDumbbell").Event(1f, "AttachBellToHand");
+			Once(model, 1.5f, "putDownDumbbell").Event(0.5f, "DetachBell");
+			Once(model, 1f, "pickUpDrink").Event(0.5f, "AttachBottle");
+			Once(model, 1f, "putDownDrink").Event(0.5f, "DetachBottle");
+			Once(model, 1f, "pickUpTowel").Event(0.5f, "AttachTowel");
+			Once(model, 1f, "putDownTowel").Event(0.5f, "DetachTowel");
+			Once(model, 1f, "pickUpRope").Event(0.5f, "AttachRope");
+			Once(model, 1f, "putDownRope").Event(0.5f, "DetachRope");
+			foreach (string clip in new[] { "liftings", "walk", "Drink", "useTowel", "wave" }) model.AddState(clip, 1f, true);
+			model.AddState("skipping", 0.8f, true).Event(0.4f, "OnSkipping");
+			Transform body = model.transform;
+			Transform head = SceneKit.Object("ElephantHead", body, new Vector3(0f, 2.5f, 1f)).transform;
+			Transform hand1 = SceneKit.Object("ElephantHand1", body, new Vector3(-1f, 1.5f, 0.8f)).transform;
+			Transform hand2 = SceneKit.Object("ElephantHand2", body, new Vector3(1f, 1.5f, 0.8f)).transform;
+			GameObject sweat = SceneKit.Object("Sweat", elephant.transform);
+			foreach (string particles in new[] { "StandParticle", "LayDownParticle" }) SceneKit.Object(particles, sweat.transform).AddComponent<ParticleSystem>().enableEmission = false;
+			SceneKit.Set(elephant, "modelAnimator", model);
+			SceneKit.Set(elephant, "sweatController", sweat.AddComponent<SweatController>());
+			SceneKit.Set(elephant, "lookObjectBody", AnimalSceneKit.Look(body.gameObject, body, 180f));
+			SceneKit.Set(elephant, "lookObjectHead", AnimalSceneKit.Look(head.gameObject, head));
+
+			Transform towel = SceneKit.Object("Towel", scene.transform, new Vector3(2f, 0.8f, -1f)).transform;
+			Animator towelAnimator = Sequenced(towel.gameObject, "Empty");
+			Once(towelAnimator, 1f, "pickUpTowel", "putDownTowel");
+			towelAnimator.AddState("useTowel", 1f, true);
+			Transform rope = SceneKit.Object("Rope", scene.transform, new Vector3(-2f, 0f, -1f)).transform;
+			Animator ropeAnimator = Sequenced(rope.gameObject, "Empty");
+			Once(ropeAnimator, 1f, "getRope", "putRope");
+			ropeAnimator.AddState("skipping", 0.8f, true);
+			AnimalState lifting = SceneKit.Add<ElephantLifting>(elephant.gameObject, "bell1", Prop(scene, "Dumbbell1", -0.5f), "bell2", Prop(scene, "Dumbbell2", 0.5f),
+				"hand1", hand1, "hand2", hand2, "shadow", SceneKit.Object("ElephantShadow", elephant.transform).AddComponent<Shadow>());
+			AnimalState rest = SceneKit.Add<ElephantRest>(elephant.gameObject, "bottle", Prop(scene, "Bottle", 2f), "bottlePoint", hand1, "towel", towel, "towelPoint", hand2, "towelAnimator", towelAnimator);
+			AnimalState skipping = SceneKit.Add<ElephantRopeSkipping>(elephant.gameObject, "ropeAnimator", ropeAnimator, "rope", rope, "ropePoint", hand1, "nextState", rest);
+			AnimalSceneKit.Cycle(elephant.GetComponent<AnimalStateMachine>(), new[] { lifting, rest }, lifting);
+			elephant.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+		}
+
+		/// A prop lying on the ground in front of the animal.
+		static Transform Prop(AnimalMapScene scene, string name, float x)
+		{
+			return SceneKit.Object(name, scene.transform, new Vector3(x, 0f, -1.5f)).transform;
+		}
+
+		/// An Animator with the AnimationSequence its clips' end events go to, and the empty state interrupts play.
+		static Animator Sequenced(GameObject go, string empty)
+		{
+			go.AddComponent<AnimationSequence>();
+			Animator animator = go.AddComponent<Animator>();
+			animator.AddState(empty, 0f);
+			return animator;
+		}
+
+		/// Clips played once by an AnimationSequence, each ending with its event "On<clip>Finished"; returns the last.
+		static AnimatorStateEntry Once(Animator animator, float length, params string[] clips)
+		{
+			AnimatorStateEntry s = null;
+			foreach (string clip in clips) s = animator.AddState(clip, length).Event(length, "OnAnimationSequenceEvent", "On" + clip + "Finished");
+			return s;
+		}
+
 		/// The yard's way points: four inside the pen, four outside by the pig's path, one at the door; each
 		/// inside or outside point is near the others of its side.
 		static DuckWayPointManager YardWayPoints(AnimalMapScene scene)

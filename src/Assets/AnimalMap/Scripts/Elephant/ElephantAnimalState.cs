@@ -89,7 +89,7 @@ public class ElephantAnimalState : AnimalState
 		modelAnimationSequence.Pause();
 		pathAnimator.speed = 0;
 		
-		SoundManager.PlayWithInspectorVolume("elephantVoiceHello", "ElephantInMapSound", false, 0.0f, 1.0f);
+		SoundManager.PlayWithInspectorVolume("elephantVoiceHello", "ElephantInMapSounds", false, 0.0f, 1.0f);
 		
 		modelAnimator.CrossFade("wave", 0.2f, 0, 0);
 		
