@@ -19,6 +19,7 @@ namespace Host
 			{ "map", Scenes.MapScene.Build },
 			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
 			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
+			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

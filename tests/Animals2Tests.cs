@@ -73,4 +73,27 @@ public class Animals2Tests
 		Assert.Equal("ElephantHand1", Player.Find("Rope").transform.parent.name);
 		Assert.Equal(1, Count("sound: play elephantVoiceSkipping elephantVoiceSkipping"));
 	}
+
+	/// J57 (J11): the monkey stands and waves at the panda, then grinds the rail (sparks while on it) or rides the
+	/// slope with a trick, and stands again in between.
+	[Fact]
+	public void J57_TheMonkeyGrindsTheRailOrRidesTheSlopeWithATrick()
+	{
+		Player player = Near(AnimalType.Monkey, new Vector3(0f, 0f, -10f), 2f);
+		player.Run("event MonkeyWatchZone AnimalWaveAtPanda");
+		player.Wait(0.1f);
+		Assert.Equal("waveHand", Player.Find("MonkeyModel").GetComponent<Animator>().CurrentStateName(1));
+		Assert.Equal(1, Count("sound: play MonkeyVoiceHello MonkeyVoiceHello"));
+		player.Wait(4f);
+		Assert.Equal("slideRailIdle", Player.Find("MonkeyModel").GetComponent<Animator>().CurrentStateName());
+		Assert.Equal("TempParent", Player.Find("MonkeyModel").transform.parent.name);
+		Assert.True(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal(1, Count("sound: play monkeyVoiceGrinding monkeyVoiceGrinding"));
+		player.Wait(4f);
+		Assert.False(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
+		player.Wait(24f);
+		Assert.Equal(1, Count("anim: MonkeyModel trick1") + Count("anim: MonkeyModel trick2") + Count("anim: MonkeyModel trick3"));
+		Assert.Contains(Engine.Lines, l => l.Contains("sound: play monkeyVoiceTrick0"));
+		Assert.Equal("SlopePathPoint", Player.Find("TempParent").transform.parent.name);
+	}
 }

@@ -96,6 +96,46 @@ namespace Host.Scenes
 			elephant.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		}
 
+		/// The monkey skateboards: stands, then grinds the rail (sparks flying) or rides the slope with a trick; the
+		/// path animator on the monkey carries the board's path points, the model rides on them.
+		public static void Monkey()
+		{
+			AnimalMapScene scene = At(AnimalType.Monkey);
+			AnimalSceneKit.Sounds(scene, AnimalType.Monkey, "monkeyVoiceGrinding", "skateonground", "skateontrail", "skatelanding", "jumpontotrail",
+				"monkeyVoiceTrick01", "monkeyVoiceTrick02", "monkeyVoiceTrick03", "monkeyVoiceTrick04");
+			Monkey monkey = AnimalSceneKit.Animal<Monkey>(scene, AnimalType.Monkey, Vector3.zero);
+			Animator path = Sequenced(monkey.gameObject, "Empty");
+			Once(path, 9f, "skaterail").Event(1f, "OnJumpOnRail").Event(5f, "OnJumpDownRail");
+			Once(path, 3f, "skateslope1");
+			Once(path, 1.5f, "skateslope2");
+			Once(path, 4f, "skateslope3");
+			GameObject modelGo = SceneKit.Object("MonkeyModel", monkey.transform);
+			Animator model = Sequenced(modelGo, "Empty");
+			modelGo.AddComponent<MonkeyInMapSoundSoundManager>();
+			model.AddState("startRide", 0.5f).Event(0.5f, "OnAnimationSequenceEvent", "OnStartFinished");
+			model.AddState("endRide", 0.5f).Event(0.5f, "OnAnimationSequenceEvent", "OnEndRideFinished");
+			model.AddState("jumpOnRail", 0.5f).Event(0.1f, "PlayOnJumpRailSound").Event(0.5f, "OnAnimationSequenceEvent", "OnJumpOnFinished");
+			model.AddState("jumpOffRail", 0.5f).Event(0.4f, "PlayLandingSound").Event(0.5f, "OnAnimationSequenceEvent", "OnJumpDownFinished");
+			Once(model, 1.5f, "trick1", "trick2", "trick3");
+			model.AddState("idle", 1f, true);
+			model.AddState("rideGroundIdle", 1f, true).Event(0.1f, "PlayGroundRideSound");
+			model.AddState("slideRailIdle", 1f, true).Event(0.1f, "PlayRailSlidingSound");
+			model.AddState("NoWave", 0f, false, null, 1);
+			model.AddState("waveHand", 2f, false, "NoWave", 1);
+			Transform head = SceneKit.Object("MonkeyHead", modelGo.transform, new Vector3(0f, 1f, 0.2f)).transform;
+			SceneKit.Set(monkey, "modelAnimator", model);
+			SceneKit.Set(monkey, "lookObjectBody", AnimalSceneKit.Look(modelGo, modelGo.transform, 180f));
+			SceneKit.Set(monkey, "lookObjectHead", AnimalSceneKit.Look(head.gameObject, head));
+			Transform tempParent = SceneKit.Object("TempParent", monkey.transform).transform;
+			Transform railPoint = SceneKit.Object("RailPathPoint", monkey.transform).transform;
+			ParticleSystem[] sparks = { SceneKit.Object("Sparks1", tempParent).AddComponent<ParticleSystem>(), SceneKit.Object("Sparks2", tempParent).AddComponent<ParticleSystem>() };
+			AnimalState stand = SceneKit.Add<MonkeyStandstill>(monkey.gameObject, "pathAnimator", path, "tempParent", tempParent);
+			AnimalState edge = SceneKit.Add<MonkeySkateEdge>(monkey.gameObject, "pathAnimator", path, "pathPoint", railPoint, "sparks", sparks, "nextState", stand);
+			AnimalState slope = SceneKit.Add<MonkeySkateSlope>(monkey.gameObject, "pathAnimator", path, "pathPoint", SceneKit.Object("SlopePathPoint", monkey.transform).transform, "nextState", stand);
+			AnimalSceneKit.Cycle(monkey.GetComponent<AnimalStateMachine>(), new[] { stand }, stand);
+			monkey.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+		}
+
 		/// A prop lying on the ground in front of the animal.
 		static Transform Prop(AnimalMapScene scene, string name, float x)
 		{
