@@ -23,6 +23,8 @@ namespace Host
 			{ "bearinmapscene", Scenes.AnimalScenes3.BuildBear },
 			{ "racooninmapscene", Scenes.AnimalScenes1.Racoon },
 			{ "hippoinmapscene", Scenes.AnimalScenes1.Hippo },
+			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
+			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

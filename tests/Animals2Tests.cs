@@ -49,4 +49,51 @@ public class Animals2Tests
 		Assert.Equal("PickUpGameBoy", pig.CurrentStateName());
 		Assert.Equal(Player.Find("PigSitPosition").transform.position, pig.transform.position);
 	}
+
+	/// J55 (J9): the elephant lifts the dumbbells lying down (sweating), waves at the panda on his way to rest,
+	/// drinks or wipes his face, skips rope (sweating standing) and goes back to rest.
+	[Fact]
+	public void J55_TheElephantLiftsRestsSkipsRopeAndSweats()
+	{
+		Player player = Near(AnimalType.Elephant, new Vector3(0f, 0f, -10f), 2f);
+		player.Run("event ElephantWatchZone AnimalWaveAtPanda");
+		player.Wait(2f);
+		Assert.Equal("liftings", Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName());
+		Assert.True(Player.Find("LayDownParticle").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal("ElephantHand1", Player.Find("Dumbbell1").transform.parent.name);
+		player.Wait(5.5f);
+		Assert.Equal("wave", Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName());
+		Assert.Equal(1, Count("sound: play elephantVoiceHello elephantVoiceHello"));
+		Assert.False(Player.Find("LayDownParticle").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal("ElephantInMapScene", Player.Find("Dumbbell1").transform.parent.name);
+		player.Wait(16f);
+		Assert.Equal(1, Count("anim: ElephantModel Drink") + Count("anim: ElephantModel useTowel"));
+		Assert.Equal("skipping", Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName());
+		Assert.True(Player.Find("StandParticle").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal("ElephantHand1", Player.Find("Rope").transform.parent.name);
+		Assert.Equal(1, Count("sound: play elephantVoiceSkipping elephantVoiceSkipping"));
+	}
+
+	/// J57 (J11): the monkey stands and waves at the panda, then grinds the rail (sparks while on it) or rides the
+	/// slope with a trick, and stands again in between.
+	[Fact]
+	public void J57_TheMonkeyGrindsTheRailOrRidesTheSlopeWithATrick()
+	{
+		Player player = Near(AnimalType.Monkey, new Vector3(0f, 0f, -10f), 2f);
+		player.Run("event MonkeyWatchZone AnimalWaveAtPanda");
+		player.Wait(0.1f);
+		Assert.Equal("waveHand", Player.Find("MonkeyModel").GetComponent<Animator>().CurrentStateName(1));
+		Assert.Equal(1, Count("sound: play MonkeyVoiceHello MonkeyVoiceHello"));
+		player.Wait(4f);
+		Assert.Equal("slideRailIdle", Player.Find("MonkeyModel").GetComponent<Animator>().CurrentStateName());
+		Assert.Equal("TempParent", Player.Find("MonkeyModel").transform.parent.name);
+		Assert.True(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
+		Assert.Equal(1, Count("sound: play monkeyVoiceGrinding monkeyVoiceGrinding"));
+		player.Wait(4f);
+		Assert.False(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
+		player.Wait(24f);
+		Assert.Equal(1, Count("anim: MonkeyModel trick1") + Count("anim: MonkeyModel trick2") + Count("anim: MonkeyModel trick3"));
+		Assert.Contains(Engine.Lines, l => l.Contains("sound: play monkeyVoiceTrick0"));
+		Assert.Equal("SlopePathPoint", Player.Find("TempParent").transform.parent.name);
+	}
 }
