@@ -18,6 +18,7 @@ namespace Host
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
 			{ "bearinmapscene", Scenes.AnimalScenes3.BuildBear },
+			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

@@ -65,4 +65,100 @@ public class Animals3Tests
 		Assert.Equal(T("ShovelingPlace").position, T("Bear").position);
 		Assert.Equal(2, Count("anim: Bear BearPickUpShovel"));
 	}
+
+	static Animator A(string name)
+	{
+		return Player.Find(name).GetComponent<Animator>();
+	}
+
+	[Fact]
+	public void J61_TheCowSpinsTheBabyMonkeyThenTheyPlayCatchAndTheCowWaves()
+	{
+		Player player = Near(AnimalType.Cow);
+		player.Run("event CowWatchZone AnimalWaveAtPanda");
+		player.Wait(0.5f);
+		Assert.Equal("Wave", A("CowModel").CurrentStateName());
+		Assert.Equal(0f, A("Cow").speed);
+		Assert.Equal(1, Count("sound: play CowVoiceHello CowVoiceHello"));
+		player.Wait(2f);
+		Assert.Equal(1f, A("Cow").speed);
+
+		player.Wait(4f);
+		Assert.Equal("HoldMonkeyPoint", T("MonkeyModel").parent.name);
+		Assert.Equal("Spin", A("CowModel").CurrentStateName());
+		Assert.Equal(1, Count("sound: play monkeyRotating monkeyRotating"));
+		player.Wait(3.5f);
+		Assert.Equal("BabyMonkey", T("MonkeyModel").parent.name);
+		Assert.Equal(T("MonkeyEndSpinPosition").position, T("BabyMonkey").position);
+
+		player.Wait(12f);
+		Assert.Equal(2, Count("anim: CowModel Throwing"));
+		Assert.Equal(2, Count("anim: MonkeyModel Throwing"));
+		Assert.Equal(2, Count("anim: CowModel Catch"));
+		Assert.Equal(2, Count("anim: MonkeyModel Catch"));
+		Assert.InRange(Vector3.Distance(T("CowInMapScene").TransformPoint(new Vector3(1f, 0.15f, -1f)), T("Ball").position), 0f, 0.001f);
+		Assert.Equal(2, Count("anim: Cow WalkToSpin"));
+	}
+
+	[Fact]
+	public void TheBallFliesFromTheCowToTheMonkeysTarget()
+	{
+		Player player = Near(AnimalType.Cow);
+		BallThrower ball = T("Ball").GetComponent<BallThrower>();
+		while (!ball.IsRunning()) player.Frame();
+		float start = Time.time, top = 0f;
+		Vector3 target = T("MonkeyBallTarget").position;
+		while (ball.IsRunning())
+		{
+			player.Frame();
+			top = Mathf.Max(top, ball.transform.position.y);
+		}
+		Assert.InRange(Vector3.Distance(target, ball.transform.position), 0f, 0.1f);
+		Assert.InRange(Time.time - start, 0.95f, 1.1f);
+		Assert.InRange(top, 2f, 3f);
+	}
+
+	[Fact]
+	public void J62_TheBabyCatSwingsWhileTheBabyHippoSlidesThenTheySeesaw()
+	{
+		Player player = Near(AnimalType.Cow);
+		player.Wait(2.5f);
+		Assert.Equal("SwingCatPoint", T("CatModel").parent.name);
+		Assert.Equal("Swinging", A("Swing").CurrentStateName());
+		Assert.Equal("SlidePathPoint", T("HippoModel").parent.name);
+		player.Wait(8.5f);
+		Assert.Equal(2, Count("sound: play hippoLaughing hippoLaughing"));
+		Assert.Equal("BabyCat", T("CatModel").parent.name);
+		Assert.Equal("BabyHippo", T("HippoModel").parent.name);
+		Assert.Equal(1, Count("sound: stop swing swing"));
+
+		player.Wait(4f);
+		Assert.Equal("SeesawCatPoint", T("CatModel").parent.name);
+		Assert.Equal("SeesawHippoPoint", T("HippoModel").parent.name);
+		player.Wait(11f);
+		Assert.Equal(4, Count("anim: Seesaw Seesawing"));
+		Assert.Equal(1, Count("anim: Seesaw CatOff"));
+		Assert.Equal("BabyCat", T("CatModel").parent.name);
+		Assert.Equal(2, Count("anim: BabyCat WalkingToSwingRoot"));
+	}
+
+	[Fact]
+	public void PausingTheCowForACinematicPausesBothMachines()
+	{
+		Player player = Near(AnimalType.Cow);
+		player.Wait(3f);
+		AnimalStateMachine cow = AnimalMapScenes.GetAnimalFromType(AnimalType.Cow).animalStateMachine;
+		cow.PauseAnimations();
+		int lines = Engine.Lines.Count(l => l.Contains("anim:"));
+		foreach (string name in new[] { "Cow", "CowModel", "BabyMonkey", "MonkeyModel", "BabyCat", "CatModel", "BabyHippo", "HippoModel", "Swing", "Slide" })
+			Assert.Equal(0f, A(name).speed);
+		player.Wait(5f);
+		Assert.Equal(lines, Engine.Lines.Count(l => l.Contains("anim:")));
+
+		cow.PlayAnimations();
+		Assert.Equal(1f, A("Swing").speed);
+		player.Wait(10f);
+		Assert.Equal(1, Count("anim: Seesaw CatUp"));
+		Assert.Equal(1, Count("anim: CowModel Throwing"));
+	}
 }

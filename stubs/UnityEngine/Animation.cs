@@ -1,7 +1,7 @@
 // Stand-in for Unity's animation (Unity engine): the legacy Animation with its clips and the Mecanim Animator
 // with a table of states. Nothing moves: each clip or state is a length, a loop flag and its animation events
 // (time, method, argument), which the host fills the way the scene's animation assets would. Time advances them,
-// each event is sent to the components of the animated GameObject, a finished state moves to its next state,
+// each event is sent to the components of the animated GameObject (or, when none takes it, of its parents), a finished state moves to its next state,
 // and an `anim:` line is printed when a clip or state starts.
 using System;
 using System.Collections;
@@ -51,8 +51,10 @@ namespace UnityEngine
 			else objectReferenceParameter = argument as Object;
 		}
 
-		internal void Send(GameObject target)
+		/// Calls the method on the target's scripts; false when none of them has it.
+		internal bool Send(GameObject target)
 		{
+			bool sent = false;
 			foreach (Component c in target.components.ToList())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -71,16 +73,19 @@ namespace UnityEngine
 					else arg = objectReferenceParameter;
 				}
 				Messages.Invoke(mb, m, arg);
+				sent = true;
 			}
+			return sent;
 		}
 
-		/// Sends every event whose time lies in (from, to].
+		/// Sends every event whose time lies in (from, to]; an event no script of the target takes goes on to the
+		/// target's parents (a character's script hears the clips of its model, a child object).
 		internal static void Fire(IEnumerable<AnimationEvent> events, float from, float to, GameObject target)
 		{
 			foreach (AnimationEvent e in events.Where(e => e.time > from && e.time <= to).OrderBy(e => e.time).ToList())
 			{
 				if (!target) return;
-				e.Send(target);
+				for (Transform t = target.transform; t != null && !e.Send(t.gameObject); t = t.parent) { }
 			}
 		}
 	}
