@@ -17,6 +17,9 @@ namespace Host
 			{ "parentspage", Scenes.ParentsPageScene.Build },
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
+			{ "doginmapscene", Scenes.AnimalScenes1.Dog },
+			{ "catinmapscene", Scenes.AnimalScenes1.Cat },
+			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
 			{ "bearinmapscene", Scenes.AnimalScenes3.BuildBear },
 			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
 		};

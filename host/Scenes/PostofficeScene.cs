@@ -65,12 +65,14 @@ namespace Host.Scenes
 				"renderersToHide", new[] { lampRenderer });
 
 			StampBoard(toto, lampRenderer);
+			PostcardScenes.Build();
+			ParcelScenes.Build(mailFactory, toto, scale, panda);
 
 			SceneKit.Add<SceneStepManager>(SceneKit.Object("SceneStepManager"), "sceneToStartWith", counterScene);
 		}
 
 		/// A station's placeholder camera: SceneCamera turns it off, the Main Camera takes its place.
-		static Camera Station(string name, Vector3 position, Vector3 lookAt, float fieldOfView)
+		internal static Camera Station(string name, Vector3 position, Vector3 lookAt, float fieldOfView)
 		{
 			GameObject go = SceneKit.Object(name, null, position);
 			go.transform.LookAt(lookAt);
@@ -81,7 +83,7 @@ namespace Host.Scenes
 		}
 
 		/// A LeanTween path of one curve: start, end control, start control, end.
-		static LeanTweenPath Path(string name, params Vector3[] points)
+		internal static LeanTweenPath Path(string name, params Vector3[] points)
 		{
 			LeanTweenPath path = SceneKit.Object(name).AddComponent<LeanTweenPath>();
 			path.vec3 = points;
@@ -257,7 +259,7 @@ namespace Host.Scenes
 				"mipmapHelper", boardMipmap);
 		}
 
-		static MipmapHelper Textured(GameObject go)
+		internal static MipmapHelper Textured(GameObject go)
 		{
 			go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { mainTexture = new Texture2D(16, 16) };
 			return SceneKit.Add<MipmapHelper>(go);
