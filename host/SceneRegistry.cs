@@ -25,6 +25,7 @@ namespace Host
 			{ "hippoinmapscene", Scenes.AnimalScenes1.Hippo },
 			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
 			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
+			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
