@@ -17,7 +17,7 @@ public class SurroundingsTests
 	/// The panda comes to a place and stays there some seconds.
 	static void RideTo(Player player, float x, float z, float seconds = 0.5f)
 	{
-		Player.Find("Panda").transform.position = new Vector3(x, 0f, z);
+		Player.Find("Panda").transform.position = new Vector3(x, 0.5f, z);
 		player.Wait(seconds);
 	}
 
@@ -36,7 +36,7 @@ public class SurroundingsTests
 	{
 		Player player = Map();
 		Assert.Equal(1, Count("sound: play Music Village loop"));
-		RideTo(player, -100f, 0f, 1f);
+		RideTo(player, -70f, 40f, 1f);
 		Assert.Equal(1, Count("sound: play birds birds"));
 		Assert.InRange(Get<AudioSource>("Music").volume, 0.01f, 0.99f);
 		Assert.Equal("Village", Get<AudioSource>("Music").clip.name);
@@ -54,7 +54,7 @@ public class SurroundingsTests
 		RideTo(player, 0f, -45f);
 		Assert.True(Get<AudioSource>("RiverLoop1").isPlaying);
 		float far = Get<AudioSource>("RiverLoop1").volume;
-		RideTo(player, 0f, -55f, 1.5f);
+		RideTo(player, 0f, -52f, 1.5f);
 		Assert.True(Get<AudioSource>("RiverLoop2").isPlaying);
 		Assert.True(Get<AudioSource>("RiverLoop1").volume > far);
 		RideTo(player, 0f, 0f);
@@ -66,14 +66,14 @@ public class SurroundingsTests
 	{
 		Player player = Map();
 		Vector3 start = Player.Find("Bird1Model").transform.position;
-		RideTo(player, -200f, -25f, 3f);
+		RideTo(player, -70f, -65f, 3f);
 		Assert.NotEqual(start, Player.Find("Bird1Model").transform.position);
 		Assert.Equal(0f, Player.Find("Bird1Model").transform.position.y, 3);
-		RideTo(player, -200f, -5f, 1.5f);
+		RideTo(player, -70f, -45f, 1.5f);
 		Assert.Equal("fly", Get<Animator>("Bird1Model").CurrentStateName());
 		Assert.True(Player.Find("Bird1Model").transform.position.y > 5f);
 		Assert.Contains(Engine.Lines, l => l.EndsWith("sound: play birdFly birdFly"));
-		RideTo(player, -200f, -25f, 12f);
+		RideTo(player, -70f, -65f, 12f);
 		Assert.Equal(0f, Player.Find("Bird1Model").transform.position.y, 3);
 		Assert.NotEqual("fly", Get<Animator>("Bird1Model").CurrentStateName());
 	}
@@ -106,11 +106,48 @@ public class SurroundingsTests
 	{
 		Player player = Map();
 		Assert.Null(Get<AudioSource>("birdFly").clip);
-		RideTo(player, -200f, -20f);
+		RideTo(player, -70f, -60f);
 		Assert.Equal("birdFly", Get<AudioSource>("birdFly").clip.name);
 		Assert.Null(Get<AudioSource>("BellSound").clip);
 		RideTo(player, 300f, -80f);
 		Assert.Null(Get<AudioSource>("birdFly").clip);
 		Assert.Equal("BellSound", Get<AudioSource>("BellSound").clip.name);
+	}
+
+	[Fact]
+	public void J63_TheDuckFlockFleesIntoThePondAndComesBack()
+	{
+		Player player = Map();
+		RideTo(player, -70f, -70f, 3f);
+		Assert.IsType<DuckStateWalking>(Get<DuckStateMachine>("Duck1").currentState);
+		Assert.True(Player.Find("Duck1").transform.position.z > -111f);
+		RideTo(player, -70f, -97f, 0.2f);
+		RideTo(player, -70f, -70f, 8f);
+		foreach (string duck in new[] { "Duck1", "Duck2", "Duck3" })
+		{
+			Assert.IsType<DuckStateSwim>(Get<DuckStateMachine>(duck).currentState);
+			Assert.True(Player.Find(duck).transform.position.z < -111f);
+		}
+		Assert.Contains(Engine.Lines, l => l.EndsWith("sound: play duckVoiceRun duckVoiceRun"));
+		Assert.Equal("swim", Get<Animator>("Duck1Model").CurrentStateName());
+		player.Wait(30f);
+		Assert.IsType<DuckStateWalking>(Get<DuckStateMachine>("Duck1").currentState);
+		Assert.True(Player.Find("Duck1").transform.position.z > -111f);
+	}
+
+	[Fact]
+	public void J65_ABoxPushedIntoTheRiverFloatsToTheNearestEnd()
+	{
+		Player player = Map();
+		RideTo(player, 20f, -45f, 1f);
+		Assert.False(Get<Rigidbody>("Box").isKinematic);
+		Get<Rigidbody>("Box").velocity = new Vector3(0f, 0f, -4f);
+		player.Wait(3f);
+		Assert.True(Get<NavMeshAgent>("Box").enabled);
+		Assert.False(Get<Collider>("Box").enabled);
+		player.Wait(12f);
+		Vector3 end = Player.Find("RiverEndEast").transform.position;
+		Assert.InRange(Player.Find("Box").transform.position.x, end.x - 0.5f, end.x + 0.5f);
+		Assert.InRange(Player.Find("BoxModel").transform.position.x, end.x - 1f, end.x + 1f);
 	}
 }

@@ -3,38 +3,29 @@ using UnityEngine;
 
 namespace Host.Scenes
 {
-	/// The map's surroundings, south of the animals (z <= 0): the music regions (the village around the start, the
-	/// forest at x = -100) with the music player on the panda, the river along z = -60 (its sounds, its boxes), a
-	/// flower field at (100, -100), birds at (-200, 0), the windmill (200, -100), the bell tower (300, -100), the
-	/// falling leaves (400, -100), the duck flock and its pond (-100, -100), a map duck (-200, -100), and the sound sets
-	/// that the panda's DynamicSoundLoader loads near it.
+	/// The map's surroundings, on the ground south of the animals: the music regions (the village around the start,
+	/// the forest at x -70, z 40) with the music player on the panda, the river along z = -60 (its sounds, its box),
+	/// birds at (-70, -40), the duck flock's meadow at (-70, -100) with its pond south of it, and along z = -100 a
+	/// flower field (x 100), the windmill (200), the bell tower (300), the falling leaves (400) and a map duck (500);
+	/// the sound sets that the panda's DynamicSoundLoader loads near it.
 	public static class MapSurroundings
 	{
 		public static void Build()
 		{
 			GameObject panda = Object.FindObjectOfType<ZenleTixPostman>().gameObject;
 			if (LayerMask.NameToLayer("ObjectsOnGround") < 0) LayerMask.Define("ObjectsOnGround", 10);
-			PandaBody(panda);
 			Music(panda);
 			River();
-			Birds(new Vector3(-200f, 0f, 0f), 1);
+			Birds(new Vector3(-70f, 0f, -40f), 1);
 			Props();
-			Ducks(new Vector3(-100f, 0f, -100f));
+			Ducks(new Vector3(-70f, 0f, -100f));
 		}
 
-		/// What the triggers need of the panda until the scooter rig has it: a kinematic body with a collider, and the
-		/// PandaAnimationManager the river's sound zones look for.
-		static void PandaBody(GameObject panda)
-		{
-			if (panda.GetComponent<Rigidbody>() == null) SceneKit.Add<Rigidbody>(panda, "isKinematic", true, "useGravity", false);
-			if (panda.GetComponent<Collider>() == null) SceneKit.Sphere(panda, 1f);
-			if (panda.GetComponent<PandaAnimationManager>() == null) panda.AddComponent<PandaAnimationManager>();
-		}
-
-		/// A trigger box of a size at a place, under a parent.
+		/// A trigger box of a size at a place, under a parent, on the Ignore Raycast layer (touches pass it).
 		static GameObject Zone(string name, Transform parent, Vector3 position, Vector3 size)
 		{
 			GameObject go = SceneKit.Object(name, parent, position);
+			go.layer = MapScene.ZoneLayer;
 			SceneKit.Box(go, size, true);
 			return go;
 		}
@@ -60,10 +51,9 @@ namespace Host.Scenes
 			SceneKit.Sound(panda.transform, "Music", 0f, true).loop = true;
 			SceneKit.Add<MusicPlayer>(panda, "startType", MusicType.Village, "musicSourcePath", "Music/", "audioClipList", clips, "switchTime", 4f);
 			SceneKit.Add<DynamicSoundLoader>(panda, "referenceObject", panda.transform);
-			SceneKit.SoundSet("MapAmbientSounds", "PandaOnBikeSounds", true, 2f, "birds");
 			GameObject regions = SceneKit.Object("MusicRegions");
 			SceneKit.Add<MusicTrigger>(Zone("VillageMusic", regions.transform, Vector3.zero, new Vector3(40f, 10f, 40f)), "type", MusicType.Village);
-			SceneKit.Add<MusicTrigger>(Zone("ForestMusic", regions.transform, new Vector3(-100f, 0f, 0f), new Vector3(40f, 10f, 40f)), "type", MusicType.Forest);
+			SceneKit.Add<MusicTrigger>(Zone("ForestMusic", regions.transform, new Vector3(-70f, 0f, 40f), new Vector3(40f, 10f, 40f)), "type", MusicType.Forest);
 		}
 
 		/// J42, J65: the river along z = -60 from x = -50 to 50: its sound zone (volume by the distance to its middle
@@ -91,9 +81,9 @@ namespace Host.Scenes
 			GameObject box = SceneKit.Object("Box", holder.transform);
 			box.tag = "Box";
 			SceneKit.Box(box, Vector3.one);
-			SceneKit.Add<Rigidbody>(box, "isKinematic", true, "useGravity", false);
+			SceneKit.Add<Rigidbody>(box, "isKinematic", true);
 			SceneKit.Sound(box.transform, "BoxHit", 0.5f, false);
-			NavMeshAgent agent = SceneKit.Add<NavMeshAgent>(box, "speed", 2f);
+			NavMeshAgent agent = SceneKit.Add<NavMeshAgent>(box, "speed", 3f);
 			agent.enabled = false;
 			Transform model = SceneKit.Object("BoxModel", holder.transform).transform;
 			SceneKit.Add<FloatingBoxAgent>(box, "model", model, "agent", agent);
@@ -108,6 +98,7 @@ namespace Host.Scenes
 		{
 			GameObject group = SceneKit.Object("BirdGroup" + birdId, null, position);
 			SceneKit.Sphere(group, 8f, true);
+			group.layer = MapScene.ZoneLayer;
 			for (int i = 1; i <= 2; i++)
 			{
 				GameObject bird = SceneKit.Object("Bird" + i, group.transform, new Vector3(2f * i - 3f, 0f, 0f));
@@ -192,14 +183,15 @@ namespace Host.Scenes
 				foreach (string voice in new[] { "duckVoiceOne", "duckVoiceRun", "duckVoiceRiver" }) SceneKit.Sound(duck.transform, voice, 1f, false);
 				GameObject escape = SceneKit.Object("Duck" + i + "EscapeZone", group.transform);
 				SceneKit.Sphere(escape, 6f, true);
-				DuckStateMachine.DuckStates states = new DuckStateMachine.DuckStates
+				// the machine comes first: it hands the trigger messages to its current state before the states get them
+				DuckStateMachine machine = SceneKit.Add<DuckStateMachine>(duck, "stateOnStart", DuckStatesEnum.Walk, "duckMoveAreasManager", areas, "animator", animator,
+					"escapeTrigger", escape.AddComponent<DuckEscapeTrigger>(), "model", model, "duckAbleToWalk", true);
+				machine.states = new DuckStateMachine.DuckStates
 				{
 					walkState = SceneKit.Add<DuckStateWalking>(duck, "agentProperties", new DuckState.DuckAgentProperties { speed = 1f, acceleration = 8f, angularSpeed = 360f }),
 					runState = SceneKit.Add<DuckStateRun>(duck, "agentProperties", new DuckState.DuckAgentProperties { speed = 4f, acceleration = 8f, angularSpeed = 720f }),
 					swimState = SceneKit.Add<DuckStateSwim>(duck, "agentProperties", new DuckState.DuckAgentProperties { speed = 1f, acceleration = 8f, angularSpeed = 360f }, "maxTimeOnState", 8f),
 				};
-				SceneKit.Add<DuckStateMachine>(duck, "states", states, "stateOnStart", DuckStatesEnum.Walk, "duckMoveAreasManager", areas, "animator", animator,
-					"escapeTrigger", escape.AddComponent<DuckEscapeTrigger>(), "model", model, "duckAbleToWalk", true);
 			}
 			group.AddComponent<DuckGroup>();
 		}
