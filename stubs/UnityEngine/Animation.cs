@@ -1,7 +1,6 @@
 // Stand-in for Unity's animation (Unity engine): the legacy Animation with its clips and the Mecanim Animator
 // with a table of states. Nothing moves: each clip or state is a length, a loop flag and its animation events
 // (time, method, argument), which the host fills the way the scene's animation assets would. Time advances them,
-// each event is sent to the components of the animated GameObject (or of its nearest parent that receives it), a finished state moves to its next state,
 // each event is sent to the components of the animated GameObject (or, when none takes it, of its parents), a finished state moves to its next state,
 // and an `anim:` line is printed when a clip or state starts.
 using System;
@@ -52,12 +51,6 @@ namespace UnityEngine
 			else objectReferenceParameter = argument as Object;
 		}
 
-		/// To the animated GameObject; when nothing there receives it, to the nearest parent that does (the
-		/// animals' model animators sit on children of the object whose states take their events).
-		internal void Send(GameObject target)
-		{
-			while (target.transform.parent != null && !target.components.Any(c => c is MonoBehaviour && Messages.Find(c.GetType(), functionName) != null))
-				target = target.transform.parent.gameObject;
 		/// Calls the method on the target's scripts; false when none of them has it.
 		internal bool Send(GameObject target)
 		{
