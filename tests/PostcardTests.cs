@@ -176,7 +176,7 @@ public class PostcardTests
 		player.Wait(4f);
 		Assert.Same(postcard, Bag.bag.GetDeliverableFor(AnimalType.Bear));
 		Assert.Equal(Bag.bag.transform, postcard.transform.parent);
-		Assert.True(Player.Find("CardStampSprite").GetComponent<Renderer>().enabled);
+		Assert.True(postcard.postcardModel.stamp.GetComponentInChildren<Renderer>().enabled);
 		Assert.Equal(AnimalType.Bear, postcard.postcardModel.stamp.animalType);
 		Assert.IsType<PostofficeScene>(SceneStepManager.sceneStepManager.currentScene);
 	}

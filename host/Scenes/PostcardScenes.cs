@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Host.Scenes
 {
 	/// The postcard minigame of the post office level: the rotating rack of postcards (PostcardScene), the fade
-	/// screen, the drawing table with its crayons, eraser and signets (DrawPostcardScene), and the postcard prefabs of
-	/// the mail factory, each with a card whose texture can be read and drawn on. The stamp step is ParcelScenes'.
+	/// screen, the drawing table with its crayons, eraser and signets (DrawPostcardScene); the cards of the mail factory's
+	/// postcards (ParcelScenes makes them, before) get a texture that can be read and drawn on. The stamp step is ParcelScenes'.
 	public static class PostcardScenes
 	{
 		static readonly string[] Sounds =
@@ -22,9 +22,7 @@ namespace Host.Scenes
 		public static void Build()
 		{
 			SceneKit.SoundSet("PostcardSounds", "PostcardSounds", true, 1f, Sounds);
-			Postcard[] prefabs = new Postcard[Cards];
-			for (int i = 0; i < Cards; i++) prefabs[i] = PostcardPrefab((PostcardType)i);
-			SceneKit.Set(Object.FindObjectOfType<PostcardGenerator>(), "postcardPrefabs", prefabs);
+			foreach (Postcard prefab in Object.FindObjectOfType<PostcardGenerator>().postcardPrefabs) Drawable(prefab.postcardModel.gameObject);
 
 			FadeScreen fade = Fade();
 			Rack(fade);
@@ -159,12 +157,10 @@ namespace Host.Scenes
 			return brush;
 		}
 
-		/// A postcard of the mail factory, kept out of the scene: the card (its texture, its collider spanning the
-		/// texture from PaintingOrigin to PaintingTop, its stamp with the animals' sprites) under the postcard.
-		static Postcard PostcardPrefab(PostcardType type)
+		/// The card of a mail factory's postcard made drawable: a readable paper texture, and a collider spanning it
+		/// from PaintingOrigin to PaintingTop.
+		static void Drawable(GameObject card)
 		{
-			GameObject go = SceneKit.Object("Postcard_" + type);
-			GameObject card = SceneKit.Object("PostcardModel", go.transform);
 			Texture2D texture = new Texture2D(64, 48);
 			Color32[] paper = new Color32[64 * 48];
 			for (int i = 0; i < paper.Length; i++) paper[i] = new Color32(250, 240, 220, 255);
@@ -173,18 +169,6 @@ namespace Host.Scenes
 			SceneKit.Box(card, new Vector3(0.8f, 0.6f, 0.01f));
 			SceneKit.Object("PaintingOrigin", card.transform, new Vector3(-0.4f, -0.3f, 0f));
 			SceneKit.Object("PaintingTop", card.transform, new Vector3(0.4f, 0.3f, 0f));
-
-			GameObject stamp = SceneKit.Object("CardStamp", card.transform, new Vector3(0.3f, 0.2f, -0.01f));
-			GameObject sprite = SceneKit.Object("CardStampSprite", stamp.transform);
-			sprite.AddComponent<MeshRenderer>();
-			string[] animals = System.Enum.GetNames(typeof(AnimalType));
-			for (int i = 0; i < animals.Length; i++) animals[i] = animals[i].ToLower();
-			SceneKit.Add<tk2dSprite>(sprite, "collection", SceneKit.Add<tk2dSpriteCollectionData>(sprite, "spriteNames", animals));
-			SceneKit.Add<PostcardModel>(card, "stamp", SceneKit.Add<Stamp>(stamp));
-
-			Postcard postcard = SceneKit.Add<Postcard>(go, "postcardType", type);
-			Engine.RegisterResource("Postcards/" + type, go);
-			return postcard;
 		}
 	}
 }

@@ -65,8 +65,8 @@ namespace Host.Scenes
 				"renderersToHide", new[] { lampRenderer });
 
 			StampBoard(toto, lampRenderer);
-			PostcardScenes.Build();
 			ParcelScenes.Build(mailFactory, toto, scale, panda);
+			PostcardScenes.Build();
 
 			SceneKit.Add<SceneStepManager>(SceneKit.Object("SceneStepManager"), "sceneToStartWith", counterScene);
 		}

@@ -78,7 +78,7 @@ namespace UnityEngine
 			if (go != null)
 			{
 				go.keepOnLoad = true;
-				foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) objects.Remove(t.gameObject);
+				objects.Remove(go);
 			}
 			resources[path] = asset;
 		}
