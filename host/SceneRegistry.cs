@@ -20,6 +20,7 @@ namespace Host
 			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
 			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
 			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
+			{ "sheepinmapscene", Scenes.AnimalScenes2.Sheep },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

@@ -96,4 +96,29 @@ public class Animals2Tests
 		Assert.Contains(Engine.Lines, l => l.Contains("sound: play monkeyVoiceTrick0"));
 		Assert.Equal("SlopePathPoint", Player.Find("TempParent").transform.parent.name);
 	}
+
+	/// J60 (J14): the sheep walks to her seat (waving at the panda on the way), eats her sandwich, relaxes with her
+	/// sunglasses on, takes them off, walks to her easel and paints with the brush in her hand.
+	[Fact]
+	public void J60_TheSheepEatsRelaxesWithSunglassesAndPaints()
+	{
+		Player player = Near(AnimalType.Sheep, new Vector3(0f, 0f, -10f), 2f);
+		Animator model = Player.Find("SheepModel").GetComponent<Animator>();
+		player.Run("event SheepWatchZone AnimalWaveAtPanda");
+		player.Wait(0.1f);
+		Assert.Equal("WalkWave", model.CurrentStateName());
+		Assert.Equal(0f, Player.Find("Sheep").GetComponent<Animator>().speed);
+		Assert.Equal(1, Count("sound: play SheepVoiceHello SheepVoiceHello"));
+		player.Wait(7f);
+		Assert.Equal("EatSandwich", model.CurrentStateName());
+		Assert.Equal("SheepHand", Player.Find("Sandwich").transform.parent.name);
+		player.Wait(6f);
+		Assert.Equal("SitIdle", model.CurrentStateName());
+		Assert.Equal("SheepHead", Player.Find("Sunglasses").transform.parent.name);
+		Assert.True(Player.Find("SunglassesModel").GetComponent<Renderer>().enabled);
+		player.Wait(17f);
+		Assert.False(Player.Find("SunglassesModel").GetComponent<Renderer>().enabled);
+		Assert.StartsWith("PaintIdle", model.CurrentStateName());
+		Assert.Equal("SheepHand", Player.Find("Brush").transform.parent.name);
+	}
 }

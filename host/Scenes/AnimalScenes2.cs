@@ -136,6 +136,49 @@ namespace Host.Scenes
 			monkey.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		}
 
+		/// The sheep walks to her seat and eats a sandwich, relaxes with sunglasses on, walks to her easel and paints;
+		/// the path animator on the sheep walks her, the model animator on its child plays the rest.
+		public static void Sheep()
+		{
+			AnimalMapScene scene = At(AnimalType.Sheep);
+			AnimalSceneKit.Sounds(scene, AnimalType.Sheep);
+			Sheep sheep = AnimalSceneKit.Animal<Sheep>(scene, AnimalType.Sheep, Vector3.zero);
+			Animator path = Sequenced(sheep.gameObject, "EmptyState");
+			Once(path, 4f, "WalkToSandwish").Event(3.5f, "OnReadyToSeat");
+			Once(path, 4f, "WalkToPainting");
+			path.AddState("RotateToPaint", 1f).Event(1f, "OnAnimationSequenceEvent", "OnRotateToPaintDone");
+			path.AddState("RotateToBucket", 1f).Event(1f, "OnAnimationSequenceEvent", "OnRotateToBucketDone");
+			Clips(path, "SetEatingPosition", 1f, null, "RotateToRiver", 1f, null);
+			GameObject modelGo = SceneKit.Object("SheepModel", sheep.transform);
+			Animator model = Sequenced(modelGo, "EmptyState");
+			Once(model, 1.5f, "PickUpSandwich").Event(0.8f, "OnSandwichPickedUp");
+			Once(model, 1f, "EatToSitIdle").Event(0.5f, "OnSandwichPutBack");
+			Once(model, 1.5f, "Relax", "LookAtPainting", "GetPaint");
+			Once(model, 1.5f, "WearingGlasses").Event(0.3f, "OnWearingGlasses").Event(1f, "OnGlassesOnFace");
+			Once(model, 1.5f, "TakeOffGlasses").Event(0.3f, "OnTakingOffSunglasses").Event(1.2f, "OnGlassesOff");
+			Once(model, 1f, "PickUpBrush").Event(0.5f, "OnBrushPickedUp");
+			Once(model, 2f, "MeasurePainting").Event(0.5f, "OnMeasurePainting");
+			Clips(model, "SitDown", 1f, null, "SitWave", 2f, "OnSitWaveFinished", "WalkWave", 2f, "OnWalkWaveFinished", "PaintWave", 2f, "OnPaintWaveFinished");
+			foreach (string clip in new[] { "Walk", "EatSandwich", "SitIdle", "PaintIdle1", "PaintIdle2" }) model.AddState(clip, 1f, true);
+			Transform head = SceneKit.Object("SheepHead", modelGo.transform, new Vector3(0f, 1.2f, 0.4f)).transform;
+			Transform hand = SceneKit.Object("SheepHand", modelGo.transform, new Vector3(0.4f, 0.8f, 0.4f)).transform;
+			AnimalSceneKit.Look(modelGo, head);
+			AnimalSceneKit.Look(sheep.gameObject, modelGo.transform, 180f);
+			SceneKit.Set(sheep, "modelAnimator", model);
+			SceneKit.Set(sheep, "pathAnimator", path);
+			GameObject sunglasses = SceneKit.Object("Sunglasses", scene.transform, new Vector3(1f, 0.5f, -1f));
+			sunglasses.AddComponent<RendererHider>();
+			GameObject glassesModel = SceneKit.Object("SunglassesModel", sunglasses.transform);
+			glassesModel.AddComponent<MeshRenderer>();
+			Clips(glassesModel.AddComponent<Animator>(), "Idle", 0f, null, "wearing sunglass", 1f, null, "Take off sunglass", 1f, null);
+			AnimalState goingEating = sheep.gameObject.AddComponent<SheepStateGoingEating>();
+			AnimalState eating = SceneKit.Add<SheepStateEatingSandwish>(sheep.gameObject, "sheepHand", hand, "sandwich", Prop(scene, "Sandwich", 1.5f), "sunglasses", sunglasses.transform, "sheepHead", head);
+			AnimalState goingPainting = sheep.gameObject.AddComponent<SheepStateGoingPainting>();
+			AnimalState painting = SceneKit.Add<SheepStatePainting>(sheep.gameObject, "brush", Prop(scene, "Brush", -1.5f), "sheepHand", hand);
+			AnimalSceneKit.Cycle(sheep.GetComponent<AnimalStateMachine>(), new[] { goingEating, eating, goingPainting, painting }, goingEating);
+			sheep.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+		}
+
 		/// A prop lying on the ground in front of the animal.
 		static Transform Prop(AnimalMapScene scene, string name, float x)
 		{

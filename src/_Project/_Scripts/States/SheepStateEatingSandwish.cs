@@ -180,7 +180,7 @@ public class SheepStateEatingSandwish : SheepAnimalState
 		StopLookingPanda();
 
 		modelAnimationSequence.Resume(0.05f);
-		modelAnimationSequence.Resume(0.05f);
+		pathAnimationSequence.Resume(0.05f);
 
 		StopCoroutine("WaitingForWavingCoroutine");
         StopCoroutine("WaveAtPandaCoroutine");

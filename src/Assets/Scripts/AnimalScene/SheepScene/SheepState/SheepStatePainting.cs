@@ -60,7 +60,7 @@ public class SheepStatePainting : SheepAnimalState {
 			modelAnimationSequence.AddOnceAnimation(breakPaintingAnimation, "On" + breakPaintingAnimation + "Finished");
 			modelAnimationSequence.AddOnceAnimation("GetPaint", "OnGetPaintFinished");
 			yield return StartCoroutine(PlayAnimationSequence(modelAnimationSequence));
-			timeElaspsed += Time.realtimeSinceStartup - startTime;
+			timeElaspsed = Time.realtimeSinceStartup - startTime;
 		}
 		modelAnimationSequence.AddLoopingAnimation(GetRandomPaintIdleAnimation(), FadeLenght, Random.Range(3f, 6f));
 		yield return StartCoroutine(PlayAnimationSequence(modelAnimationSequence));
