@@ -55,9 +55,9 @@ namespace Host.Scenes
 			AnimalMapScene scene = At(AnimalType.Elephant);
 			AnimalSceneKit.Sounds(scene, AnimalType.Elephant, "elephantVoiceHello", "elephantVoiceLifting", "elephantDrink", "skipping", "elephantVoiceSkipping");
 			Elephant elephant = AnimalSceneKit.Animal<Elephant>(scene, AnimalType.Elephant, Vector3.zero);
-			Animator path = Sequenced(elephant.gameObject, "EmptyState");
+			Animator path = AnimalSceneKit.Animator(elephant.gameObject);
 			Once(path, 3f, "LiftToWipeFace", "LiftToRest", "RestToSkipping", "RestToLift", "WipeFaceToLift", "SkippingToRest");
-			Animator model = Sequenced(SceneKit.Object("ElephantModel", elephant.transform), "Empty");
+			Animator model = Empty(AnimalSceneKit.Animator(SceneKit.Object("ElephantModel", elephant.transform)));
 			Once(model, 1f, "laydown", "getup");
 			Once(model, 1.5f, "pickUpDumbbell").Event(1f, "AttachBellToHand");
 			Once(model, 1.5f, "putDownDumbbell").Event(0.5f, "DetachBell");
@@ -67,7 +67,7 @@ namespace Host.Scenes
 			Once(model, 1f, "putDownTowel").Event(0.5f, "DetachTowel");
 			Once(model, 1f, "pickUpRope").Event(0.5f, "AttachRope");
 			Once(model, 1f, "putDownRope").Event(0.5f, "DetachRope");
-			foreach (string clip in new[] { "liftings", "walk", "Drink", "useTowel", "wave" }) model.AddState(clip, 1f, true);
+			AnimalSceneKit.Loops(model, 1f, "liftings", "walk", "Drink", "useTowel", "wave");
 			model.AddState("skipping", 0.8f, true).Event(0.4f, "OnSkipping");
 			Transform body = model.transform;
 			Transform head = SceneKit.Object("ElephantHead", body, new Vector3(0f, 2.5f, 1f)).transform;
@@ -81,11 +81,11 @@ namespace Host.Scenes
 			SceneKit.Set(elephant, "lookObjectHead", AnimalSceneKit.Look(head.gameObject, head));
 
 			Transform towel = SceneKit.Object("Towel", scene.transform, new Vector3(2f, 0.8f, -1f)).transform;
-			Animator towelAnimator = Sequenced(towel.gameObject, "Empty");
+			Animator towelAnimator = Empty(AnimalSceneKit.Animator(towel.gameObject));
 			Once(towelAnimator, 1f, "pickUpTowel", "putDownTowel");
 			towelAnimator.AddState("useTowel", 1f, true);
 			Transform rope = SceneKit.Object("Rope", scene.transform, new Vector3(-2f, 0f, -1f)).transform;
-			Animator ropeAnimator = Sequenced(rope.gameObject, "Empty");
+			Animator ropeAnimator = Empty(AnimalSceneKit.Animator(rope.gameObject));
 			Once(ropeAnimator, 1f, "getRope", "putRope");
 			ropeAnimator.AddState("skipping", 0.8f, true);
 			AnimalState lifting = SceneKit.Add<ElephantLifting>(elephant.gameObject, "bell1", Prop(scene, "Dumbbell1", -0.5f), "bell2", Prop(scene, "Dumbbell2", 0.5f),
@@ -104,13 +104,13 @@ namespace Host.Scenes
 			AnimalSceneKit.Sounds(scene, AnimalType.Monkey, "monkeyVoiceGrinding", "skateonground", "skateontrail", "skatelanding", "jumpontotrail",
 				"monkeyVoiceTrick01", "monkeyVoiceTrick02", "monkeyVoiceTrick03", "monkeyVoiceTrick04");
 			Monkey monkey = AnimalSceneKit.Animal<Monkey>(scene, AnimalType.Monkey, Vector3.zero);
-			Animator path = Sequenced(monkey.gameObject, "Empty");
+			Animator path = Empty(AnimalSceneKit.Animator(monkey.gameObject));
 			Once(path, 9f, "skaterail").Event(1f, "OnJumpOnRail").Event(5f, "OnJumpDownRail");
 			Once(path, 3f, "skateslope1");
 			Once(path, 1.5f, "skateslope2");
 			Once(path, 4f, "skateslope3");
 			GameObject modelGo = SceneKit.Object("MonkeyModel", monkey.transform);
-			Animator model = Sequenced(modelGo, "Empty");
+			Animator model = Empty(AnimalSceneKit.Animator(modelGo));
 			modelGo.AddComponent<MonkeyInMapSoundSoundManager>();
 			model.AddState("startRide", 0.5f).Event(0.5f, "OnAnimationSequenceEvent", "OnStartFinished");
 			model.AddState("endRide", 0.5f).Event(0.5f, "OnAnimationSequenceEvent", "OnEndRideFinished");
@@ -143,14 +143,14 @@ namespace Host.Scenes
 			AnimalMapScene scene = At(AnimalType.Sheep);
 			AnimalSceneKit.Sounds(scene, AnimalType.Sheep);
 			Sheep sheep = AnimalSceneKit.Animal<Sheep>(scene, AnimalType.Sheep, Vector3.zero);
-			Animator path = Sequenced(sheep.gameObject, "EmptyState");
+			Animator path = AnimalSceneKit.Animator(sheep.gameObject);
 			Once(path, 4f, "WalkToSandwish").Event(3.5f, "OnReadyToSeat");
 			Once(path, 4f, "WalkToPainting");
 			path.AddState("RotateToPaint", 1f).Event(1f, "OnAnimationSequenceEvent", "OnRotateToPaintDone");
 			path.AddState("RotateToBucket", 1f).Event(1f, "OnAnimationSequenceEvent", "OnRotateToBucketDone");
 			Clips(path, "SetEatingPosition", 1f, null, "RotateToRiver", 1f, null);
 			GameObject modelGo = SceneKit.Object("SheepModel", sheep.transform);
-			Animator model = Sequenced(modelGo, "EmptyState");
+			Animator model = AnimalSceneKit.Animator(modelGo);
 			Once(model, 1.5f, "PickUpSandwich").Event(0.8f, "OnSandwichPickedUp");
 			Once(model, 1f, "EatToSitIdle").Event(0.5f, "OnSandwichPutBack");
 			Once(model, 1.5f, "Relax", "LookAtPainting", "GetPaint");
@@ -159,7 +159,7 @@ namespace Host.Scenes
 			Once(model, 1f, "PickUpBrush").Event(0.5f, "OnBrushPickedUp");
 			Once(model, 2f, "MeasurePainting").Event(0.5f, "OnMeasurePainting");
 			Clips(model, "SitDown", 1f, null, "SitWave", 2f, "OnSitWaveFinished", "WalkWave", 2f, "OnWalkWaveFinished", "PaintWave", 2f, "OnPaintWaveFinished");
-			foreach (string clip in new[] { "Walk", "EatSandwich", "SitIdle", "PaintIdle1", "PaintIdle2" }) model.AddState(clip, 1f, true);
+			AnimalSceneKit.Loops(model, 1f, "Walk", "EatSandwich", "SitIdle", "PaintIdle1", "PaintIdle2");
 			Transform head = SceneKit.Object("SheepHead", modelGo.transform, new Vector3(0f, 1.2f, 0.4f)).transform;
 			Transform hand = SceneKit.Object("SheepHand", modelGo.transform, new Vector3(0.4f, 0.8f, 0.4f)).transform;
 			AnimalSceneKit.Look(modelGo, head);
@@ -185,12 +185,10 @@ namespace Host.Scenes
 			return SceneKit.Object(name, scene.transform, new Vector3(x, 0f, -1.5f)).transform;
 		}
 
-		/// An Animator with the AnimationSequence its clips' end events go to, and the empty state interrupts play.
-		static Animator Sequenced(GameObject go, string empty)
+		/// The empty state the elephant's and monkey's interrupts play.
+		static Animator Empty(Animator animator)
 		{
-			go.AddComponent<AnimationSequence>();
-			Animator animator = go.AddComponent<Animator>();
-			animator.AddState(empty, 0f);
+			animator.AddState("Empty", 0f);
 			return animator;
 		}
 
@@ -232,9 +230,7 @@ namespace Host.Scenes
 			SceneKit.Add<Duck>(go, "wayPointManager", points, "walkSpeed", 1f, "runSpeed", 5f);
 			SceneKit.Sphere(go, 1.2f, true);
 			Animator animator = SceneKit.Object(name + "Model", go.transform).AddComponent<Animator>();
-			animator.AddState("idle_land", 1f, true);
-			animator.AddState("walk", 0.6f, true);
-			animator.AddState("run", 0.4f, true);
+			AnimalSceneKit.Loops(animator, 1f, "idle_land", "walk", "run");
 			AnimalState inside = SceneKit.Add<DuckStateInside>(go, "door", door);
 			AnimalSceneKit.Cycle(machine, new AnimalState[] { inside, go.AddComponent<DuckStateWalkOut>(), go.AddComponent<DuckStateOutside>(), go.AddComponent<DuckStateRunBack>() }, inside);
 			scene.animalStateMachineList.Add(machine);
