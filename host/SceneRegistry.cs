@@ -26,6 +26,10 @@ namespace Host
 			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
 			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
+			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
+			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
+			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
+			{ "sheepinmapscene", Scenes.AnimalScenes2.Sheep },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }
