@@ -26,9 +26,6 @@ namespace Host
 			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
 			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
-			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
-			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
-			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 			{ "sheepinmapscene", Scenes.AnimalScenes2.Sheep },
 		};
 
