@@ -150,4 +150,39 @@ public class SurroundingsTests
 		Assert.InRange(Player.Find("Box").transform.position.x, end.x - 0.5f, end.x + 0.5f);
 		Assert.InRange(Player.Find("BoxModel").transform.position.x, end.x - 1f, end.x + 1f);
 	}
+
+	[Fact]
+	public void J43_RidingThroughTheFlowerFieldStartsItsSparksSoundAndCameraUntilLeavingIt()
+	{
+		Player player = Map();
+		RideTo(player, 100f, -125f);
+		Vector3 ahead = Camera.main.WorldToScreenPoint(new Vector3(100f, 0f, -60f));
+		player.Press(new Vector2(ahead.x, ahead.y));
+		player.Wait(3.5f);
+		Assert.InRange(Player.Find("Panda").transform.position.z, -108f, -92f);
+		Assert.True(Get<ParticleSystem>("BikeGroundParticlePoint/FieldSparks(Clone)").isPlaying);
+		Assert.True(Get<ParticleSystem>("FieldShadow").isPlaying);
+		Assert.Equal(Camera.main.transform, Player.Find("FieldCamera").transform.parent);
+		Assert.True(Get<Camera>("FieldCamera").enabled);
+		Assert.True(Get<AudioSource>("riding_in_field").isPlaying);
+		player.Wait(3f);
+		player.Release();
+		Assert.True(Player.Find("Panda").transform.position.z > -88f);
+		Assert.False(Get<Camera>("FieldCamera").enabled);
+		Assert.False(Get<ParticleSystem>("FlowerField/FieldSparks(Clone)").isPlaying);
+		Assert.False(Get<AudioSource>("riding_in_field").isPlaying);
+	}
+
+	[Fact]
+	public void J64_AMapDuckEscapesFromThePandaIntoThePond()
+	{
+		Player player = Map();
+		RideTo(player, 500f, -80f, 1f);
+		Assert.Equal(MapDuck.MapDuckStates.OnGround, Get<MapDuck>("MapDuck").state);
+		RideTo(player, 500f, -96f);
+		Assert.Equal(MapDuck.MapDuckStates.Escaping, Get<MapDuck>("MapDuck").state);
+		player.Wait(5f);
+		Assert.Equal(MapDuck.MapDuckStates.Swiming, Get<MapDuck>("MapDuck").state);
+		Assert.True(Player.Find("MapDuckBody").transform.position.z < -113f);
+	}
 }

@@ -19,6 +19,8 @@ namespace Host.Scenes
 			Birds(new Vector3(-70f, 0f, -40f), 1);
 			Props();
 			Ducks(new Vector3(-70f, 0f, -100f));
+			FlowerField(new Vector3(100f, 0f, -100f));
+			MapDuck(new Vector3(500f, 0f, -100f));
 		}
 
 		/// A trigger box of a size at a place, under a parent, on the Ignore Raycast layer (touches pass it).
@@ -194,6 +196,56 @@ namespace Host.Scenes
 				};
 			}
 			group.AddComponent<DuckGroup>();
+		}
+	
+		/// J43: a flower field of 20 x 20 m: its flowers, its ground texture, the sparks that follow the bike, the
+		/// shadow, the overlay camera.
+		static void FlowerField(Vector3 position)
+		{
+			GameObject field = Zone("FlowerField", null, position, new Vector3(20f, 4f, 20f));
+			GameObject texture = SceneKit.Object("FieldTexture", field.transform);
+			texture.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("FlowerField"));
+			Camera camera = SceneKit.Object("FieldCamera", field.transform).AddComponent<Camera>();
+			ParticleSystem shadow = SceneKit.Object("FieldShadow", field.transform).AddComponent<ParticleSystem>();
+			shadow.playOnAwake = false;
+			GameObject sparks = SceneKit.Object("FieldSparks");
+			sparks.AddComponent<ParticleSystem>().emissionRate = 20f;
+			Engine.RegisterResource("map/FieldSparks", sparks);
+			GameObject flowers = SceneKit.Object("Flowers", field.transform);
+			for (int i = 0; i < 3; i++)
+			{
+				SceneKit.Add<FlowerRotation>(SceneKit.Object("Flower" + i, flowers.transform, new Vector3(4f * i - 4f, 0f, 0f)),
+					"defaultRotationSpeedMax", 20f, "defaultRotationReduction", 5f, "defaultHitSpeed", 60f, "maxAngle", (byte)15, "flowerWiggleTime", (byte)4);
+			}
+			SceneKit.Add<FieldActivator>(field, "renderer", field.AddComponent<MeshRenderer>(), "fieldTexture1", texture, "fieldCamera", camera,
+				"shadowParticleSystem", shadow, "particlePrefabs", new List<GameObject> { sparks }, "flowersTransform", flowers.transform, "speed", 0.2f,
+				"offset", new Vector2(0.5f, 0f), "defaultHeightForParticles", 0.1f, "minimumScooterSpeed", 1f, "minimumSpeedToDelaySpawn", 5f,
+				"distanceDelayMultiply", 1f, "beginingSpawnDecrease", 2f);
+		}
+
+		/// J64: a map duck on its meadow, with the pond south of it behind the water's edge (DuckWaterEntryCollider);
+		/// it escapes from the panda coming within 5 m.
+		static void MapDuck(Vector3 meadow)
+		{
+			GameObject root = SceneKit.Object("MapDuck", null, meadow);
+			DuckMoveArea walk = SceneKit.Object("MapDuckMeadow", root.transform).AddComponent<DuckMoveArea>();
+			SceneKit.Box(SceneKit.Object("MapDuckMeadowArea", walk.transform, new Vector3(0f, -2f, 0f)), new Vector3(10f, 0.2f, 10f));
+			DuckMoveArea swim = SceneKit.Object("MapDuckPond", root.transform).AddComponent<DuckMoveArea>();
+			SceneKit.Box(SceneKit.Object("MapDuckPondArea", swim.transform, new Vector3(0f, -2f, -20f)), new Vector3(8f, 0.2f, 8f));
+			Zone("MapDuckWaterEdge", root.transform, new Vector3(0f, -0.5f, -13f), new Vector3(12f, 1.1f, 1f)).AddComponent<DuckWaterEntryCollider>();
+			GameObject body = SceneKit.Object("MapDuckBody", root.transform, new Vector3(0f, 1f, 0f));
+			body.tag = "Duck";
+			body.AddComponent<CharacterController>();
+			body.AddComponent<DuckMove>();
+			body.AddComponent<DuckObstacleAvoidance>();
+			GameObject avoidance = SceneKit.Object("MapDuckAvoidance", body.transform);
+			avoidance.layer = MapScene.ZoneLayer;
+			SceneKit.Sphere(avoidance, 5f, true);
+			avoidance.AddComponent<DuckAvoidanceCollider>();
+			SceneKit.Add<MapDuck>(root, "walkFrequency", new DuckMoveFrequencyProperties { min = 2f, max = 4f }, "swimFrequency", new DuckMoveFrequencyProperties { min = 2f, max = 4f },
+				"walkingProperties", new DuckMoveProperties(), "runningProperties", new DuckMoveProperties { moveSpeed = 4f, turnSpeed = 360f, accelerationSpeed = 4f },
+				"swimmingProperties", new DuckMoveProperties(), "walkingArea", walk, "swimmingArea", swim,
+				"maxTimeOnGround", new DuckMoveFrequencyProperties { min = 60f, max = 80f }, "maxTimeOnPond", new DuckMoveFrequencyProperties { min = 10f, max = 20f });
 		}
 	}
 }

@@ -164,9 +164,10 @@ public class MapDuck : MonoBehaviour
 
 	private void GotoGround()
 	{
-		ChangeState(MapDuckStates.GoingToPond);
-		Vector3 pondEntry = swimmingArea.GetNearestArea(duckMove.GetPosition()).position ;
-		duckMove.MoveTo(pondEntry,walkingProperties.moveSpeed,walkingProperties.turnSpeed,walkingProperties.accelerationSpeed);
+		ChangeState(MapDuckStates.OnGround);
+		Vector3 groundEntry = walkingArea.GetNearestArea(duckMove.GetPosition()).position ;
+		duckMove.ToggleGravity(true);
+		duckMove.MoveTo(groundEntry,walkingProperties.moveSpeed,walkingProperties.turnSpeed,walkingProperties.accelerationSpeed);
 	}
 
 	private void OnArrivedTargetPosition()
