@@ -73,7 +73,7 @@ namespace Host.Scenes
 			GameObject wall = SceneKit.Object("RiverBankWall", river.transform, new Vector3(0f, 0f, 4.5f));
 			BoxCollider wallCollider = SceneKit.Box(wall, new Vector3(100f, 2f, 0.5f));
 			SceneKit.Add<BoxRiverEntryTrigger>(Zone("RiverBankEntry", river.transform, new Vector3(0f, 0f, 5f), new Vector3(100f, 4f, 2f)), "wallCollider", wallCollider);
-			RiverBox(river.transform, new Vector3(20f, 0.5f, 8f));
+			RiverBox(river.transform, new Vector3(20f, 0.52f, 8f));
 		}
 
 		/// A river box: the box (Box, its body, its hit sound, its floating agent and effect), its model and its splash.
