@@ -17,7 +17,7 @@ namespace Host
 
 		/// An animal of the scene: T and its AnimalStateMachine on one object, its gift position, the watch zone (a
 		/// trigger of watchRadius around it where the passing panda is waved at) and the mail zone (a trigger of
-		/// mailRadius where the panda hands over the animal's mail).
+		/// mailRadius where the panda hands over the animal's mail), both on the Ignore Raycast layer.
 		public static T Animal<T>(AnimalMapScene scene, AnimalType animalType, Vector3 localPosition, float watchRadius = 10f, float mailRadius = 3f) where T : PostmanAnimal
 		{
 			GameObject go = SceneKit.Object(animalType.ToString(), scene.transform, localPosition);
@@ -27,6 +27,7 @@ namespace Host
 			SceneKit.Sphere(watch, watchRadius, true);
 			GameObject mail = SceneKit.Object(animalType + "MailZone", scene.transform, localPosition + new Vector3(0f, 0f, -2f));
 			SceneKit.Sphere(mail, mailRadius, true);
+			watch.layer = mail.layer = 2; // Ignore Raycast, as the map's zones: a touch on the ground inside them reaches the ground
 			AnimalMailInteraction mailInteraction = mail.AddComponent<AnimalMailInteraction>();
 			T animal = SceneKit.Add<T>(go, "animalType", animalType, "giftPosition", gift, "animalMailInteraction", mailInteraction);
 			SceneKit.Add<AnimalWatchInteraction>(watch, "animal", animal);
