@@ -19,11 +19,12 @@ public class Animals1Tests
 		return player;
 	}
 
-	/// Runs frames until the condition holds (at most `seconds`).
+	/// Runs frames until the condition holds (at most `seconds`), and one more.
 	static void Until(Player player, System.Func<bool> condition, float seconds = 30f)
 	{
 		for (int i = 0; i < seconds * 60f && !condition(); i++) player.Frame();
 		Assert.True(condition());
+		player.Frame();
 	}
 
 	static int Count(string line)
@@ -31,9 +32,11 @@ public class Animals1Tests
 		return Engine.Lines.Count(l => l.EndsWith(line));
 	}
 
+	/// The states an animator played, but its empty one.
 	static string[] Anims(string animator)
 	{
-		return Engine.Lines.Where(l => l.Contains("anim: " + animator + " ")).Select(l => l.Substring(l.IndexOf("anim: ") + 7 + animator.Length)).ToArray();
+		return Engine.Lines.Where(l => l.Contains("anim: " + animator + " ")).Select(l => l.Substring(l.IndexOf("anim: ") + 7 + animator.Length))
+			.Where(a => a != "EmptyState").ToArray();
 	}
 
 	static AnimalStateMachine Machine(AnimalType animal)
@@ -113,9 +116,9 @@ public class Animals1Tests
 		Assert.Equal("DogInMapScene", bone.parent.name);
 		Assert.Equal(new Vector3(3f, 0f, 2f), bone.localPosition);
 		Until(player, () => Current(AnimalType.Dog) is DogStateStandIdle);
-		Assert.Equal(new[] { "EmptyState", "standidle", "walk", "walk", "toCrouch", "cleaning", "walk", "holdingBone", "walk", "holdingBone",
+		Assert.Equal(new[] { "standidle", "walk", "walk", "toCrouch", "cleaning", "walk", "holdingBone", "walk", "holdingBone",
 			"walk", "holdingBone", "walk", "standidle", "walk", "standidle" }, Anims("Dog").Take(16));
-		Assert.Equal(new[] { "EmptyState", "DogPathGotoBone", "DogPathGotoCleaning", "DogPathPlaceBone", "DogPathPlaceBone2", "DogPathPlaceBone3",
+		Assert.Equal(new[] { "DogPathGotoBone", "DogPathGotoCleaning", "DogPathPlaceBone", "DogPathPlaceBone2", "DogPathPlaceBone3",
 			"DogPathPutBoneBack", "DogPathGotoIdle" }, Anims("DogPath").Take(8));
 		Assert.InRange(Count("sound: play dogBrushingBone dogBrushingBone"), 6, 10);
 		Assert.Equal(3, Count("sound: play dogVoiceHuh dogVoiceHuh"));
@@ -127,14 +130,14 @@ public class Animals1Tests
 		Player player = Near(AnimalType.Cat, 0.1f);
 		Assert.IsType<CatStateIdleLeft>(Current(AnimalType.Cat));
 		Until(player, () => Current(AnimalType.Cat) is CatChaseRightState);
-		Assert.Equal(new[] { "run", "runToIdle", "idle", "astonishedLookRight" }, Anims("Mouse2").Skip(1));
 		Until(player, () => Current(AnimalType.Cat) is CatStateIdle);
+		Assert.Equal(new[] { "run", "runToIdle", "idle", "astonishedLookRight", "idleToRun", "run" }, Anims("Mouse2"));
 		Until(player, () => Current(AnimalType.Cat) is CatChaseLeftState);
 		Until(player, () => Current(AnimalType.Cat) is CatStateIdleLeft);
-		Assert.Equal(new[] { "EmptyState", "standile", "standile", "angryjumpright", "run", "runhit", "run", "hitmouse", "catchbreath", "run",
+		Assert.Equal(new[] { "standile", "standile", "angryjumpright", "run", "runhit", "run", "hitmouse", "catchbreath", "run",
 			"standile", "standile", "angryjumpleft", "run", "runhit", "run", "hitmouse", "catchbreath", "run", "standile" }, Anims("Cat"));
-		Assert.Equal(new[] { "EmptyState", "CatChaseMouse2", "CatChaseMouse2Return", "CatChaseMouse1", "CatChaseLeftReturn" }, Anims("CatPath"));
-		Assert.Equal(new[] { "Mouse1RunTable", "Mouse1Escape" }, Anims("Mouse1Path").Skip(1));
+		Assert.Equal(new[] { "CatChaseMouse2", "CatChaseMouse2Return", "CatChaseMouse1", "CatChaseLeftReturn" }, Anims("CatPath"));
+		Assert.Equal(new[] { "Mouse1RunTable", "Mouse1Escape" }, Anims("Mouse1Path"));
 		Assert.Contains("jumpOffTheTable", Anims("Mouse1"));
 		Assert.Equal(2, Count("sound: play catYell catYell"));
 		Assert.Equal(2, Count("sound: play catHittingBroom catHittingBroom"));
@@ -208,8 +211,8 @@ public class Animals1Tests
 		player.Wait(2f);
 		player.Run("event RacoonWatchZone AnimalStopWaveAtPanda");
 		Until(player, () => Current(AnimalType.Racoon) is RacoonStateIdle);
-		Assert.Equal(new[] { "EmptyState", "idle", "walk", "checkfruit", "wave", "checkfruit", "checkfruit", "walk", "checkfruit", "walk", "idle" }, Anims("Racoon"));
-		Assert.Equal(new[] { "EmptyState", "RacoonPathGoingCheckFruits1", "RacoonPathGoingCheckFruits2", "RacoonPathGoingCheckFruits3" }, Anims("RacoonPath"));
+		Assert.Equal(new[] { "idle", "walk", "checkfruit", "wave", "checkfruit", "checkfruit", "walk", "checkfruit", "walk", "idle" }, Anims("Racoon"));
+		Assert.Equal(new[] { "RacoonPathGoingCheckFruits1", "RacoonPathGoingCheckFruits2", "RacoonPathGoingCheckFruits3" }, Anims("RacoonPath"));
 		Assert.Equal(1, Count("sound: play RacoonVoiceHello RacoonVoiceHello"));
 	}
 
@@ -235,7 +238,7 @@ public class Animals1Tests
 		Until(player, () => Current(AnimalType.Hippo) is HippoStateGotoLadders);
 		for (int i = 1; i <= 3; i++)
 			Assert.Equal(Player.Find("HippoWallPlace" + i).transform.position, Player.Find("HippoBrick" + i).transform.position);
-		Assert.Equal(new[] { "EmptyState", "HippoPathGotoLadders", "HippoPathGotoLadders", "HippoPathUpLadder", "HippoPathDownLadder", "HippoPathGotoShoveling",
+		Assert.Equal(new[] { "HippoPathGotoLadders", "HippoPathGotoLadders", "HippoPathUpLadder", "HippoPathDownLadder", "HippoPathGotoShoveling",
 			"HippoPathGotoBricks", "HippoPathGotoLadders" }, Anims("HippoPath"));
 		Assert.Equal(new[] { "takehammer", "hammer", "hammer_put", "downladder", "walk", "takeShovel", "shovelSand", "putShovel", "walk",
 			"placeBrick_loop_01", "placeBrick_loop_02", "placeBrick_loop_03", "walk" }, Anims("Hippo").SkipWhile(a => a != "takehammer"));
