@@ -98,7 +98,7 @@ namespace Host
 
 		/// The rig of an animal whose model and path are animated apart (dog, cat, racoon, hippo): the model Animator on
 		/// the animal itself (its clip events reach the states), the path Animator on its child "<Animal>Path", and a
-		/// body ("<Animal>Body", turning all round) and head ("<Animal>Head") that look at the panda; the animal faces -z,
+		/// body ("<Animal>Body", turning all round about y) and head ("<Animal>Head") that look at the panda; the animal faces -z,
 		/// the side of the map the panda comes from.
 		public struct Rig
 		{
@@ -114,6 +114,8 @@ namespace Host
 			Transform head = SceneKit.Object(name + "Head", body, new Vector3(0f, 1f, 0.5f)).transform;
 			rig.body = Look(body.gameObject, body, 180f);
 			rig.head = Look(head.gameObject, head);
+			rig.body.isYAxelOnly = true;
+			rig.head.headFrontDirection.parent = body; // the head's front turns with the body, not with the head
 			animal.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 			return rig;
 		}

@@ -50,22 +50,33 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J50_AnAnimalSceneLoadsWhenThePandaComesNearAndUnloadsWhenItLeaves()
+	public void J50_RidingPastTheDogLoadsItsSceneTheDogWavesAndLeavingUnloadsIt()
 	{
-		Player player = Near(AnimalType.Dog, 1f, 50f);
+		Player player = new Player();
+		player.Start("map");
+		player.Wait(0.5f);
+		Vector3 place = MapScene.AnimalPlace(AnimalType.Dog);
+		Transform panda = Player.Find("Panda").transform;
+		panda.position = place + new Vector3(-4f, 0.5f, -42f);
+		player.Wait(0.5f);
 		Assert.Null(Player.Find("DogInMapScene"));
 
-		Player.Find("Panda").transform.position = MapScene.AnimalPlace(AnimalType.Dog) + new Vector3(0f, 0f, -30f);
-		player.Wait(1f);
+		Vector3 ahead = Camera.main.WorldToScreenPoint(panda.position + new Vector3(0f, -0.5f, 25f));
+		player.Press(new Vector2(ahead.x, ahead.y));
+		Until(player, () => AnimalMapScenes.GetAnimalFromType(AnimalType.Dog) != null, 3f);
 		Dog dog = (Dog)AnimalMapScenes.GetAnimalFromType(AnimalType.Dog);
-		Assert.Equal(MapScene.AnimalPlace(AnimalType.Dog), dog.transform.position);
-		Assert.IsType<DogStateStandIdle>(Current(AnimalType.Dog));
-		Assert.Equal("standidle", dog.dogModelAnimator.CurrentStateName());
+		Assert.Equal(place, dog.transform.position);
 		Assert.Null(AnimalMapScenes.GetAnimalFromType(AnimalType.Cat));
-
-		Player.Find("Panda").transform.position = MapScene.AnimalPlace(AnimalType.Dog) + new Vector3(0f, 0f, -45f);
+		Until(player, () => Count("sound: play ringing ringing") == 1, 6f);
 		player.Wait(0.5f);
-		Assert.Null(AnimalMapScenes.GetAnimalFromType(AnimalType.Dog));
+		Assert.Equal(1, Count("sound: play DogVoiceHello DogVoiceHello"));
+		Assert.Equal("standwave", dog.dogModelAnimator.CurrentStateName());
+		Assert.True(dog.headLookObject.isWatchingTarget);
+
+		Until(player, () => panda.position.z > place.z + 11f, 3f);
+		Assert.False(dog.headLookObject.isWatchingTarget);
+		Until(player, () => AnimalMapScenes.GetAnimalFromType(AnimalType.Dog) == null, 6f);
+		Assert.True(panda.position.z > place.z + 35f);
 		Assert.Null(Player.Find("DogInMapScene"));
 		Assert.Equal("EmptyState", dog.dogModelAnimator.CurrentStateName());
 		Assert.Equal(1, Count("scene: doginmapscene (additive)"));
