@@ -19,11 +19,12 @@ public class Animals1Tests
 		return player;
 	}
 
-	/// Runs frames until the condition holds (at most `seconds`).
+	/// Runs frames until the condition holds (at most `seconds`), and one more.
 	static void Until(Player player, System.Func<bool> condition, float seconds = 30f)
 	{
 		for (int i = 0; i < seconds * 60f && !condition(); i++) player.Frame();
 		Assert.True(condition());
+		player.Frame();
 	}
 
 	static int Count(string line)
@@ -31,9 +32,11 @@ public class Animals1Tests
 		return Engine.Lines.Count(l => l.EndsWith(line));
 	}
 
+	/// The states an animator played, but its empty one.
 	static string[] Anims(string animator)
 	{
-		return Engine.Lines.Where(l => l.Contains("anim: " + animator + " ")).Select(l => l.Substring(l.IndexOf("anim: ") + 7 + animator.Length)).ToArray();
+		return Engine.Lines.Where(l => l.Contains("anim: " + animator + " ")).Select(l => l.Substring(l.IndexOf("anim: ") + 7 + animator.Length))
+			.Where(a => a != "EmptyState").ToArray();
 	}
 
 	static AnimalStateMachine Machine(AnimalType animal)
@@ -47,22 +50,33 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J50_AnAnimalSceneLoadsWhenThePandaComesNearAndUnloadsWhenItLeaves()
+	public void J50_RidingPastTheDogLoadsItsSceneTheDogWavesAndLeavingUnloadsIt()
 	{
-		Player player = Near(AnimalType.Dog, 1f, 50f);
+		Player player = new Player();
+		player.Start("map");
+		player.Wait(0.5f);
+		Vector3 place = MapScene.AnimalPlace(AnimalType.Dog);
+		Transform panda = Player.Find("Panda").transform;
+		panda.position = place + new Vector3(-4f, 0.5f, -42f);
+		player.Wait(0.5f);
 		Assert.Null(Player.Find("DogInMapScene"));
 
-		Player.Find("Panda").transform.position = MapScene.AnimalPlace(AnimalType.Dog) + new Vector3(0f, 0f, -30f);
-		player.Wait(1f);
+		Vector3 ahead = Camera.main.WorldToScreenPoint(panda.position + new Vector3(0f, -0.5f, 25f));
+		player.Press(new Vector2(ahead.x, ahead.y));
+		Until(player, () => AnimalMapScenes.GetAnimalFromType(AnimalType.Dog) != null, 3f);
 		Dog dog = (Dog)AnimalMapScenes.GetAnimalFromType(AnimalType.Dog);
-		Assert.Equal(MapScene.AnimalPlace(AnimalType.Dog), dog.transform.position);
-		Assert.IsType<DogStateStandIdle>(Current(AnimalType.Dog));
-		Assert.Equal("standidle", dog.dogModelAnimator.CurrentStateName());
+		Assert.Equal(place, dog.transform.position);
 		Assert.Null(AnimalMapScenes.GetAnimalFromType(AnimalType.Cat));
-
-		Player.Find("Panda").transform.position = MapScene.AnimalPlace(AnimalType.Dog) + new Vector3(0f, 0f, -45f);
+		Until(player, () => Count("sound: play ringing ringing") == 1, 6f);
 		player.Wait(0.5f);
-		Assert.Null(AnimalMapScenes.GetAnimalFromType(AnimalType.Dog));
+		Assert.Equal(1, Count("sound: play DogVoiceHello DogVoiceHello"));
+		Assert.Equal("standwave", dog.dogModelAnimator.CurrentStateName());
+		Assert.True(dog.headLookObject.isWatchingTarget);
+
+		Until(player, () => panda.position.z > place.z + 11f, 3f);
+		Assert.False(dog.headLookObject.isWatchingTarget);
+		Until(player, () => AnimalMapScenes.GetAnimalFromType(AnimalType.Dog) == null, 6f);
+		Assert.True(panda.position.z > place.z + 35f);
 		Assert.Null(Player.Find("DogInMapScene"));
 		Assert.Equal("EmptyState", dog.dogModelAnimator.CurrentStateName());
 		Assert.Equal(1, Count("scene: doginmapscene (additive)"));
@@ -113,9 +127,9 @@ public class Animals1Tests
 		Assert.Equal("DogInMapScene", bone.parent.name);
 		Assert.Equal(new Vector3(3f, 0f, 2f), bone.localPosition);
 		Until(player, () => Current(AnimalType.Dog) is DogStateStandIdle);
-		Assert.Equal(new[] { "EmptyState", "standidle", "walk", "walk", "toCrouch", "cleaning", "walk", "holdingBone", "walk", "holdingBone",
+		Assert.Equal(new[] { "standidle", "walk", "walk", "toCrouch", "cleaning", "walk", "holdingBone", "walk", "holdingBone",
 			"walk", "holdingBone", "walk", "standidle", "walk", "standidle" }, Anims("Dog").Take(16));
-		Assert.Equal(new[] { "EmptyState", "DogPathGotoBone", "DogPathGotoCleaning", "DogPathPlaceBone", "DogPathPlaceBone2", "DogPathPlaceBone3",
+		Assert.Equal(new[] { "DogPathGotoBone", "DogPathGotoCleaning", "DogPathPlaceBone", "DogPathPlaceBone2", "DogPathPlaceBone3",
 			"DogPathPutBoneBack", "DogPathGotoIdle" }, Anims("DogPath").Take(8));
 		Assert.InRange(Count("sound: play dogBrushingBone dogBrushingBone"), 6, 10);
 		Assert.Equal(3, Count("sound: play dogVoiceHuh dogVoiceHuh"));
@@ -127,14 +141,14 @@ public class Animals1Tests
 		Player player = Near(AnimalType.Cat, 0.1f);
 		Assert.IsType<CatStateIdleLeft>(Current(AnimalType.Cat));
 		Until(player, () => Current(AnimalType.Cat) is CatChaseRightState);
-		Assert.Equal(new[] { "run", "runToIdle", "idle", "astonishedLookRight" }, Anims("Mouse2").Skip(1));
 		Until(player, () => Current(AnimalType.Cat) is CatStateIdle);
+		Assert.Equal(new[] { "run", "runToIdle", "idle", "astonishedLookRight", "idleToRun", "run" }, Anims("Mouse2"));
 		Until(player, () => Current(AnimalType.Cat) is CatChaseLeftState);
 		Until(player, () => Current(AnimalType.Cat) is CatStateIdleLeft);
-		Assert.Equal(new[] { "EmptyState", "standile", "standile", "angryjumpright", "run", "runhit", "run", "hitmouse", "catchbreath", "run",
+		Assert.Equal(new[] { "standile", "standile", "angryjumpright", "run", "runhit", "run", "hitmouse", "catchbreath", "run",
 			"standile", "standile", "angryjumpleft", "run", "runhit", "run", "hitmouse", "catchbreath", "run", "standile" }, Anims("Cat"));
-		Assert.Equal(new[] { "EmptyState", "CatChaseMouse2", "CatChaseMouse2Return", "CatChaseMouse1", "CatChaseLeftReturn" }, Anims("CatPath"));
-		Assert.Equal(new[] { "Mouse1RunTable", "Mouse1Escape" }, Anims("Mouse1Path").Skip(1));
+		Assert.Equal(new[] { "CatChaseMouse2", "CatChaseMouse2Return", "CatChaseMouse1", "CatChaseLeftReturn" }, Anims("CatPath"));
+		Assert.Equal(new[] { "Mouse1RunTable", "Mouse1Escape" }, Anims("Mouse1Path"));
 		Assert.Contains("jumpOffTheTable", Anims("Mouse1"));
 		Assert.Equal(2, Count("sound: play catYell catYell"));
 		Assert.Equal(2, Count("sound: play catHittingBroom catHittingBroom"));
@@ -208,8 +222,8 @@ public class Animals1Tests
 		player.Wait(2f);
 		player.Run("event RacoonWatchZone AnimalStopWaveAtPanda");
 		Until(player, () => Current(AnimalType.Racoon) is RacoonStateIdle);
-		Assert.Equal(new[] { "EmptyState", "idle", "walk", "checkfruit", "wave", "checkfruit", "checkfruit", "walk", "checkfruit", "walk", "idle" }, Anims("Racoon"));
-		Assert.Equal(new[] { "EmptyState", "RacoonPathGoingCheckFruits1", "RacoonPathGoingCheckFruits2", "RacoonPathGoingCheckFruits3" }, Anims("RacoonPath"));
+		Assert.Equal(new[] { "idle", "walk", "checkfruit", "wave", "checkfruit", "checkfruit", "walk", "checkfruit", "walk", "idle" }, Anims("Racoon"));
+		Assert.Equal(new[] { "RacoonPathGoingCheckFruits1", "RacoonPathGoingCheckFruits2", "RacoonPathGoingCheckFruits3" }, Anims("RacoonPath"));
 		Assert.Equal(1, Count("sound: play RacoonVoiceHello RacoonVoiceHello"));
 	}
 
@@ -235,7 +249,7 @@ public class Animals1Tests
 		Until(player, () => Current(AnimalType.Hippo) is HippoStateGotoLadders);
 		for (int i = 1; i <= 3; i++)
 			Assert.Equal(Player.Find("HippoWallPlace" + i).transform.position, Player.Find("HippoBrick" + i).transform.position);
-		Assert.Equal(new[] { "EmptyState", "HippoPathGotoLadders", "HippoPathGotoLadders", "HippoPathUpLadder", "HippoPathDownLadder", "HippoPathGotoShoveling",
+		Assert.Equal(new[] { "HippoPathGotoLadders", "HippoPathGotoLadders", "HippoPathUpLadder", "HippoPathDownLadder", "HippoPathGotoShoveling",
 			"HippoPathGotoBricks", "HippoPathGotoLadders" }, Anims("HippoPath"));
 		Assert.Equal(new[] { "takehammer", "hammer", "hammer_put", "downladder", "walk", "takeShovel", "shovelSand", "putShovel", "walk",
 			"placeBrick_loop_01", "placeBrick_loop_02", "placeBrick_loop_03", "walk" }, Anims("Hippo").SkipWhile(a => a != "takehammer"));
