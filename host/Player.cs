@@ -151,7 +151,15 @@ namespace Host
 					Drag(Point(a, 1), new Vector2(F(a[2]), F(a[3])), F(a[4]));
 					break;
 				case "key":
-					Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
+					Key(KeyOf(a[1]));
+					break;
+				case "keydown":
+					Input.PressKey(KeyOf(a[1]));
+					Frame();
+					break;
+				case "keyup":
+					Input.ReleaseKey(KeyOf(a[1]));
+					Frame();
 					break;
 				case "event":
 					GameObject target = Find(a[1]);
@@ -173,6 +181,11 @@ namespace Host
 					Engine.Print("error", "unknown command: " + line);
 					break;
 			}
+		}
+
+		static KeyCode KeyOf(string name)
+		{
+			return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 		}
 
 		static float F(string s)
@@ -288,7 +301,7 @@ namespace Host
 		}
 
 		/// The hierarchy under a named object (or the whole scene): name, active, position, components, animator states,
-		/// TextMesh texts and renderers turned off.
+		/// with their float parameters, TextMesh texts and renderers turned off.
 		public static string Dump(string name)
 		{
 			StringBuilder sb = new StringBuilder();
@@ -312,7 +325,7 @@ namespace Host
 				TextMesh text = c as TextMesh;
 				Renderer r = c as Renderer;
 				Rigidbody body = c as Rigidbody;
-				if (an != null && an.CurrentStateName() != null) parts.Add("Animator[" + an.CurrentStateName() + "]");
+				if (an != null && an.CurrentStateName() != null) parts.Add("Animator[" + an.CurrentStateName() + string.Concat(an.FloatParameters.Select(f => string.Format(CultureInfo.InvariantCulture, " {0} {1:0.##}", f.Key, f.Value))) + "]");
 				else if (body != null) parts.Add(string.Format(CultureInfo.InvariantCulture, "Rigidbody[speed {0:0.##}]", body.velocity.magnitude));
 				else if (text != null) parts.Add("TextMesh[\"" + text.text + "\"]");
 				else if (r != null && !r.enabled || c is Behaviour && !((Behaviour)c).enabled || c is Collider && !((Collider)c).enabled) parts.Add(c.GetType().Name + "(off)");

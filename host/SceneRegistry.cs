@@ -27,6 +27,7 @@ namespace Host
 			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
 			{ "sheepinmapscene", Scenes.AnimalScenes2.Sheep },
+			{ "maptesters", Scenes.MapTesters.Build },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

@@ -293,6 +293,9 @@ namespace UnityEngine
 		public void SetFloat(int id, float value) { SetFloat(NameOf(id), value); }
 		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 		public float GetFloat(int id) { return GetFloat(NameOf(id)); }
+
+		/// The float parameters set so far, by name (for the host's dump).
+		public IEnumerable<KeyValuePair<string, float>> FloatParameters { get { return parameters.Where(p => p.Value is float).Select(p => new KeyValuePair<string, float>(p.Key, (float)p.Value)); } }
 		public void SetInteger(string name, int value) { Set(name, value); }
 		public void SetInteger(int id, int value) { SetInteger(NameOf(id), value); }
 		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop (Unity engine): not a Unity class. It holds the live objects, runs the life
 // cycle in Unity's order (Awake/OnEnable, Start, FixedUpdate + physics, Update, coroutines, Invoke, animation,
-// LateUpdate, end of frame, destroys, level loads) and prints what the stand-in cannot show as `[t] kind: text`.
+// LateUpdate, OnGUI, end of frame, destroys, level loads) and prints what the stand-in cannot show as `[t] kind: text`.
 // The host drives it: it registers scene builders and prefabs, sets the input and calls Step.
 using System;
 using System.Collections.Generic;
@@ -59,6 +59,7 @@ namespace UnityEngine
 			Input.Reset();
 			Random.Reset();
 			NavMesh.Clear();
+			GUI.Reset();
 		}
 
 		public static void RegisterScene(string name, Action builder)
@@ -389,6 +390,7 @@ namespace UnityEngine
 				}
 			}
 			RunMessage("LateUpdate");
+			RunMessage("OnGUI");
 			RunCoroutines(Phase.EndOfFrame);
 			EndOfFrame();
 		}

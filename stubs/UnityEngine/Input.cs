@@ -132,10 +132,20 @@ namespace UnityEngine
 
 		public static bool anyKeyDown { get { return keysDown.Count > 0 || down; } }
 
+		/// An axis the host set, else Unity's default keyboard axes from the held keys, without their smoothing:
+		/// Horizontal (Left/A -1, Right/D +1), Vertical (Down/S -1, Up/W +1).
 		public static float GetAxis(string axisName)
 		{
 			float v;
-			return axes.TryGetValue(axisName, out v) ? v : 0f;
+			if (axes.TryGetValue(axisName, out v)) return v;
+			if (axisName == "Horizontal") return Held(KeyCode.RightArrow, KeyCode.D) - Held(KeyCode.LeftArrow, KeyCode.A);
+			if (axisName == "Vertical") return Held(KeyCode.UpArrow, KeyCode.W) - Held(KeyCode.DownArrow, KeyCode.S);
+			return 0f;
+		}
+
+		static float Held(KeyCode key, KeyCode other)
+		{
+			return GetKey(key) || GetKey(other) ? 1f : 0f;
 		}
 
 		public static int touchCount { get { return held || up ? 1 : 0; } }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering types (Unity engine): Renderer and its kinds, Material, Texture/Texture2D (real
-// pixels), TextMesh. Nothing is drawn: the state is kept so the game and the host can read it.
+// pixels), TextMesh, GUI. Nothing is drawn: the state is kept so the game and the host can read it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -278,10 +278,23 @@ namespace UnityEngine
 		public float characterSize = 1f;
 	}
 
+	/// The immediate-mode GUI that OnGUI draws with: a label prints its text (`gui:`, lines joined by " | ") when what
+	/// shows at its place changes.
 	public static class GUI
 	{
+		static readonly Dictionary<Rect, string> shown = new Dictionary<Rect, string>();
+
+		internal static void Reset()
+		{
+			shown.Clear();
+		}
+
 		public static void Label(Rect position, string text)
 		{
+			string old;
+			if (shown.TryGetValue(position, out old) && old == text) return;
+			shown[position] = text;
+			Engine.Print("gui", (text ?? "").Replace("\n", " | ").Replace('\t', ' '));
 		}
 	}
 }
