@@ -26,6 +26,18 @@ namespace Host
 			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
 			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
+			{ "cinematic", Scenes.CinematicScenes.Build },
+			{ "cinematictester", Scenes.CinematicScenes.Tester },
+			{ "bearcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Bear) },
+			{ "catcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Cat) },
+			{ "cowcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Cow) },
+			{ "dogcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Dog) },
+			{ "elephantcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Elephant) },
+			{ "hippocinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Hippo) },
+			{ "monkeycinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Monkey) },
+			{ "pigcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Pig) },
+			{ "racooncinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Racoon) },
+			{ "sheepcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Sheep) },
 		};
 
 		public static IEnumerable<string> Names { get { return builders.Keys.OrderBy(n => n); } }

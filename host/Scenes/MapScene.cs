@@ -25,6 +25,7 @@ namespace Host.Scenes
 
 		public static void Build()
 		{
+			PostmanLoader.levelTypeLoading = PostmanLoader.LevelType.MapLevel; // opened on its own: as LoadLevel(MapLevel) sets it
 			LayerMask.Define("GroundType", GroundLayer);
 			LayerMask.Define("Obstacle", ObstacleLayer);
 			SceneKit.SoundSet("PandaOnBikeSounds", "PandaOnBikeSounds", true, 1f, Sounds);

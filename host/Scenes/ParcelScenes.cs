@@ -49,22 +49,25 @@ namespace Host.Scenes
 			StampStep(toto, scale, panda, fillBox, Stamp(prefabs.transform, "Stamp", stampSprites));
 		}
 
-		/// A toy: its animation (ToyAnim while selected) and its sparkles.
-		static ParcelGift Gift(GiftType type, Transform prefabs)
+		/// A toy: its animation (ToyAnim while selected), its sparkles, how an animal reacts to it and where it stands in
+		/// the animals' hands in the cinematic (at the hand).
+		internal static ParcelGift Gift(GiftType type, Transform prefabs)
 		{
 			GameObject go = SceneKit.Object(type.ToString(), prefabs);
 			Animator animator = go.AddComponent<Animator>();
 			animator.AddState("EmptyState", 1f, true);
 			animator.AddState("ToyAnim", 1f, true);
 			ParticleSystem sparkles = SceneKit.Object("Sparkles", go.transform).AddComponent<ParticleSystem>();
-			ParcelGift gift = SceneKit.Add<ParcelGift>(go, "giftType", type);
+			GiftCinematicManager inCinematic = go.AddComponent<GiftCinematicManager>();
+			inCinematic.Setup();
+			ParcelGift gift = SceneKit.Add<ParcelGift>(go, "giftType", type, "reactionType", (ReactionType)(((int)type + 2) % 3), "giftCinematicManager", inCinematic);
 			SceneKit.Add<GiftAnimator>(go, "myAnimator", animator);
 			SceneKit.Add<GiftParticles>(go, "particleSystem", sparkles);
 			return gift;
 		}
 
 		/// A postcard with its card (the part that goes on the scale) and the card's stamp.
-		static Postcard Postcard(PostcardType type, Transform prefabs, tk2dSpriteCollectionData sprites)
+		internal static Postcard Postcard(PostcardType type, Transform prefabs, tk2dSpriteCollectionData sprites)
 		{
 			GameObject go = SceneKit.Object(type.ToString(), prefabs);
 			GameObject card = SceneKit.Object("PostcardModel", go.transform);
@@ -85,7 +88,7 @@ namespace Host.Scenes
 		}
 
 		/// A parcel box: its animations, lid, stamp, shadow and shelf scale.
-		static ParcelBox Box(BoxType type, Transform prefabs, tk2dSpriteCollectionData sprites)
+		internal static ParcelBox Box(BoxType type, Transform prefabs, tk2dSpriteCollectionData sprites)
 		{
 			GameObject go = SceneKit.Object(type + "Box", prefabs);
 			Animator animator = go.AddComponent<Animator>();

@@ -33,7 +33,7 @@ namespace Host.Scenes
 
 		/// The fade screen: its camera draws the black screen while on; its clip darkens for one second (then sends
 		/// OnEnterAnimationEvent) and clears the next (then OnExitAnimationEvent).
-		static FadeScreen Fade()
+		internal static FadeScreen Fade()
 		{
 			GameObject go = SceneKit.Object("FadeScreen");
 			Camera camera = SceneKit.Object("FadeCamera", go.transform).AddComponent<Camera>();

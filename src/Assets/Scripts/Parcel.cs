@@ -57,6 +57,19 @@ public class Parcel : IDeliverable
     }
 
     /// <summary>
+    /// The cinematic: the box (with the gift in it) goes into the panda's hand.
+    /// </summary>
+    public override void SetInCinematicPandaHand(PandaInCinematic pandaInCinematic, bool WithAnimation = false)
+    {
+        Transform box = parcelBox.transform;
+        box.parent = pandaInCinematic.pandaHand;
+        box.localPosition = Vector3.zero;
+        box.localRotation = Quaternion.identity;
+        box.localScale = Vector3.one;
+        SendOnDeliverableInPandaHand();
+    }
+
+    /// <summary>
     /// Leaves the gift on the map, by the animal who received it.
     /// </summary>
     public void PositionGiftOnMapForAnimal(PostmanAnimal animal)
@@ -64,6 +77,7 @@ public class Parcel : IDeliverable
         parcelGift.transform.parent = animal.giftPosition;
         parcelGift.transform.localPosition = Vector3.zero;
         parcelGift.transform.localRotation = Quaternion.identity;
+        parcelGift.transform.localScale = Vector3.one;
         parcelGift.gameObject.SetActive(true);
     }
 }

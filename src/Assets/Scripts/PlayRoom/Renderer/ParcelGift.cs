@@ -60,5 +60,6 @@ public class ParcelGift : MonoBehaviour {
 	public void PlaceInCinematicBox(Transform giftTransform)
 	{
 		PlaceInFillableBox(giftTransform);
+		transform.localScale = Vector3.one;
 	}
 }
