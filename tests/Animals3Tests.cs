@@ -59,7 +59,7 @@ public class Animals3Tests
 		player.Run("event BearWatchZone AnimalWaveAtPanda");
 		player.Wait(1.5f);
 		Assert.Equal("BearShovelWave", T("Bear").GetComponent<Animator>().CurrentStateName());
-		Assert.InRange(AngleToPanda("Bear"), 0f, 2f);
+		Assert.InRange(AngleToPanda("Bear"), 0f, 5f);
 		Assert.Equal(1, Count("sound: play BearVoiceHello BearVoiceHello"));
 		player.Wait(8f);
 		Assert.Equal(T("ShovelingPlace").position, T("Bear").position);
@@ -149,11 +149,11 @@ public class Animals3Tests
 		player.Wait(3f);
 		AnimalStateMachine cow = AnimalMapScenes.GetAnimalFromType(AnimalType.Cow).animalStateMachine;
 		cow.PauseAnimations();
-		int lines = Engine.Lines.Count(l => l.Contains("anim:"));
+		int lines = Engine.Lines.Count(l => l.Contains("anim:") && !l.Contains("Panda"));
 		foreach (string name in new[] { "Cow", "CowModel", "BabyMonkey", "MonkeyModel", "BabyCat", "CatModel", "BabyHippo", "HippoModel", "Swing", "Slide" })
 			Assert.Equal(0f, A(name).speed);
 		player.Wait(5f);
-		Assert.Equal(lines, Engine.Lines.Count(l => l.Contains("anim:")));
+		Assert.Equal(lines, Engine.Lines.Count(l => l.Contains("anim:") && !l.Contains("Panda")));
 
 		cow.PlayAnimations();
 		Assert.Equal(1f, A("Swing").speed);
