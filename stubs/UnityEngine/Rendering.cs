@@ -292,7 +292,8 @@ namespace UnityEngine
 		public static void Label(Rect position, string text)
 		{
 			string old;
-			if (shown.TryGetValue(position, out old) && old == text) return;
+			shown.TryGetValue(position, out old);
+			if ((old ?? "") == (text ?? "")) return;
 			shown[position] = text;
 			Engine.Print("gui", (text ?? "").Replace("\n", " | ").Replace('\t', ' '));
 		}
