@@ -38,6 +38,7 @@ namespace Host.Scenes
 			AnimalLoaders();
 			MapSurroundings.Build();
 			MapGuide.Build();
+			LeaveScenes.Map(panda);
 		}
 
 		static void StartPoints()

@@ -24,8 +24,7 @@ namespace Host.Scenes
 
 			GameObject prefabs = SceneKit.Object("Prefabs");
 			prefabs.SetActive(false);
-			tk2dSpriteCollectionData stampSprites = SceneKit.Add<tk2dSpriteCollectionData>(SceneKit.Object("StampSprites", prefabs.transform),
-				"spriteNames", Array.ConvertAll(Enum.GetNames(typeof(AnimalType)), n => n.ToLower()));
+			tk2dSpriteCollectionData stampSprites = StampSprites(prefabs.transform);
 			Array gifts = Enum.GetValues(typeof(GiftType)), boxes = Enum.GetValues(typeof(BoxType));
 			ParcelGift[] giftPrefabs = new ParcelGift[gifts.Length];
 			for (int i = 0; i < gifts.Length; i++) giftPrefabs[i] = Gift((GiftType)gifts.GetValue(i), prefabs.transform);
@@ -38,15 +37,28 @@ namespace Host.Scenes
 			}
 			SceneKit.Set(mailFactory.GetComponent<GiftGenerator>(), "giftPrefabs", giftPrefabs);
 			SceneKit.Set(mailFactory.GetComponent<ParcelBoxGenerator>(), "boxPrefabs", boxPrefabs);
-			Array cards = Enum.GetValues(typeof(PostcardType));
-			Postcard[] cardPrefabs = new Postcard[cards.Length];
-			for (int i = 0; i < cards.Length; i++) cardPrefabs[i] = Postcard((PostcardType)cards.GetValue(i), prefabs.transform, stampSprites);
-			SceneKit.Set(mailFactory.GetComponent<PostcardGenerator>(), "postcardPrefabs", cardPrefabs);
+			SceneKit.Set(mailFactory.GetComponent<PostcardGenerator>(), "postcardPrefabs", Postcards(prefabs.transform, stampSprites));
 
 			GiftShelves(gifts);
 			BoxShelf();
 			ParcelSceneFillBox fillBox = FillingTable(fillablePrefabs);
 			StampStep(toto, scale, panda, fillBox, Stamp(prefabs.transform, "Stamp", stampSprites));
+		}
+
+		/// The stamps' sprites: one an animal.
+		internal static tk2dSpriteCollectionData StampSprites(Transform prefabs)
+		{
+			return SceneKit.Add<tk2dSpriteCollectionData>(SceneKit.Object("StampSprites", prefabs),
+				"spriteNames", Array.ConvertAll(Enum.GetNames(typeof(AnimalType)), n => n.ToLower()));
+		}
+
+		/// A postcard prefab of each type.
+		internal static Postcard[] Postcards(Transform prefabs, tk2dSpriteCollectionData sprites)
+		{
+			Array cards = Enum.GetValues(typeof(PostcardType));
+			Postcard[] cardPrefabs = new Postcard[cards.Length];
+			for (int i = 0; i < cards.Length; i++) cardPrefabs[i] = Postcard((PostcardType)cards.GetValue(i), prefabs, sprites);
+			return cardPrefabs;
 		}
 
 		/// A toy: its animation (ToyAnim while selected) and its sparkles.

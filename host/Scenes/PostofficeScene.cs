@@ -67,6 +67,7 @@ namespace Host.Scenes
 			StampBoard(toto, lampRenderer);
 			PostcardScenes.Build();
 			ParcelScenes.Build(mailFactory, toto, scale, panda);
+			LeaveScenes.Postoffice(panda, toto, door, new[] { lampRenderer });
 
 			SceneKit.Add<SceneStepManager>(SceneKit.Object("SceneStepManager"), "sceneToStartWith", counterScene);
 		}

@@ -30,9 +30,9 @@ public class Parcel : IDeliverable
     }
 
     /// <summary>
-    /// True once the parcel's box has been on the scooter's basket.
+    /// True once the parcel's box has been on the scooter's basket (set by the basket's floor that holds it).
     /// </summary>
-    public bool wasOnBike { get; private set; }
+    public bool wasOnBike { get; set; }
 
     /// <summary>
     /// Puts the box onto the next floor of the basket: directly (back on the bike) or thrown there.
@@ -44,7 +44,6 @@ public class Parcel : IDeliverable
             basket.AddParcelDirectly(this);
         else
             basket.AddParcelThrowing(this);
-        wasOnBike = true;
     }
 
     public void RemoveFromBasket(bool withAnimation)

@@ -62,6 +62,7 @@ public class ParcelHolderOnBike : MonoBehaviour
 	Transform Hold(Parcel aParcel, bool inPlace)
 	{
 		parcel = aParcel;
+		aParcel.wasOnBike = true;
 		Transform box = aParcel.parcelBox.transform;
 		box.parent = transform;
 		box.localRotation = Quaternion.identity;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -29,8 +30,35 @@ public class PostmanLoader : CustomLoader
 			loader = loaderObject.AddComponent<PostmanLoader>();
 		}
 
+		if (levelType == LevelType.MapLevel)
+		{
+			loader.StartCoroutine(loader.ComeOutOnMap(levelTypeLoading == LevelType.PostOfficeLevel));
+		}
 		levelTypeLoading = levelType;
 		loader.StartLoadSequence();
 		Application.LoadLevel(sceneNames[(int)levelType]);
+	}
+
+	/// <summary>
+	/// Once the map is there: from the post office, the bag is refilled and the panda comes out with the mail and gets
+	/// on the bike; else the panda stands at the start point. The camera follows the panda.
+	/// </summary>
+	private IEnumerator ComeOutOnMap(bool fromPostoffice)
+	{
+		while (ZenleTixPostman.zenleTixPostman == null)
+		{
+			yield return null;
+		}
+		ZenleTixPostman panda = ZenleTixPostman.zenleTixPostman;
+		if (fromPostoffice)
+		{
+			panda.FillZenleTixPostmanBag();
+			panda.GetOnBike();
+		}
+		else
+		{
+			panda.SetPandaOnMapStartPoint();
+		}
+		panda.AttachCameraToFollowPandaObject();
 	}
 }

@@ -123,6 +123,7 @@ public class PandaStateMachine : MonoBehaviour
     /// </summary>
     private void StopCurrentState ()
     {
+        pendingExits++;
         Task aTask = new Task (currentState.ExitState (), false);
 
         aTask.Finished += OnStateExit;
@@ -131,8 +132,12 @@ public class PandaStateMachine : MonoBehaviour
     }
 
 
+    private int pendingExits;
+
     private void OnStateExit (bool manual)
     {
+        // Several states asked for in the same frame: only the last one starts.
+        if (--pendingExits > 0) return;
         if (nextState != null) {
             previousState = currentState;
 
