@@ -123,21 +123,18 @@ public class PandaStateMachine : MonoBehaviour
     /// </summary>
     private void StopCurrentState ()
     {
-        pendingExits++;
         Task aTask = new Task (currentState.ExitState (), false);
 
-        aTask.Finished += OnStateExit;
+        // Several states asked for before the exit ends: the first exit to end starts the last one asked for, later exits are stale.
+        PandaState exitingState = currentState;
+        aTask.Finished += manual => { if (currentState == exitingState) OnStateExit (manual); };
 
         aTask.Start ();
     }
 
 
-    private int pendingExits;
-
     private void OnStateExit (bool manual)
     {
-        // Several states asked for in the same frame: only the last one starts.
-        if (--pendingExits > 0) return;
         if (nextState != null) {
             previousState = currentState;
 
