@@ -80,6 +80,21 @@ public class LeaveTests
 		Assert.True(Player.Find(card.addressee + "Head").activeSelf);
 	}
 
+	[Fact]
+	public void J39_WithoutANewParcelThePandaComesOutWithTheCardAndThrowsNothing()
+	{
+		Player player = new Player();
+		player.Start("postoffice");
+		player.Wait(6f);
+		player.Run("tap ToMap");
+		player.Wait(3.5f);
+
+		Assert.Contains(Engine.Lines, l => l.EndsWith("anim: PandaModel LeavePostofficeWithCard"));
+		Assert.All(Player.Find("Basket").GetComponentsInChildren<ParcelHolderOnBike>(true), f => Assert.False(f.gameObject.activeSelf));
+		Assert.True(Player.Find("ToPostOffice").GetComponent<ButtonBase>().isShown);
+		Assert.All(Bag.bag.deliverableList, m => Assert.IsType<Postcard>(m));
+	}
+
 	static Parcel NewParcel(int i)
 	{
 		Parcel parcel = new GameObject("Parcel" + i).AddComponent<Parcel>();

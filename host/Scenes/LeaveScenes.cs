@@ -4,7 +4,7 @@ namespace Host.Scenes
 {
 	/// Leaving the post office for the map (J27, J39, J30). In the post office: the last station, where the panda
 	/// takes the mail from the scale (its take and carry states, its hand) and walks out through the door. On the map:
-	/// the scooter's basket (one floor a parcel, stacked up behind the panda) and a MailFactory whose postcards refill
+	/// the card branch of the panda's walk onto the bike (no box thrown), the scooter's basket (one floor a parcel, stacked up behind the panda) and a MailFactory whose postcards refill
 	/// the bag.
 	public static class LeaveScenes
 	{
@@ -28,6 +28,9 @@ namespace Host.Scenes
 
 		public static void Map(GameObject panda)
 		{
+			Animator animator = panda.GetComponentInChildren<PandaAnimation>().GetComponent<Animator>();
+			animator.AddState("LeavePostofficeWithCard", 3f, false, "on_bike", 5).Event(2.8f, "OnPandaGotOnBike");
+			animator.AddTransition("hasCard", "LeavePostofficeWithCard", true, "LeavePostofficeInitial");
 			GameObject basket = SceneKit.Object("Basket", panda.transform, new Vector3(0f, 0.3f, -0.6f));
 			ParcelHolderOnBike[] floors = new ParcelHolderOnBike[PostmanManager.maxCountAdressee];
 			for (int i = 0; i < floors.Length; i++)

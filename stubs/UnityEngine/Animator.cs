@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animator (Unity engine, Mecanim): a table of states per layer, each a length, a loop
-// flag, its animation events and the state that follows it; transitions on parameters. The host fills the table
+// flag, its animation events and the state that follows it; transitions on parameters (a transition out of a state is
+// also taken when the state is entered with its parameter already at the value). The host fills the table
 // (AddState, AddTransition) as the scene's animator controller would. Play/CrossFade/SetTrigger start a state,
 // time advances it, its events are sent to the Animator's GameObject, a finished state moves to its next state.
 using System;
@@ -135,6 +136,9 @@ namespace UnityEngine
 			l.transitionLeft = transition;
 			Engine.Print("anim", name + " " + s.name);
 			if (l.time <= 0f) AnimationEvent.Fire(s.events.Where(e => e.time <= 0f), float.NegativeInfinity, 0f, gameObject);
+			// A transition out of this state whose parameter already holds its value is taken at once.
+			Transition held = transitions.FirstOrDefault(t => t.from == s.name && t.value != null && parameters.TryGetValue(t.parameter, out object v) && t.value.Equals(v));
+			if (held != null && Find(held.to, s.layer) != null) Enter(Find(held.to, s.layer), 0f, 0f);
 		}
 
 		void EnterDefaults()
