@@ -57,7 +57,7 @@ public class LeaveTests
 	}
 
 	[Fact]
-	public void J39_OnTheMapTheBoxIsThrownOntoTheNextFloorThePandaGetsOnTheBikeAndTheBagIsRefilled()
+	public void J39_OnTheMapTheBoxIsThrownOntoTheNextFloorThePandaGetsOnTheBikeTheBagIsRefilledAndTheBoxesStayForTheNextTrip()
 	{
 		Player player = PostofficeWithAnOldParcel();
 		player.RunScript(ParcelGame);
@@ -78,6 +78,14 @@ public class LeaveTests
 		Assert.IsType<Postcard>(card);
 		Assert.DoesNotContain(card.addressee, new[] { AnimalType.Cat, AnimalType.Pig });
 		Assert.True(Player.Find(card.addressee + "Head").activeSelf);
+
+		player.Run("tap ToPostOffice");
+		player.Wait(7f);
+		player.Run("tap ToMap");
+		player.Wait(1f);
+		Assert.True(BagParcel(AnimalType.Cat).parcelBox != null);
+		Assert.Same(Find("BasketFloor0"), BagParcel(AnimalType.Cat).parcelBox.transform.parent);
+		Assert.Same(Find("BasketFloor1"), BagParcel(AnimalType.Pig).parcelBox.transform.parent);
 	}
 
 	[Fact]

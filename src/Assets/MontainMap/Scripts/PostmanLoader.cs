@@ -30,6 +30,11 @@ public class PostmanLoader : CustomLoader
 			loader = loaderObject.AddComponent<PostmanLoader>();
 		}
 
+		if (ZenleTixPostman.zenleTixPostman != null)
+		{
+			// Leaving the map: the parcels' boxes come off the basket, back into the bag.
+			Bag.bag.PutDeliverableBackInBag();
+		}
 		if (levelType == LevelType.MapLevel)
 		{
 			loader.StartCoroutine(loader.ComeOutOnMap(levelTypeLoading == LevelType.PostOfficeLevel));
