@@ -45,9 +45,6 @@ namespace Host.Scenes
 			StampStep(toto, scale, panda, fillBox, Stamp(prefabs.transform, "Stamp", stampSprites));
 		}
 
-		/// A toy: its animation (ToyAnim while selected), its sparkles, how an animal reacts to it and where it stands in
-		/// the animals' hands in the cinematic (at the hand).
-		internal static ParcelGift Gift(GiftType type, Transform prefabs)
 		/// The stamps' sprites: one an animal.
 		internal static tk2dSpriteCollectionData StampSprites(Transform prefabs)
 		{
@@ -64,8 +61,9 @@ namespace Host.Scenes
 			return cardPrefabs;
 		}
 
-		/// A toy: its animation (ToyAnim while selected) and its sparkles.
-		static ParcelGift Gift(GiftType type, Transform prefabs)
+		/// A toy: its animation (ToyAnim while selected), its sparkles, how an animal reacts to it and where it stands in
+		/// the animals' hands in the cinematic (at the hand).
+		internal static ParcelGift Gift(GiftType type, Transform prefabs)
 		{
 			GameObject go = SceneKit.Object(type.ToString(), prefabs);
 			Animator animator = go.AddComponent<Animator>();
