@@ -105,10 +105,10 @@ public class Animals3Tests
 	{
 		Player player = Near(AnimalType.Cow);
 		BallThrower ball = T("Ball").GetComponent<BallThrower>();
-		while (!ball.IsRunning()) player.Frame();
+		for (int i = 0; i < 3600 && !ball.IsRunning(); i++) player.Frame();
 		float start = Time.time, top = 0f;
 		Vector3 target = T("MonkeyBallTarget").position;
-		while (ball.IsRunning())
+		for (int i = 0; i < 3600 && ball.IsRunning(); i++)
 		{
 			player.Frame();
 			top = Mathf.Max(top, ball.transform.position.y);

@@ -29,7 +29,7 @@ public class GuideTests
 	/// Rides straight on (a touch held 10 m ahead of the panda) until the panda reaches z, calling each frame back.
 	static void RideTo(Player player, float z, System.Action each = null)
 	{
-		while (Panda.position.z < z)
+		for (int i = 0; i < 3600 && Panda.position.z < z; i++)
 		{
 			Vector3 p = Camera.main.WorldToScreenPoint(Panda.position + new Vector3(0f, -0.5f, 10f));
 			player.Press(new Vector2(p.x, p.y));

@@ -165,7 +165,7 @@ public class MapTests
 		Player player = Map();
 		Player.Find("RampTop").SetActive(false);
 		Ride(player, 20f, 0f, 40f, 0.5f);
-		while (!(State is EngagingRampState)) player.Frame();
+		for (int i = 0; i < 3600 && !(State is EngagingRampState); i++) player.Frame();
 		player.Wait(0.65f);
 		Assert.IsType<EngagingRampState>(State);
 		player.Wait(0.1f);
@@ -227,7 +227,7 @@ public class MapTests
 
 		Ride(player, 10f, 0f, 30f, 1.5f);
 		Assert.True(IdleState.hasExitPostofficeArea);
-		while (Panda.position.z > -5f) Aim(player, 0f, -10f);
+		for (int i = 0; i < 3600 && Panda.position.z > -5f; i++) Aim(player, 0f, -10f);
 		player.Release();
 		player.Wait(3f);
 		Assert.Equal("postoffice", Engine.LoadedLevelName);
