@@ -139,20 +139,33 @@ public class Animals1Tests
 	public void J53_TheCatChasesTheMiceFromItsCake()
 	{
 		Player player = Near(AnimalType.Cat, 0.1f);
-		Assert.IsType<CatStateIdleLeft>(Current(AnimalType.Cat));
-		Until(player, () => Current(AnimalType.Cat) is CatChaseRightState);
-		Until(player, () => Current(AnimalType.Cat) is CatStateIdle);
+		AnimalState start = Current(AnimalType.Cat); // the machine starts at random by either cake side
+		bool leftFirst = start is CatStateIdle;
+		Assert.True(leftFirst || start is CatStateIdleLeft);
+		System.Type[] cycle = { typeof(CatChaseLeftState), typeof(CatStateIdleLeft), typeof(CatChaseRightState), typeof(CatStateIdle) };
+		foreach (System.Type state in leftFirst ? cycle : cycle.Skip(2).Concat(cycle.Take(2)))
+			Until(player, () => Current(AnimalType.Cat).GetType() == state);
 		Assert.Equal(new[] { "run", "runToIdle", "idle", "astonishedLookRight", "idleToRun", "run" }, Anims("Mouse2"));
-		Until(player, () => Current(AnimalType.Cat) is CatChaseLeftState);
-		Until(player, () => Current(AnimalType.Cat) is CatStateIdleLeft);
-		Assert.Equal(new[] { "standile", "standile", "angryjumpright", "run", "runhit", "run", "hitmouse", "catchbreath", "run",
-			"standile", "standile", "angryjumpleft", "run", "runhit", "run", "hitmouse", "catchbreath", "run", "standile" }, Anims("Cat"));
-		Assert.Equal(new[] { "CatChaseMouse2", "CatChaseMouse2Return", "CatChaseMouse1", "CatChaseLeftReturn" }, Anims("CatPath"));
+		string[] left = { "angryjumpleft", "run", "runhit", "run", "hitmouse", "catchbreath", "run", "standile", "standile" };
+		string[] right = { "angryjumpright", "run", "runhit", "run", "hitmouse", "catchbreath", "run", "standile", "standile" };
+		Assert.Equal(new[] { "standile", "standile" }.Concat(leftFirst ? left.Concat(right) : right.Concat(left)).SkipLast(1), Anims("Cat"));
+		string[] leftPath = { "CatChaseMouse1", "CatChaseLeftReturn" }, rightPath = { "CatChaseMouse2", "CatChaseMouse2Return" };
+		Assert.Equal(leftFirst ? leftPath.Concat(rightPath) : rightPath.Concat(leftPath), Anims("CatPath"));
 		Assert.Equal(new[] { "Mouse1RunTable", "Mouse1Escape" }, Anims("Mouse1Path"));
 		Assert.Contains("jumpOffTheTable", Anims("Mouse1"));
 		Assert.Equal(2, Count("sound: play catYell catYell"));
-		Assert.Equal(2, Count("sound: play catHittingBroom catHittingBroom"));
+		// a runhit hits at 0.3 s, unless a loop the game's AnimationSequence left running (its idles last at random) ends it sooner
+		string[] cat = Engine.Lines.Where(l => l.Contains("anim: Cat ")).ToArray();
+		int hits = Enumerable.Range(0, cat.Length - 1).Count(i => cat[i].EndsWith(" runhit") && At(cat[i + 1]) - At(cat[i]) >= 0.3f);
+		Assert.InRange(hits, 1, 2);
+		Assert.Equal(hits, Count("sound: play catHittingBroom catHittingBroom"));
 		Assert.Equal(2, Count("sound: play mouse mouse loop"));
+	}
+
+	/// The game time a printed line carries.
+	static float At(string line)
+	{
+		return float.Parse(line.Substring(1, line.IndexOf(']') - 1), System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	[Fact]
@@ -190,7 +203,7 @@ public class Animals1Tests
 		Assert.True(Machine(AnimalType.Cat).waitingOpportunityToWaveAtPanda);
 		Until(player, () => Anims("Cat").Contains("wave"));
 		Assert.Equal(1, Count("sound: play CatVoiceHello CatVoiceHello"));
-		Assert.Equal("CatChaseMouse2Return", Anims("CatPath").Last());
+		Assert.Equal(Anims("CatPath").Contains("CatChaseMouse2") ? "CatChaseMouse2Return" : "CatChaseLeftReturn", Anims("CatPath").Last());
 	}
 
 	[Fact]
