@@ -23,30 +23,41 @@ public class Animals2Tests
 		return Engine.Lines.Count(l => l.EndsWith(line));
 	}
 
+	/// Runs frames until the condition holds, at most `seconds`: waits that the game's random times and choices decide.
+	static void Until(Player player, System.Func<bool> condition, float seconds)
+	{
+		for (int i = 0; i < seconds * 60f && !condition(); i++) player.Frame();
+		Assert.True(condition());
+	}
+
+	static AnimalState Current(AnimalType animal)
+	{
+		return SceneKit.Get<AnimalState>(AnimalMapScenes.GetAnimalFromType(animal).animalStateMachine, "currentState");
+	}
+
 	/// J54 (J7, J8): the door opens by itself, the ducks walk out, the pig walks to push it shut (waving at the panda on
 	/// the way), the ducks run back in when he comes, he walks back and sits.
 	[Fact]
 	public void J54_ThePigPushesTheDoorShutAndTheYardDucksRunBackIn()
 	{
-		Player player = Near(AnimalType.Pig, new Vector3(0f, 0f, -10f), 11f);
+		Player player = Near(AnimalType.Pig, new Vector3(0f, 0f, -10f), 0.1f);
 		Duck[] ducks = Object.FindObjectsOfType<Duck>();
 		Animator pig = Player.Find("Pig").GetComponent<Animator>();
+		Until(player, () => Current(AnimalType.Pig) is PigStatePushDuck, 14f); // the door opens after 4-6 s, the pig jumps up 5-6 s later
 		Assert.Equal(1, Count("sound: play fenceOpen fenceOpen"));
 		Assert.All(ducks, d => Assert.Equal(DuckWayPointType.Outside, d.currentWayPoint.Type));
-		player.Wait(1f);
+		player.Wait(0.5f);
 		Assert.Equal("Walk", pig.CurrentStateName());
 
 		player.Run("event PigWatchZone AnimalWaveAtPanda");
 		player.Wait(0.1f);
 		Assert.Equal("StandWave", pig.CurrentStateName());
 		Assert.Equal(1, Count("sound: play PigVoiceHello PigVoiceHello"));
-		player.Wait(7f);
-		Assert.Equal(1, Count("sound: play fenceClose fenceClose"));
-		Assert.True(Quaternion.Angle(Quaternion.identity, Player.Find("Gate").transform.localRotation) < 1f);
+		Until(player, () => Count("sound: play fenceClose fenceClose") == 1 // after 5 s of walking, 2 s of waving
+			&& Quaternion.Angle(Quaternion.identity, Player.Find("Gate").transform.localRotation) < 1f, 8f);
 		Assert.All(ducks, d => Assert.Equal(DuckWayPointType.Inside, d.currentWayPoint.Type));
 		Assert.Equal(3, Engine.Lines.Count(l => l.EndsWith("Model run")));
-		player.Wait(6f);
-		Assert.Equal("PickUpGameBoy", pig.CurrentStateName());
+		Until(player, () => pig.CurrentStateName() == "PickUpGameBoy", 7f);
 		Assert.Equal(Player.Find("PigSitPosition").transform.position, pig.transform.position);
 	}
 
@@ -66,9 +77,13 @@ public class Animals2Tests
 		Assert.Equal(1, Count("sound: play elephantVoiceHello elephantVoiceHello"));
 		Assert.False(Player.Find("LayDownParticle").GetComponent<ParticleSystem>().enableEmission);
 		Assert.Equal("ElephantInMapScene", Player.Find("Dumbbell1").transform.parent.name);
-		player.Wait(16f);
-		Assert.Equal(1, Count("anim: ElephantModel Drink") + Count("anim: ElephantModel useTowel"));
-		Assert.Equal("skipping", Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName());
+		// after each rest he walks back to lift (always after wiping his face, at random after a drink) or to skip rope
+		Until(player, () => Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName() == "skipping", 120f);
+		player.Wait(0.5f);
+		string[] walks = Engine.Lines.Where(l => l.Contains("anim: Elephant ")).Select(l => l.Substring(l.LastIndexOf(' ') + 1)).Where(a => a != "EmptyState").ToArray();
+		Assert.Matches("^((LiftToRest RestToLift|LiftToWipeFace WipeFaceToLift) )*LiftToRest RestToSkipping$", string.Join(" ", walks));
+		Assert.Equal(walks.Count(w => w == "LiftToRest"), Count("anim: ElephantModel Drink"));
+		Assert.Equal(walks.Count(w => w == "LiftToWipeFace"), Count("anim: ElephantModel useTowel"));
 		Assert.True(Player.Find("StandParticle").GetComponent<ParticleSystem>().enableEmission);
 		Assert.Equal("ElephantHand1", Player.Find("Rope").transform.parent.name);
 		Assert.Equal(1, Count("sound: play elephantVoiceSkipping elephantVoiceSkipping"));
@@ -84,17 +99,29 @@ public class Animals2Tests
 		player.Wait(0.1f);
 		Assert.Equal("waveHand", Player.Find("MonkeyModel").GetComponent<Animator>().CurrentStateName(1));
 		Assert.Equal(1, Count("sound: play MonkeyVoiceHello MonkeyVoiceHello"));
-		player.Wait(4f);
-		Assert.Equal("slideRailIdle", Player.Find("MonkeyModel").GetComponent<Animator>().CurrentStateName());
-		Assert.Equal("TempParent", Player.Find("MonkeyModel").transform.parent.name);
-		Assert.True(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
-		Assert.Equal(1, Count("sound: play monkeyVoiceGrinding monkeyVoiceGrinding"));
-		player.Wait(4f);
-		Assert.False(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
-		player.Wait(24f);
-		Assert.Equal(1, Count("anim: MonkeyModel trick1") + Count("anim: MonkeyModel trick2") + Count("anim: MonkeyModel trick3"));
-		Assert.Contains(Engine.Lines, l => l.Contains("sound: play monkeyVoiceTrick0"));
-		Assert.Equal("SlopePathPoint", Player.Find("TempParent").transform.parent.name);
+		Animator model = Player.Find("MonkeyModel").GetComponent<Animator>();
+		int rails = 0, slopes = 0;
+		while (rails == 0 || slopes == 0) // each ride is the rail or the slope at random: ride till both were seen
+		{
+			Assert.True(rails + slopes < 8);
+			Until(player, () => !(Current(AnimalType.Monkey) is MonkeyStandstill), 5f);
+			if (Current(AnimalType.Monkey) is MonkeySkateEdge)
+			{
+				Until(player, () => model.CurrentStateName() == "slideRailIdle", 3f);
+				Assert.Equal("TempParent", model.transform.parent.name);
+				Assert.True(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
+				Assert.Equal(++rails, Count("sound: play monkeyVoiceGrinding monkeyVoiceGrinding"));
+			}
+			else
+			{
+				Until(player, () => Engine.Lines.Count(l => l.Contains("anim: MonkeyModel trick")) == slopes + 1, 6f);
+				Assert.Equal(++slopes, Engine.Lines.Count(l => l.Contains("sound: play monkeyVoiceTrick0")));
+				Assert.Equal("SlopePathPoint", Player.Find("TempParent").transform.parent.name);
+			}
+			Until(player, () => Current(AnimalType.Monkey) is MonkeyStandstill, 12f);
+			Assert.False(Player.Find("Sparks1").GetComponent<ParticleSystem>().enableEmission);
+			Assert.Equal("Monkey", model.transform.parent.name);
+		}
 	}
 
 	/// J60 (J14): the sheep walks to her seat (waving at the panda on the way), eats her sandwich, relaxes with her
@@ -109,14 +136,12 @@ public class Animals2Tests
 		Assert.Equal("WalkWave", model.CurrentStateName());
 		Assert.Equal(0f, Player.Find("Sheep").GetComponent<Animator>().speed);
 		Assert.Equal(1, Count("sound: play SheepVoiceHello SheepVoiceHello"));
-		player.Wait(7f);
-		Assert.Equal("EatSandwich", model.CurrentStateName());
+		Until(player, () => model.CurrentStateName() == "EatSandwich", 8f);
 		Assert.Equal("SheepHand", Player.Find("Sandwich").transform.parent.name);
-		player.Wait(6f);
-		Assert.Equal("SitIdle", model.CurrentStateName());
+		Until(player, () => model.CurrentStateName() == "SitIdle", 10f); // she eats 3-6 s
 		Assert.Equal("SheepHead", Player.Find("Sunglasses").transform.parent.name);
 		Assert.True(Player.Find("SunglassesModel").GetComponent<Renderer>().enabled);
-		player.Wait(17f);
+		Until(player, () => model.CurrentStateName().StartsWith("PaintIdle"), 25f); // she relaxes 6-12 s
 		Assert.False(Player.Find("SunglassesModel").GetComponent<Renderer>().enabled);
 		Assert.StartsWith("PaintIdle", model.CurrentStateName());
 		Assert.Equal("SheepHand", Player.Find("Brush").transform.parent.name);
