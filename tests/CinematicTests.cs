@@ -36,7 +36,63 @@ public class CinematicTests
 		player.Press(new Vector2(p.x, p.y));
 		Until(player, () => Cinematic.cinematic != null || Panda.position.z > 99f, 5f);
 		player.Release();
+		// Unity's ground friction stops the scooter left in EmptyState; the stand-in's physics has none
+		if (Cinematic.cinematic != null) Panda.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		return player;
+	}
+
+	/// A parcel made as the post office makes it (a red box, a basketball), for the dog, in the bag and on the scooter's
+	/// basket (a basket of three floors when the map has none yet).
+	static IDeliverable ParcelOnTheBike(MailFactory factory)
+	{
+		ZenleTixPostman panda = ZenleTixPostman.zenleTixPostman;
+		if (panda.basket == null)
+		{
+			GameObject basket = SceneKit.Object("Basket", panda.transform, new Vector3(0f, 0.3f, 0.8f));
+			ParcelHolderOnBike[] floors = new ParcelHolderOnBike[PostmanManager.maxCountAdressee];
+			for (int i = 0; i < floors.Length; i++) floors[i] = SceneKit.Add<ParcelHolderOnBike>(SceneKit.Object("Floor" + i, basket.transform, Vector3.up * 0.3f * i), "floor", i);
+			SceneKit.Set(panda, "_basket", SceneKit.Add<Basket>(basket, "parcelsHolderOnBike", floors));
+		}
+		Parcel parcel = (Parcel)factory.GenerateMail(MailType.Parcel, AnimalType.Dog);
+		parcel.AttachParcelBox(factory.GenerateBox(BoxType.Red));
+		parcel.AttachGift(factory.GenerateGift(GiftType.Basketball));
+		Bag.bag.AddDeliverable(parcel);
+		parcel.PutInBasket(true);
+		return parcel;
+	}
+
+	[Fact]
+	public void J37_J40_AParcelForTheDogPlaysTheCinematicAndLeavesTheGiftByTheDogOnTheMap()
+	{
+		Player player = RideToTheDog(ParcelOnTheBike);
+		Parcel parcel = (Parcel)Cinematic.deliverableForAnimal;
+		Assert.IsType<EmptyState>(PandaStateMachine.pandaStateMachine.currentState);
+		Assert.Null(ZenleTixPostman.zenleTixPostman.basket.parcelsHolderOnBike[0].parcel);
+		Until(player, () => Engine.Lines.Any(l => l.EndsWith("anim: DogInCinematicModel takeGift")), 20f);
+		Assert.Equal(Player.Find("PandaHand").transform, parcel.parcelBox.transform.parent);
+		player.Wait(2f);
+		Assert.Equal(Player.Find("DogHand").transform, parcel.parcelGift.transform.parent);
+		Assert.Null(parcel.parcelBox.lidTransform.parent);
+		Assert.False(Bag.bag.ContainDeliverableFor(AnimalType.Dog));
+
+		Until(player, () => Cinematic.cinematic == null, 25f);
+		string[] order = { "anim: FadeScreen Fade", "sound: play helloPanda helloPanda", "anim: DogInCinematicModel waveGoodbye",
+			"anim: PandaInCinematicModel holdoutbox", "anim: DogInCinematicModel takeGift", "sound: play happy happy", "anim: DogInCinematicModel happyGift",
+			"sound: play byePanda byePanda", "anim: DogInCinematicModel waveGoodbyeGift", "sound: play bye bye", "anim: FadeScreen Fade",
+			"sound: play giftStar giftStar", "anim: ToPostOffice Hint" };
+		int[] at = order.Select(o => Engine.Lines.ToList().FindIndex(l => l.EndsWith(o))).ToArray();
+		at[10] = Engine.Lines.ToList().FindLastIndex(l => l.EndsWith(order[10]));
+		Assert.True(at.All(i => i >= 0) && at.SequenceEqual(at.OrderBy(i => i)), string.Join(",", at));
+		Assert.Contains(Engine.Lines, l => l.EndsWith("anim: PandaInCinematicModel laughGift") || l.EndsWith("anim: PandaInCinematicModel surprisedGift"));
+		Transform giftPosition = AnimalMapScenes.GetAnimalFromType(AnimalType.Dog).giftPosition;
+		Assert.Equal(giftPosition, parcel.parcelGift.transform.parent);
+		Assert.Equal(Vector3.one, parcel.parcelGift.transform.localScale);
+		Assert.NotNull(giftPosition.GetComponentInChildren<ParticleDestroyer>());
+		Assert.True(parcel == null && AnimalInCinematic.animalInCinematic == null);
+		player.Wait(2f);
+		Assert.Null(giftPosition.GetComponentInChildren<ParticleDestroyer>());
+		Assert.IsType<IdleState>(PandaStateMachine.pandaStateMachine.currentState);
+		Assert.True(InGameUIMap.inGameUIMap.uiCamera.enabled);
 	}
 
 	[Fact]
