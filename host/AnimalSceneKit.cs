@@ -17,7 +17,7 @@ namespace Host
 
 		/// An animal of the scene: T and its AnimalStateMachine on one object, its gift position, the watch zone (a
 		/// trigger of watchRadius around it where the passing panda is waved at) and the mail zone (a trigger of
-		/// mailRadius where the panda hands over the animal's mail).
+		/// mailRadius where the panda hands over the animal's mail), both on the Ignore Raycast layer.
 		public static T Animal<T>(AnimalMapScene scene, AnimalType animalType, Vector3 localPosition, float watchRadius = 10f, float mailRadius = 3f) where T : PostmanAnimal
 		{
 			GameObject go = SceneKit.Object(animalType.ToString(), scene.transform, localPosition);
@@ -28,6 +28,7 @@ namespace Host
 			GameObject mail = SceneKit.Object(animalType + "MailZone", scene.transform, localPosition + new Vector3(0f, 0f, -2f));
 			watch.layer = mail.layer = 2; // Ignore Raycast, as the map's zones: touches on the ground pass them
 			SceneKit.Sphere(mail, mailRadius, true);
+			watch.layer = mail.layer = 2; // Ignore Raycast, as the map's zones: a touch on the ground inside them reaches the ground
 			AnimalMailInteraction mailInteraction = mail.AddComponent<AnimalMailInteraction>();
 			T animal = SceneKit.Add<T>(go, "animalType", animalType, "giftPosition", gift, "animalMailInteraction", mailInteraction);
 			SceneKit.Add<AnimalWatchInteraction>(watch, "animal", animal);
@@ -98,7 +99,7 @@ namespace Host
 
 		/// The rig of an animal whose model and path are animated apart (dog, cat, racoon, hippo): the model Animator on
 		/// the animal itself (its clip events reach the states), the path Animator on its child "<Animal>Path", and a
-		/// body ("<Animal>Body", turning all round) and head ("<Animal>Head") that look at the panda; the animal faces -z,
+		/// body ("<Animal>Body", turning all round about y) and head ("<Animal>Head") that look at the panda; the animal faces -z,
 		/// the side of the map the panda comes from.
 		public struct Rig
 		{
@@ -114,6 +115,8 @@ namespace Host
 			Transform head = SceneKit.Object(name + "Head", body, new Vector3(0f, 1f, 0.5f)).transform;
 			rig.body = Look(body.gameObject, body, 180f);
 			rig.head = Look(head.gameObject, head);
+			rig.body.isYAxelOnly = true;
+			rig.head.headFrontDirection.parent = body; // the head's front turns with the body, not with the head
 			animal.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 			return rig;
 		}

@@ -26,6 +26,8 @@ namespace Host
 			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
 			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
 			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
+			{ "sheepinmapscene", Scenes.AnimalScenes2.Sheep },
+			{ "maptesters", Scenes.MapTesters.Build },
 			{ "cinematic", Scenes.CinematicScenes.Build },
 			{ "cinematictester", Scenes.CinematicScenes.Tester },
 			{ "bearcinematic", () => Scenes.CinematicScenes.Animal(AnimalType.Bear) },
