@@ -22,14 +22,14 @@ public class CinematicTests
 		Assert.True(condition());
 	}
 
-	/// The map with `mail` for the dog in the bag (made by the mail factory, as the post office does), the panda
+	/// The map with `mail` for the dog in the bag (made by the mail factory), the panda
 	/// set down 10 m before the dog; then it rides into the dog's mail zone.
 	static Player RideToTheDog(System.Func<MailFactory, IDeliverable> mail)
 	{
 		Player player = new Player();
 		player.Start("map");
 		player.Frame();
-		if (mail != null) Bag.bag.AddDeliverable(mail(CinematicScenes.Factory(new Vector3(0f, -20f, 0f))));
+		Bag.bag.AddDeliverable(mail(MailFactory.mailFactory));
 		Panda.position = MapScene.AnimalPlace(AnimalType.Dog) + new Vector3(0f, 0.5f, -10f);
 		player.Wait(1f);
 		Vector3 p = Camera.main.WorldToScreenPoint(MapScene.AnimalPlace(AnimalType.Dog));
@@ -41,18 +41,9 @@ public class CinematicTests
 		return player;
 	}
 
-	/// A parcel made as the post office makes it (a red box, a basketball), for the dog, in the bag and on the scooter's
-	/// basket (a basket of three floors when the map has none yet).
+	/// A parcel made as the post office makes it (a red box, a basketball), for the dog, in the bag and on the scooter's basket.
 	static IDeliverable ParcelOnTheBike(MailFactory factory)
 	{
-		ZenleTixPostman panda = ZenleTixPostman.zenleTixPostman;
-		if (panda.basket == null)
-		{
-			GameObject basket = SceneKit.Object("Basket", panda.transform, new Vector3(0f, 0.3f, 0.8f));
-			ParcelHolderOnBike[] floors = new ParcelHolderOnBike[PostmanManager.maxCountAdressee];
-			for (int i = 0; i < floors.Length; i++) floors[i] = SceneKit.Add<ParcelHolderOnBike>(SceneKit.Object("Floor" + i, basket.transform, Vector3.up * 0.3f * i), "floor", i);
-			SceneKit.Set(panda, "_basket", SceneKit.Add<Basket>(basket, "parcelsHolderOnBike", floors));
-		}
 		Parcel parcel = (Parcel)factory.GenerateMail(MailType.Parcel, AnimalType.Dog);
 		parcel.AttachParcelBox(factory.GenerateBox(BoxType.Red));
 		parcel.AttachGift(factory.GenerateGift(GiftType.Basketball));

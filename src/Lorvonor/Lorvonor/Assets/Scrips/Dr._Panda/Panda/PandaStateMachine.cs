@@ -125,7 +125,9 @@ public class PandaStateMachine : MonoBehaviour
     {
         Task aTask = new Task (currentState.ExitState (), false);
 
-        aTask.Finished += OnStateExit;
+        // Several states asked for before the exit ends: the first exit to end starts the last one asked for, later exits are stale.
+        PandaState exitingState = currentState;
+        aTask.Finished += manual => { if (currentState == exitingState) OnStateExit (manual); };
 
         aTask.Start ();
     }
