@@ -115,17 +115,15 @@ namespace Host.Scenes
 		}
 
 		/// A MailFactory with the post office's prefabs of toys, boxes and postcards (kept under an inactive object).
-		public static MailFactory Factory(Vector3 position)
+		internal static MailFactory Factory(Vector3 position)
 		{
 			GameObject go = SceneKit.Object("MailFactory", null, position);
 			Transform prefabs = SceneKit.Object("MailPrefabs").transform;
 			prefabs.gameObject.SetActive(false);
-			tk2dSpriteCollectionData sprites = SceneKit.Add<tk2dSpriteCollectionData>(SceneKit.Object("StampSprites", prefabs),
-				"spriteNames", Array.ConvertAll(Enum.GetNames(typeof(AnimalType)), n => n.ToLower()));
+			tk2dSpriteCollectionData sprites = ParcelScenes.StampSprites(prefabs);
 			SceneKit.Add<GiftGenerator>(go, "giftPrefabs", Array.ConvertAll((GiftType[])Enum.GetValues(typeof(GiftType)), t => ParcelScenes.Gift(t, prefabs)));
 			SceneKit.Add<ParcelBoxGenerator>(go, "boxPrefabs", Array.ConvertAll((BoxType[])Enum.GetValues(typeof(BoxType)), t => ParcelScenes.Box(t, prefabs, sprites)));
-			SceneKit.Add<PostcardGenerator>(go, "postcardPrefabs",
-				Array.ConvertAll((PostcardType[])Enum.GetValues(typeof(PostcardType)), t => ParcelScenes.Postcard(t, prefabs, sprites)));
+			SceneKit.Add<PostcardGenerator>(go, "postcardPrefabs", ParcelScenes.Postcards(prefabs, sprites));
 			return SceneKit.Add<MailFactory>(go);
 		}
 	}
