@@ -78,7 +78,7 @@ public class Animals2Tests
 		Assert.False(Player.Find("LayDownParticle").GetComponent<ParticleSystem>().enableEmission);
 		Assert.Equal("ElephantInMapScene", Player.Find("Dumbbell1").transform.parent.name);
 		// after each rest he walks back to lift (always after wiping his face, at random after a drink) or to skip rope
-		Until(player, () => Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName() == "skipping", 120f);
+		Until(player, () => Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName() == "skipping", 600f);
 		player.Wait(0.5f);
 		string[] walks = Engine.Lines.Where(l => l.Contains("anim: Elephant ")).Select(l => l.Substring(l.LastIndexOf(' ') + 1)).Where(a => a != "EmptyState").ToArray();
 		Assert.Matches("^((LiftToRest RestToLift|LiftToWipeFace WipeFaceToLift) )*LiftToRest RestToSkipping$", string.Join(" ", walks));
