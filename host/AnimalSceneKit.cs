@@ -28,7 +28,6 @@ namespace Host
 			GameObject mail = SceneKit.Object(animalType + "MailZone", scene.transform, localPosition + new Vector3(0f, 0f, -2f));
 			watch.layer = mail.layer = 2; // Ignore Raycast, as the map's zones: touches on the ground pass them
 			SceneKit.Sphere(mail, mailRadius, true);
-			watch.layer = mail.layer = 2; // Ignore Raycast, as the map's zones: a touch on the ground inside them reaches the ground
 			AnimalMailInteraction mailInteraction = mail.AddComponent<AnimalMailInteraction>();
 			T animal = SceneKit.Add<T>(go, "animalType", animalType, "giftPosition", gift, "animalMailInteraction", mailInteraction);
 			SceneKit.Add<AnimalWatchInteraction>(watch, "animal", animal);
