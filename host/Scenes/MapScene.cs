@@ -70,13 +70,8 @@ namespace Host.Scenes
 		/// The HUD: ToPostOffice at the top left, the animals' heads along the top (shown for who has mail), the squirrel.
 		static void Hud()
 		{
-			GameObject hud = SceneKit.Object("InGameUIMap", null, new Vector3(0f, -100f, 0f));
-			hud.layer = UILayer;
-			Camera camera = SceneKit.Object("UICamera", hud.transform, new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = 3.84f;
-			camera.cullingMask = 1 << UILayer;
-			camera.depth = 1f;
+			Camera camera = SceneKit.Hud("InGameUIMap", UILayer);
+			GameObject hud = camera.transform.parent.gameObject;
 			SceneKit.HudButton<ButtonBase>(hud.transform, "ToPostOffice", UIButtonType.ToPostOffice, new Vector3(-4.6f, 3.3f, 0f));
 			foreach (AnimalType animalType in Enum.GetValues(typeof(AnimalType)))
 			{

@@ -103,31 +103,14 @@ namespace Host.Scenes
 		/// (the home and back buttons share the top left one, never shown together).
 		static void Hud()
 		{
-			GameObject hud = SceneKit.Object("InGameUIPostoffice", null, new Vector3(0f, -100f, 0f));
-			hud.layer = UILayer;
-			Camera camera = SceneKit.Object("UICamera", hud.transform, new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = 3.84f;
-			camera.cullingMask = 1 << UILayer;
-			camera.depth = 1f;
-			Button(hud.transform, "ToIntro", UIButtonType.ToIntro, new Vector3(-4.6f, 3.3f, 0f));
-			Button(hud.transform, "BackPOMainScene", UIButtonType.BackPOMainScene, new Vector3(-4.6f, 3.3f, 0f));
-			Button(hud.transform, "ToMap", UIButtonType.ToMap, new Vector3(4.6f, 3.3f, 0f));
-			Button(hud.transform, "Next", UIButtonType.Next, new Vector3(4.6f, -3.3f, 0f));
+			GameObject hud = SceneKit.Hud("InGameUIPostoffice", UILayer).transform.parent.gameObject;
+			SceneKit.HudButton<ButtonBase>(hud.transform, "ToIntro", UIButtonType.ToIntro, new Vector3(-4.6f, 3.3f, 0f));
+			SceneKit.HudButton<ButtonBase>(hud.transform, "BackPOMainScene", UIButtonType.BackPOMainScene, new Vector3(-4.6f, 3.3f, 0f));
+			SceneKit.HudButton<ButtonBase>(hud.transform, "ToMap", UIButtonType.ToMap, new Vector3(4.6f, 3.3f, 0f));
+			SceneKit.HudButton<ButtonBase>(hud.transform, "Next", UIButtonType.Next, new Vector3(4.6f, -3.3f, 0f));
 			SceneKit.Add<InGameUIPostoffice>(hud);
 		}
 
-		static void Button(Transform hud, string name, UIButtonType type, Vector3 localPosition)
-		{
-			GameObject go = SceneKit.Object(name, hud, localPosition);
-			go.layer = UILayer;
-			SceneKit.Box(go, new Vector3(0.8f, 0.8f, 0.1f));
-			Animation animation = go.AddComponent<Animation>();
-			animation.AddClip(new AnimationClip("Show", 0.3f), "Show");
-			animation.AddClip(new AnimationClip("Hide", 0.3f, WrapMode.Once, new AnimationEvent(0.3f, "OnHideAnimationFinished")), "Hide");
-			animation.AddClip(new AnimationClip("Hint", 0.5f), "Hint");
-			SceneKit.Add<ButtonBase>(go, "buttonType", type);
-		}
 
 		static Scale Scale()
 		{
