@@ -36,8 +36,6 @@ public class CinematicTests
 		player.Press(new Vector2(p.x, p.y));
 		Until(player, () => Cinematic.cinematic != null || Panda.position.z > 99f, 5f);
 		player.Release();
-		// Unity's ground friction stops the scooter left in EmptyState; the stand-in's physics has none
-		if (Cinematic.cinematic != null) Panda.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		return player;
 	}
 

@@ -105,12 +105,20 @@ public class MapTests
 		Assert.Contains(Engine.Objects, o => o.name == "SkidmarkGrass" && o.GetComponent<Skidmark>() != null);
 	}
 
+	/// Rides from z 0 along a lane toward +z until the panda comes into a state (a hit), then a moment more.
+	static void RideInto<T>(Player player, float x) where T : PandaState
+	{
+		Ride(player, x, 0f, 30f, 1f);
+		for (int i = 0; i < 120 && !(State is T); i++) player.Frame();
+		player.Wait(0.1f);
+		Assert.IsType<T>(State);
+	}
+
 	[Fact]
 	public void J34_RidingStraightIntoTheRockBouncesBackAndIntoTheTreeDropsItsItem()
 	{
 		Player player = Map();
-		Ride(player, 0f, 0f, 30f, 2.5f);
-		Assert.IsType<SmashingObstacleState>(State);
+		RideInto<SmashingObstacleState>(player, 0f);
 		Assert.Equal(1, Count("play hit_stone hit_stone"));
 		Assert.Equal("bump", Player.Find("PandaModel").GetComponent<Animator>().CurrentStateName(2));
 		Assert.True(PandaPhysicManager.pandaPhysicManager.GetScooterVelocity().z < -3f);
@@ -119,12 +127,11 @@ public class MapTests
 		Assert.IsType<DrivingState>(State);
 		player.Release();
 
-		Ride(player, -20f, 0f, 30f, 2.5f);
-		Assert.IsType<HitTreeState>(State);
+		RideInto<HitTreeState>(player, -20f);
 		Assert.Equal(1, Count("play hit_tree hit_tree"));
 		GameObject apple = Engine.Objects.Single(o => o.name == "Apple(Clone)");
 		Assert.True(apple.activeSelf && apple.transform.position.y > 2f);
-		player.Wait(1f);
+		for (int i = 0; i < 120 && State is HitTreeState; i++) player.Frame();
 		Assert.IsType<DrivingState>(State);
 	}
 

@@ -139,10 +139,15 @@ public class SurroundingsTests
 	public void J65_ABoxPushedIntoTheRiverFloatsToTheNearestEnd()
 	{
 		Player player = Map();
-		RideTo(player, 20f, -45f, 1f);
+		RideTo(player, 20f, -42f, 1f);
 		Assert.False(Get<Rigidbody>("Box").isKinematic);
-		Get<Rigidbody>("Box").velocity = new Vector3(0f, 0f, -4f);
-		player.Wait(3f);
+		Player.Find("Panda").transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		for (int i = 0; i < 180; i++)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(20f, 0f, -62f));
+			if (Input.GetMouseButton(0)) player.Move(new Vector2(p.x, p.y)); else player.Press(new Vector2(p.x, p.y));
+		}
+		player.Release();
 		Assert.True(Get<NavMeshAgent>("Box").enabled);
 		Assert.False(Get<Collider>("Box").enabled);
 		player.Wait(12f);

@@ -38,7 +38,7 @@ namespace Host.Scenes
 			SceneKit.Add<PandaAnimationManager>(panda);
 			SceneKit.Add<ScooterGroundReader>(panda, "frontWheel", frontWheel, "backWheel", backWheel, "raycastLayer", (LayerMask)groundMask, "verticalAngleSpeed", 10f, "maxGroundDistance", 0.1f);
 			SceneKit.Add<ScooterTurning>(panda, "scooterBody", t, "lowSpeedTurningSmooth", 1f, "highSpeedTurningSmooth", 1.5f);
-			SceneKit.Add<ScooterVelocity>(panda, "acceleration", 1f, "breakSmooth", 3f);
+			SceneKit.Add<ScooterVelocity>(panda, "acceleration", 3f, "breakSmooth", 3f);
 			panda.AddComponent<ScooterHandlebarControl>();
 			SceneKit.Add<ScooterInclinationControl>(panda, "returnSmooth", 3f);
 			SkidmarkTrigger skid = SceneKit.Add<SkidmarkTrigger>(panda, "pandaScooter", t, "skidmarkCreator", skidmarks);

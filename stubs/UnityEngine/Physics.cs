@@ -225,7 +225,7 @@ namespace UnityEngine
 				Bounds lb = other.LocalBox;
 				Vector3 closest = Vector3.Max(lb.min, Vector3.Min(lb.max, local));
 				Vector3 away = SphereCenter - t.TransformPoint(closest);
-				if (away.sqrMagnitude > 1e-12f) return away.normalized * (SphereRadius - away.magnitude);
+				if (away.sqrMagnitude > 1e-8f) return away.normalized * (SphereRadius - away.magnitude);
 				Vector3 s = t.lossyScale, best = Vector3.up;
 				float depth = float.MaxValue;
 				for (int i = 0; i < 3; i++)
@@ -564,17 +564,33 @@ namespace UnityEngine
 			}
 		}
 
-		/// Contact response: a solid collider of a moving Rigidbody leaves a solid collider that has none.
+		/// Contact response: a solid collider of a moving Rigidbody leaves a fixed solid or a kinematic body; two moving
+		/// bodies share the push and the speed along it by their masses. Sliding on what it presses slows a body: the
+		/// mean of the two colliders' dynamic friction times the speed taken along the push.
 		static void Separate(Collider a, Collider b)
 		{
-			Rigidbody r = a.attachedRigidbody;
-			if (!a || !b || a.isTrigger || b.isTrigger || r == null || r.isKinematic || b.attachedRigidbody != null || !a.Overlaps(b)) return;
+			Rigidbody r = a.attachedRigidbody, o = b.attachedRigidbody;
+			if (!a || !b || a.isTrigger || b.isTrigger || r == null || r.isKinematic || !a.Overlaps(b)) return;
 			Vector3 push = a.Separation(b);
 			if (push.sqrMagnitude < 1e-12f) return;
-			r.transform.position += push;
-			Vector3 normal = push.normalized;
-			float into = Vector3.Dot(r.velocity, normal);
-			if (into < 0f) r.velocity -= normal * into;
+			bool moving = o != null && !o.isKinematic;
+			float share = moving ? o.mass / (r.mass + o.mass) : 1f;
+			r.transform.position += push * share;
+			if (moving) o.transform.position -= push * (1f - share);
+			Vector3 normal = push.normalized, relative = moving ? r.velocity - o.velocity : r.velocity;
+			float into = Vector3.Dot(relative, normal);
+			if (into >= 0f) return;
+			Vector3 slide = relative - normal * into;
+			float friction = Mathf.Min(slide.magnitude, -into * (Friction(a) + Friction(b)) / 2f);
+			Vector3 change = -normal * into - slide.normalized * friction;
+			r.velocity += change * share;
+			if (moving) o.velocity -= change * (1f - share);
+		}
+
+		static float Friction(Collider c)
+		{
+			PhysicMaterial m = c.material ?? c.sharedMaterial;
+			return m == null ? 0.6f : m.dynamicFriction;
 		}
 
 		static void Notify(Collider a, Collider b, string phase)
