@@ -36,7 +36,7 @@ public class MapTests
 	}
 
 	/// Keeps the finger on a world point as the camera moves (a frame), pressing first when not held.
-	static void Aim(Player player, float x, float z)
+	internal static void Aim(Player player, float x, float z)
 	{
 		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
 		if (Input.GetMouseButton(0)) player.Move(new Vector2(p.x, p.y)); else player.Press(new Vector2(p.x, p.y));

@@ -142,11 +142,7 @@ public class SurroundingsTests
 		RideTo(player, 20f, -42f, 1f);
 		Assert.False(Get<Rigidbody>("Box").isKinematic);
 		Player.Find("Panda").transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-		for (int i = 0; i < 180; i++)
-		{
-			Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(20f, 0f, -62f));
-			if (Input.GetMouseButton(0)) player.Move(new Vector2(p.x, p.y)); else player.Press(new Vector2(p.x, p.y));
-		}
+		for (int i = 0; i < 180; i++) MapTests.Aim(player, 20f, -62f);
 		player.Release();
 		Assert.True(Get<NavMeshAgent>("Box").enabled);
 		Assert.False(Get<Collider>("Box").enabled);
