@@ -258,6 +258,37 @@ public class MapTests
 	}
 
 	[Fact]
+	public void J41_SwitchedToFreeNavigationTheDragMovesTheCameraUntilItFollowsThePandaAgain()
+	{
+		Player player = Map();
+		Transform camera = Camera.main.transform;
+		player.Run("event CameraModeSwitcher SwitchToFreeNavigationMode");
+		Assert.Null(camera.parent);
+		Vector3 before = camera.position;
+		player.Press(new Vector2(512f, 600f));
+		player.Wait(0.2f);
+		player.Move(new Vector2(612f, 500f));
+		player.Wait(0.5f);
+		// FreeNavigator's rule: the finger's move × the frame's time × speed, along the camera's right and forward
+		Vector3 drag = camera.TransformDirection(new Vector3(100f, 0f, -100f) * Player.FrameTime * 2f);
+		Assert.InRange((camera.position - before - drag).magnitude, 0f, 0.01f);
+		Assert.True(Panda.position.z > 2f);
+
+		player.Run("event CameraModeSwitcher FreezeCamera");
+		before = camera.position;
+		player.Move(new Vector2(512f, 600f));
+		player.Wait(1f);
+		Assert.Equal(before, camera.position);
+
+		player.Release();
+		player.Run("event CameraModeSwitcher SwitchToFollowPandaMode");
+		player.Wait(3f);
+		Transform follower = Player.Find("PandaFollower").transform;
+		Assert.Same(follower, camera.parent);
+		Assert.InRange((camera.position - follower.Find("CameraPosition").position).magnitude, 0f, 0.05f);
+	}
+
+	[Fact]
 	public void J48_TheHudShowsWhoHasMailSelectsAHeadAndGoesToThePostOffice()
 	{
 		Player player = Map();

@@ -7,11 +7,11 @@ namespace Host.Scenes
 	/// (layer "GroundType") with a pond (water) at x 40..50, z 5..25; a rock (x 0, z 15), a tree (x -20, z 15), a berry
 	/// bush (x -10, z 12) and a ramp (x 20, rising from z 10 to z 15, its top zone at the high end) on the lanes ahead;
 	/// the post office behind the panda (its entrance zone z -13..-7, the area's exit line at z 6); the Main Camera
-	/// on the PandaFollower (CameraInMap, SmartCamera); the HUD (InGameUIMap: ToPostOffice, one head per animal, the
-	/// squirrel icon) with its camera; the sounds, the Bag, the start points; and AnimalMapScenes with one
-	/// AnimalMapSceneLoader per animal, each where its animal's scene ("<animal>inmapscene") is loaded when the panda
-	/// comes within its range (a loader stands every 100 m along z = 100, so one animal is near at a time; its guide
-	/// position 6 m in front of it).
+	/// on the PandaFollower (CameraInMap, SmartCamera), its CameraModeSwitcher and FreeNavigator; the HUD (InGameUIMap:
+	/// ToPostOffice, one head per animal, the squirrel icon) with its camera; the sounds, the Bag, the start points; and
+	/// AnimalMapScenes with one AnimalMapSceneLoader per animal, each where its animal's scene ("<animal>inmapscene") is
+	/// loaded when the panda comes within its range (a loader stands every 100 m along z = 100, so one animal is near at
+	/// a time; its guide position 6 m in front of it).
 	public static class MapScene
 	{
 		public const int GroundLayer = 8, ObstacleLayer = 9, UILayer = 5, ZoneLayer = 2;
@@ -50,7 +50,8 @@ namespace Host.Scenes
 				"resetPoint", SceneKit.Object("ResetPoint", go.transform, new Vector3(0f, 0.5f, 0f)).transform);
 		}
 
-		/// The Main Camera rides on the PandaFollower, 35 m behind the panda and 25 m up, field of view 20.
+		/// The Main Camera rides on the PandaFollower, 35 m behind the panda and 25 m up, field of view 20; the
+		/// CameraModeSwitcher (with the FreeNavigator) takes it off for free navigation or a fixed view and back.
 		static void Camera(GameObject panda)
 		{
 			GameObject follower = SceneKit.Object("PandaFollower", null, panda.transform.position);
@@ -65,6 +66,9 @@ namespace Host.Scenes
 			CameraInMap inMap = SceneKit.Add<CameraInMap>(main.gameObject, "objectFollowingPanda", follower.GetComponent<PandaFollower>());
 			main.gameObject.AddComponent<SmartCamera>();
 			SceneKit.Set(panda.GetComponent<ZenleTixPostman>(), "cameraInMap", inMap);
+			GameObject modes = SceneKit.Object("CameraModeSwitcher");
+			modes.AddComponent<CameraModeSwitcher>();
+			modes.AddComponent<FreeNavigator>();
 		}
 
 		/// The HUD: ToPostOffice at the top left, the animals' heads along the top (shown for who has mail), the squirrel.
