@@ -111,7 +111,6 @@ namespace Host.Scenes
 			SceneKit.Add<InGameUIPostoffice>(hud);
 		}
 
-
 		static Scale Scale()
 		{
 			GameObject go = SceneKit.Object("Scale", null, new Vector3(1.6f, 0.9f, 0.3f));

@@ -138,7 +138,8 @@ namespace UnityEngine
 			if (l.time <= 0f) AnimationEvent.Fire(s.events.Where(e => e.time <= 0f), float.NegativeInfinity, 0f, gameObject);
 			// A transition out of this state whose parameter already holds its value is taken at once.
 			Transition held = transitions.FirstOrDefault(t => t.from == s.name && t.value != null && parameters.TryGetValue(t.parameter, out object v) && t.value.Equals(v));
-			if (held != null && Find(held.to, s.layer) != null) Enter(Find(held.to, s.layer), 0f, 0f);
+			AnimatorStateEntry next = held == null ? null : Find(held.to, s.layer);
+			if (next != null) Enter(next, 0f, 0f);
 		}
 
 		void EnterDefaults()
