@@ -88,6 +88,21 @@ public class PromoTests
 	}
 
 	[Fact]
+	public void TheCallCarryingTheDeviceIdGoesOverHttps()
+	{
+		WithServer(PromoServer.DefaultDataFile, served =>
+		{
+			Intro(3f);
+
+			string call = Engine.Lines.Single(l => l.Contains("www: GET ") && l.Contains("/xpromotionxml?"));
+			Assert.Contains("&uuid=0000-standin", call);
+			Assert.Contains("www: GET https://promo-server.example:8080/xpromotionxml?gid=31&", call);
+			Assert.Contains(served(), l => l.StartsWith("GET /xpromotionxml?gid=31&") && l.Contains("-> 200 OK"));
+			Assert.True(Tracked("CrossPromoSeenSplash"));
+		});
+	}
+
+	[Fact]
 	public void WithoutAnOnScreenPageTheSplashOpensThePromotionLevelThroughTheParentsLock()
 	{
 		WithServer(PromoServer.DefaultDataFile, served =>
@@ -151,7 +166,7 @@ public class PromoTests
 		{
 			Player player = Intro(10f);
 
-			Assert.Equal(6, Engine.Lines.Count(l => l.Contains("www: GET http://promo-server.example:8080/xpromotionxml?gid=31&") && l.EndsWith("(offline)")));
+			Assert.Equal(6, Engine.Lines.Count(l => l.Contains("www: GET https://promo-server.example:8080/xpromotionxml?gid=31&") && l.EndsWith("(offline)")));
 			Assert.False(Tracked("CrossPromoSeenSplash"));
 			Assert.Equal("More apps", Text("SplashText"));
 			player.Tap("StartButton");

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.WWW (Unity engine): a real HTTP GET. The setting POSTMAN_PROMO_SERVER (host:port,
-// e.g. 127.0.0.1:8080) points the promotion server's name promo-server.example:8080 at a server on this machine;
+// e.g. 127.0.0.1:8080) points the promotion server's name promo-server.example:8080 at a server on this machine
+// (the stand-in server speaks plain HTTP, so an https request to that name reaches it as http, never leaving the machine);
 // without it, or for any address off this machine, the call fails at once as offline. The call is made when the
 // WWW is created and waited for (a few seconds at most), so the game sees it done on its first check. No proxy is
 // used and no redirect is followed (either could lead off this machine). Each request prints a `www:` line: the
@@ -31,7 +32,7 @@ namespace UnityEngine
 		void Fetch(string url)
 		{
 			string server = Environment.GetEnvironmentVariable("POSTMAN_PROMO_SERVER");
-			if (!string.IsNullOrEmpty(server)) url = url.Replace(PromoServer, server);
+			if (!string.IsNullOrEmpty(server)) url = url.Replace("https://" + PromoServer, "http://" + PromoServer).Replace(PromoServer, server);
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
 			{

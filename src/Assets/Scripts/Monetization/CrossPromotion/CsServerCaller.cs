@@ -173,7 +173,7 @@ public class CsServerCaller : MonoBehaviour {
     private string GetCallUrl() {
         string urlString = string.Empty;
 
-        const string urlProduction = "http://promo-server.example:8080/xpromotionxml";
+        const string urlProduction = "https://promo-server.example:8080/xpromotionxml";
         string gameIdString = "?gid=" + gameId;
         string pidString = "&pid=" + pid;
         string uuidString = "&uuid=" + uuid;
