@@ -103,6 +103,15 @@ public class PromoTests
 	}
 
 	[Fact]
+	public void BeforeTheOverlayHasLoadedTheOnScreenPageIsNotOpen()
+	{
+		new Player();
+		CsMainScreenOverlay.Initialize(new CustomCsConnector());
+
+		Assert.False(CsMainScreenOverlay.IsOnScreenPromoPageOpen());
+	}
+
+	[Fact]
 	public void WithoutAnOnScreenPageTheSplashOpensThePromotionLevelThroughTheParentsLock()
 	{
 		WithServer(PromoServer.DefaultDataFile, served =>

@@ -246,7 +246,7 @@ private enum IAPStartState {
 
     public static bool IsOnScreenPromoPageOpen() {
         bool open = false;
-        if (connector != null && connector.IsOnScreenPromoPage()) {
+        if (instance != null && connector != null && connector.IsOnScreenPromoPage()) {
             open = (instance.promoPage != null) ? (instance.promoPage.IsScreenCovering()) : (false);
         }
 
