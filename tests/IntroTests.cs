@@ -57,6 +57,21 @@ public class IntroTests
 	}
 
 	[Fact]
+	public void J2_CloudsWithTheirDefaultEdgesSwingBetweenThemEitherWay()
+	{
+		Player player = IntroKit.Start(IntroKit.NewDataFolder());
+		Transform counterClockwise = SceneKit.Add<IntroCloud>(SceneKit.Object("DefaultCloud")).transform;
+		Transform clockwise = SceneKit.Add<IntroCloud>(SceneKit.Object("DefaultClockwiseCloud"), "clockwise", true).transform;
+		player.Wait(40f);
+		float angle = counterClockwise.localEulerAngles.z;
+		player.Wait(5f);
+
+		Assert.NotEqual(angle, counterClockwise.localEulerAngles.z);
+		Assert.InRange(Mathf.DeltaAngle(0f, counterClockwise.localEulerAngles.z), -25f, 30f);
+		Assert.InRange(Mathf.DeltaAngle(0f, clockwise.localEulerAngles.z), -25f, 30f);
+	}
+
+	[Fact]
 	public void J3_ALevelLoadStartsTheLoadSequenceAndKeepsWhatMustSurvive()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());

@@ -32,14 +32,14 @@ public class IntroCloud : MonoBehaviour
 	{
 		if (clockwise) 
 		{
-			if (transform.localEulerAngles.z < rightEdgeAngle)
+			if (Mathf.DeltaAngle(Constants.FloatZeroValue, transform.localEulerAngles.z) < rightEdgeAngle)
 			{
 				ResetCloudPosition();
 			}
 		}
 		else
 		{
-			if (transform.localEulerAngles.z > leftEdgeAngle)
+			if (Mathf.DeltaAngle(Constants.FloatZeroValue, transform.localEulerAngles.z) > leftEdgeAngle)
 			{
 				ResetCloudPosition();
 			}
