@@ -19,7 +19,7 @@ namespace LorleMex
 				text = id;
 			}
 			GetComponent<TextMesh>().text = text;
-			renderer.enabled = true;
+			GetComponent<Renderer>().enabled = true;
 		}
 
 		private static string FindSnippet(string id)
