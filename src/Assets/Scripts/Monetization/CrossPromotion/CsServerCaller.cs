@@ -124,6 +124,7 @@ public class CsServerCaller : MonoBehaviour {
         }
         
         OnServerCallDone(callWww);
+        callWww.Dispose();
     }
 
     private void OnServerCallDone(WWW callWww) {
