@@ -82,7 +82,7 @@ public class IntroLogo : MonoBehaviour {
 		rotate.delay = delay;
 		rotate.easeType = LeanTweenType.easeOutQuad;
 		
-		LeanTween.rotateZ(letter.gameObject, 1432f, logoFlyTime);
+		LeanTween.rotateZ(letter.gameObject, 1432f, logoFlyTime, rotate.ToHash());
 
 		Invoke("PlayLetterFlyOutSound", delay);
 	}
