@@ -29,6 +29,7 @@ public class CsSplashAnimator : MonoBehaviour {
             AnimateOutSplash(splash);
         } else {
             splash.OnSplashLoaded -= AnimateInSplash;
+            splash.OnSplashLoaded -= MoveInSplash;
         }
     }
 
