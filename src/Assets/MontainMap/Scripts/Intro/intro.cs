@@ -109,6 +109,7 @@ public class Intro : MonoBehaviour {
 
 	private void OnStartButton()
 	{
+		startButton.DisableButton();
 		panda.OnStartButton();
 
 		Invoke("LoadPostOfficeLevel", 1f);
