@@ -284,9 +284,13 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Rect, string> shown = new Dictionary<Rect, string>();
 
+		/// The tint of what the GUI draws next (kept, not shown).
+		public static Color color = Color.white;
+
 		internal static void Reset()
 		{
 			shown.Clear();
+			color = Color.white;
 		}
 
 		public static void Label(Rect position, string text)

@@ -38,6 +38,7 @@ namespace LorleMex
 			float width = Screen.width / 2f;
 			int column = (int)position % 3;
 			int row = (int)position / 3;
+			GUI.color = color;
 			GUI.Label(new Rect(column * (Screen.width - width) / 2f, row * (Screen.height - height) / 2f, width, height), text);
 		}
 	}
