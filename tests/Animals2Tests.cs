@@ -61,6 +61,17 @@ public class Animals2Tests
 		Assert.Equal(Player.Find("PigSitPosition").transform.position, pig.transform.position);
 	}
 
+	/// J54: a pen's way point whose only near point is the one the duck came from has no next point (the duck idles).
+	[Fact]
+	public void J54_AWayPointNearOnlyTheLastOneGivesNoNextPoint()
+	{
+		Near(AnimalType.Pig, new Vector3(0f, 0f, -10f), 0.1f);
+		DuckWayPoint corner = Player.Find("WayPointsIn0").GetComponent<DuckWayPoint>();
+		DuckWayPoint last = Player.Find("WayPointsIn1").GetComponent<DuckWayPoint>();
+		SceneKit.Set(corner, "nearByPoints", new[] { last });
+		Assert.Null(corner.GetNextWayPointRandomly(last));
+	}
+
 	/// J55 (J9): the elephant lifts the dumbbells lying down (sweating), waves at the panda on his way to rest,
 	/// drinks or wipes his face, skips rope (sweating standing) and goes back to rest.
 	[Fact]

@@ -50,14 +50,14 @@ public class DuckWayPoint : MonoBehaviour
 		
 		DuckWayPoint pointSelected = null;
 		
-		do{
+		while(pointSelected == null && validNearByPoints.Count > 0){
 			pointSelected = validNearByPoints[Random.Range(0, validNearByPoints.Count)];
 			
 			if(pointSelected.inUse){
 				validNearByPoints.Remove(pointSelected);
 				pointSelected = null;
 			}
-		}while(pointSelected == null && validNearByPoints.Count > 0);
+		}
 		
 		
 		return pointSelected;
