@@ -186,4 +186,26 @@ public class SurroundingsTests
 		Assert.Equal(MapDuck.MapDuckStates.Swiming, Get<MapDuck>("MapDuck").state);
 		Assert.True(Player.Find("MapDuckBody").transform.position.z < -113f);
 	}
+
+	/// J64: the map duck sent to a point slows down within its stop distance of it and stops there.
+	[Fact]
+	public void J64_AMapDuckSlowsDownNearThePointItMovesTo()
+	{
+		Player player = Map();
+		Get<MapDuck>("MapDuck").enabled = false; // no new wander targets: one move
+		DuckMove move = Get<DuckMove>("MapDuckBody");
+		Vector3 target = move.GetPosition() + new Vector3(0f, 0f, 3f);
+		move.Toggle(true);
+		move.MoveTo(target, 2f, 720f, 10f);
+		float fastestNear = 0f;
+		for (int i = 0; i < 300; i++)
+		{
+			player.Frame();
+			Vector3 offset = target - move.GetPosition();
+			offset.y = 0f;
+			if (offset.magnitude < 0.5f) fastestNear = Mathf.Max(fastestNear, SceneKit.Get<float>(move, "moveSpeed"));
+		}
+		Assert.InRange(fastestNear, 0.01f, 1.5f); // 2 m/s far off
+		Assert.InRange(Vector3.Distance(new Vector3(target.x, 0f, target.z), new Vector3(move.GetPosition().x, 0f, move.GetPosition().z)), 0f, 0.1f);
+	}
 }

@@ -184,7 +184,7 @@ private void UpdateSmoothedMovement (){
 
 
 		   // Pick speed modifier
-		   moveSpeed = Mathf.Lerp(moveSpeed, targetSpeed,accelerationSpeed * Time.deltaTime);
+		   moveSpeed = Mathf.Lerp(moveSpeed, ramTargetSpeed,accelerationSpeed * Time.deltaTime);
 
 		} 
 }
