@@ -33,7 +33,7 @@ foreach (Collider c in areaColliders){
 
 	Vector3 position = Vector3Helper.ModifyY(fromPosition, c.transform.position.y);
 	
-	float d = Vector3.Distance (c.transform.position, fromPosition);
+	float d = Vector3.Distance (c.transform.position, position);
 	
 	if (d < distance){
 	 nearestArea = c.transform;

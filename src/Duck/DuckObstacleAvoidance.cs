@@ -58,7 +58,7 @@ if (HasObstaclesInside()){
 	
 	
 	// get current enemy distance ( to calculate escapedistancePercent )
-	float enemyDistance = Vector3.Distance (myTransform.position, enemy.position);
+	float enemyDistance = Vector3.Distance (myTransform.position, enemyPosition);
 	
 	// our escape dristance percent ( if distance / radius < escpaDistancePercent, we reverse direction )
 	float d = enemyDistance / radius;

@@ -162,7 +162,7 @@ private void UpdateSmoothedMovement (){
 
 		   		   
 		   // Pick speed modifier
-		   moveSpeed = Mathf.Lerp(moveSpeed, currentTargetSpeed,accelerationSpeed * Time.deltaTime);
+		   moveSpeed = Mathf.Lerp(moveSpeed, ramTargetSpeed,accelerationSpeed * Time.deltaTime);
 
 		} else {
 

@@ -15,7 +15,7 @@ void Update (){
 
 void OnTriggerEnter(Collider collider){
 
-MapDuck duck = collider.transform.parent.GetComponent<MapDuck>();
+MapDuck duck = collider.transform.parent != null ? collider.transform.parent.GetComponent<MapDuck>() : null;
 
 
 if (duck != null){	

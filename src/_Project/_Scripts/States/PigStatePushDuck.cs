@@ -118,6 +118,7 @@ public class PigStatePushDuck : PigAnimalState
     public override void InterruptState()
     {
         duckShouldPlaySound = true;
+        whisthling = false;
 
         StopAllCoroutines();
         door.ResetDoors();

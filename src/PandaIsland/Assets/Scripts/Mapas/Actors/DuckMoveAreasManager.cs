@@ -81,6 +81,7 @@ public class DuckMoveAreasManager : MonoBehaviour
 		DuckAgentArea area = GetRandomAgentArea(areas);
 		randomTarget = GetRandomPositionInArea(area);
 		NavMeshHit navMeshHit  = new NavMeshHit();
+		hitPosition = Vector3.zero;
 		if(NavMesh.SamplePosition(randomTarget,out navMeshHit,walkRadius,layerIndex))
 		{
 			hitPosition = navMeshHit.position;

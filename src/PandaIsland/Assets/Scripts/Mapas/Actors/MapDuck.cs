@@ -167,6 +167,7 @@ public class MapDuck : MonoBehaviour
 		ChangeState(MapDuckStates.OnGround);
 		Vector3 groundEntry = walkingArea.GetNearestArea(duckMove.GetPosition()).position ;
 		duckMove.ToggleGravity(true);
+		secondsToChangeArea = UnityEngine.Random.Range(maxTimeOnGround.min,maxTimeOnGround.max);
 		duckMove.MoveTo(groundEntry,walkingProperties.moveSpeed,walkingProperties.turnSpeed,walkingProperties.accelerationSpeed);
 	}
 
