@@ -34,6 +34,7 @@ public class BabyMonkey : CowSceneCharacters {
 	public void Interrupt()
 	{
 		StopAllCoroutines();
+		CancelInvoke();
 		rootAnimator.Play("EmptyState");
 		modelAnimator.Play("EmptyState");
 		rootAnimationSequence.Stop();

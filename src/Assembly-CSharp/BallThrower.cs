@@ -59,7 +59,7 @@ public class BallThrower : MonoBehaviour {
     void SetSpeedBasedOnTime(Vector3 target)
     {
         Vector3 fromTargetToThrower = transform.position - target;
-        float dis = fromTargetToThrower.ModifyZ(0).magnitude;
+        float dis = Vector3Helper.ModifyY(fromTargetToThrower, 0).magnitude;
         speedOnXZ = dis / time;
     }
 

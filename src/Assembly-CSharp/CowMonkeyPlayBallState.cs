@@ -29,6 +29,7 @@ public class CowMonkeyPlayBallState : AnimalState {
 	public override void InterruptState()
 	{
 		base.InterruptState();
+		cowTeacher.OnPlayBallDone -= HandleOnPlayBallDone;
 		cowTeacher.Interrupt();
 		babyMonkey.Interrupt();
 	}

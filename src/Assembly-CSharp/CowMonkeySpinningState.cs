@@ -35,6 +35,7 @@ public class CowMonkeySpinningState : AnimalState {
 	public override void InterruptState()
 	{
 		base.InterruptState();
+		cowTeacher.OnSpinningDone -= HandleOnSpinningDone;
 		cowTeacher.Interrupt();
 		babyMonkey.Interrupt();
 	}

@@ -64,6 +64,9 @@ public class CowTeacher : CowSceneCharacters {
 		CancelInvoke();
 		StopWaveAtPanda();
 		canWave = false;
+		CowReadyToPlayBall = false;
+		MonkeyReadyToPlayBall = false;
+		receivedBallTime = 0;
 		ResetBall();
 		DetachMonkey();
 		rootAnimator.Play("Empty State");
