@@ -40,6 +40,8 @@ public class ElephantLifting : ElephantAnimalState
         modelAnimationSequence.Stop();
         modelAnimator.Play("Empty");
         DetachBell();
+        shadow.Appear();
+        lookObjectHead.GetComponent<LookObject>().enabled = true;
         base.InterruptState();
     }
 

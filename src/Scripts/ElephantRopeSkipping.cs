@@ -39,7 +39,10 @@ public class ElephantRopeSkipping : ElephantAnimalState
         modelAnimator.Play("Empty");
         ropeAnimationSequence.Stop();
         ropeAnimator.Play("Empty");
-        DetachRope();
+        if (rope.parent == ropePoint)
+        {
+            DetachRope();
+        }
         base.InterruptState();
     }
 

@@ -129,6 +129,7 @@ public class ElephantAnimalState : AnimalState
 		
 		if(isInvokingStopWave){
 			Invoke("StopWaveAtPanda", 2.0f);
+			isInvokingStopWave = false;
 		}else{
 			pathAnimator.speed = 1.0f;
 		}
