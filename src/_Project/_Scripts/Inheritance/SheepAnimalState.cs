@@ -70,6 +70,7 @@ public class SheepAnimalState : AnimalState
         if (isInvokingStopWave)
         {
             Invoke("StopWaveAtPanda", 2);
+            isInvokingStopWave = false;
         }
         else
         {

@@ -44,6 +44,7 @@ public class SheepStateEatingSandwish : SheepAnimalState
 
     public override void InterruptState()
     {
+        sunglassesRendererHider.HideRenderers();
         ResetSunglassesOriginalPosition();
         ResetSandwichOriginalPositionDirectly();
         base.InterruptState();
