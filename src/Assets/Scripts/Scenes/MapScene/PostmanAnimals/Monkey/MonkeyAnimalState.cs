@@ -93,6 +93,7 @@ public class MonkeyAnimalState : AnimalState {
 
 		if (isInvokingStopWave == true) {
 			Invoke ("StopWaveAtPanda" , 2f);
+			isInvokingStopWave = false;
 		}
 
 		if (pathAnimator) {

@@ -30,6 +30,7 @@ public class MonkeySkateEdge : MonkeyAnimalState {
 		StopAllCoroutines ();
 
 		StopPlayingSounds ();
+		DisableParticles ();
 
 		waitingForWaving = false;
 		monkeyModel.parent = transform;
