@@ -100,6 +100,44 @@ public class Animals3Tests
 		Assert.Equal(2, Count("anim: Cow WalkToSpin"));
 	}
 
+	/// A spin interrupted (the scene kept, its machine stopped) and started again ends once: its state's finish is sent once.
+	[Fact]
+	public void AnInterruptedSpinFinishesOnceWhenStartedAgain()
+	{
+		Player player = Near(AnimalType.Cow);
+		AnimalStateMachine cow = Player.Find("Cow").GetComponent<AnimalStateMachine>();
+		CowMonkeySpinningState spinning = Player.Find("Cow").GetComponent<CowMonkeySpinningState>();
+		player.Wait(3f);
+		cow.InterruptStateMachine();
+		cow.StartAtRandomState();
+		int finishes = 0;
+		spinning.OnStateFinish += s => finishes++;
+		player.Wait(9f);
+		Assert.Equal(1, Count("anim: Cow WalkToBallInitialPosition"));
+		Assert.Equal(1, finishes);
+	}
+
+	/// A game of catch interrupted after the cow's first catch, started again: the next game has its two catches and ends once.
+	[Fact]
+	public void AnInterruptedGameOfCatchStartsAfreshWhenStartedAgain()
+	{
+		Player player = Near(AnimalType.Cow);
+		AnimalStateMachine cow = Player.Find("Cow").GetComponent<AnimalStateMachine>();
+		CowMonkeyPlayBallState playBall = Player.Find("Cow").GetComponent<CowMonkeyPlayBallState>();
+		for (int i = 0; i < 1800 && Count("anim: CowModel Catch") == 0; i++) player.Frame();
+		player.Wait(0.5f);
+		cow.InterruptStateMachine();
+		cow.StartAtRandomState();
+		int finishes = 0;
+		playBall.OnStateFinish += s => finishes++;
+		int throws = Count("anim: CowModel Throwing"), catches = Count("anim: MonkeyModel Catch");
+		player.Wait(22f);
+		Assert.Equal(2, Count("anim: Cow WalkToBallInitialPosition"));
+		Assert.Equal(throws + 2, Count("anim: CowModel Throwing"));
+		Assert.Equal(catches + 2, Count("anim: MonkeyModel Catch"));
+		Assert.Equal(1, finishes);
+	}
+
 	[Fact]
 	public void TheBallFliesFromTheCowToTheMonkeysTarget()
 	{
@@ -116,6 +154,21 @@ public class Animals3Tests
 		Assert.InRange(Vector3.Distance(target, ball.transform.position), 0f, 0.1f);
 		Assert.InRange(Time.time - start, 0.95f, 1.1f);
 		Assert.InRange(top, 2f, 3f);
+	}
+
+	/// Thrown to a target standing deeper than the cow, the ball flies for its time all the same.
+	[Fact]
+	public void TheBallFliesForItsTimeToATargetDeeperThanTheCow()
+	{
+		Player player = Near(AnimalType.Cow);
+		BallThrower ball = T("Ball").GetComponent<BallThrower>();
+		T("MonkeyBallTarget").localPosition = new Vector3(0f, 1f, 3f);
+		for (int i = 0; i < 3600 && !ball.IsRunning(); i++) player.Frame();
+		float start = Time.time;
+		Vector3 target = T("MonkeyBallTarget").position;
+		for (int i = 0; i < 3600 && ball.IsRunning(); i++) player.Frame();
+		Assert.InRange(Vector3.Distance(target, ball.transform.position), 0f, 0.1f);
+		Assert.InRange(Time.time - start, 0.95f, 1.1f);
 	}
 
 	[Fact]
