@@ -89,6 +89,42 @@ public class Animals2Tests
 		Assert.Equal(1, Count("sound: play elephantVoiceSkipping elephantVoiceSkipping"));
 	}
 
+	/// Paused (a cinematic) while his wave is held, he stops waving when resumed; later pauses resume his walk at once.
+	[Fact]
+	public void TheElephantWalksOnAtOnceWhenResumedAfterAHeldWave()
+	{
+		Player player = Near(AnimalType.Elephant, new Vector3(0f, 0f, -10f), 2f);
+		AnimalStateMachine machine = AnimalMapScenes.GetAnimalFromType(AnimalType.Elephant).animalStateMachine;
+		Animator path = Player.Find("Elephant").GetComponent<Animator>();
+		player.Run("event ElephantWatchZone AnimalWaveAtPanda");
+		Until(player, () => Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName() == "wave", 10f);
+		player.Wait(0.5f);
+		machine.PauseAnimations();
+		player.Wait(0.5f);
+		machine.PlayAnimations();
+		Assert.Equal(0f, path.speed);
+		player.Wait(2.1f);
+		Assert.Equal(1f, path.speed);
+		machine.PauseAnimations();
+		player.Wait(0.5f);
+		machine.PlayAnimations();
+		Assert.Equal(1f, path.speed);
+	}
+
+	/// Interrupted as he picks up the rope, before he holds it, the elephant leaves the rope where it lies.
+	[Fact]
+	public void AnInterruptBeforeTheRopeIsTakenLeavesTheRopeInPlace()
+	{
+		Player player = Near(AnimalType.Elephant, new Vector3(0f, 0f, -10f), 2f);
+		Transform rope = Player.Find("Rope").transform;
+		Vector3 place = rope.position;
+		Until(player, () => Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName() == "pickUpRope", 600f);
+		AnimalMapScenes.GetAnimalFromType(AnimalType.Elephant).animalStateMachine.InterruptStateMachine();
+		player.Wait(0.5f);
+		Assert.Equal(Player.Find("ElephantInMapScene").transform, rope.parent);
+		Assert.Equal(place, rope.position);
+	}
+
 	/// J57 (J11): the monkey stands and waves at the panda, then grinds the rail (sparks while on it) or rides the
 	/// slope with a trick, and stands again in between.
 	[Fact]
@@ -145,5 +181,39 @@ public class Animals2Tests
 		Assert.False(Player.Find("SunglassesModel").GetComponent<Renderer>().enabled);
 		Assert.StartsWith("PaintIdle", model.CurrentStateName());
 		Assert.Equal("SheepHand", Player.Find("Brush").transform.parent.name);
+	}
+
+	/// Paused (a cinematic) while her wave is held, she stops waving when resumed; later pauses resume her walk at once.
+	[Fact]
+	public void TheSheepWalksOnAtOnceWhenResumedAfterAHeldWave()
+	{
+		Player player = Near(AnimalType.Sheep, new Vector3(0f, 0f, -10f), 2f);
+		AnimalStateMachine machine = AnimalMapScenes.GetAnimalFromType(AnimalType.Sheep).animalStateMachine;
+		Animator path = Player.Find("Sheep").GetComponent<Animator>();
+		player.Run("event SheepWatchZone AnimalWaveAtPanda");
+		player.Wait(0.5f);
+		machine.PauseAnimations();
+		player.Wait(0.5f);
+		machine.PlayAnimations();
+		Assert.Equal(0f, path.speed);
+		player.Wait(2.1f);
+		Assert.Equal(1f, path.speed);
+		Assert.True(Current(AnimalType.Sheep) is SheepStateGoingEating);
+		machine.PauseAnimations();
+		player.Wait(0.5f);
+		machine.PlayAnimations();
+		Assert.Equal(1f, path.speed);
+	}
+
+	/// Interrupted while she relaxes with her sunglasses on, the sheep's sunglasses are put back out of sight.
+	[Fact]
+	public void AnInterruptWhileSheRelaxesPutsTheSunglassesAwayUnseen()
+	{
+		Player player = Near(AnimalType.Sheep, new Vector3(0f, 0f, -10f), 2f);
+		Until(player, () => Player.Find("SheepModel").GetComponent<Animator>().CurrentStateName() == "SitIdle", 20f);
+		Assert.True(Player.Find("SunglassesModel").GetComponent<Renderer>().enabled);
+		AnimalMapScenes.GetAnimalFromType(AnimalType.Sheep).animalStateMachine.InterruptStateMachine();
+		Assert.Equal("SheepInMapScene", Player.Find("Sunglasses").transform.parent.name);
+		Assert.False(Player.Find("SunglassesModel").GetComponent<Renderer>().enabled);
 	}
 }
