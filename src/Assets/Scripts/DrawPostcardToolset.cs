@@ -72,7 +72,7 @@ public class DrawPostcardToolset : MonoBehaviour {
 
 	public void StartCrayonSlideInCoroutine()
 	{
-		StartCoroutine(SlideCrayons(SlideDirection.IN));
+		StartCoroutine("SlideCrayons", SlideDirection.IN);
 	}
 
 	public void StartCrayonSlideOutCoroutine()
@@ -82,7 +82,7 @@ public class DrawPostcardToolset : MonoBehaviour {
 
 	public void StartSignetSlideInCoroutine()
 	{
-		StartCoroutine(SlideSignets(SlideDirection.IN));
+		StartCoroutine("SlideSignets", SlideDirection.IN);
 	}
 
 	public void StartSignetSlideOutCoroutine()
@@ -194,8 +194,8 @@ public class DrawPostcardToolset : MonoBehaviour {
 
 	public void Reset()
 	{
-		StopCoroutine("SlideCrayonsInScreen");
-		StopCoroutine("SlideSignetsInScreen");
+		StopCoroutine("SlideCrayons");
+		StopCoroutine("SlideSignets");
 		for(int i=0; i<crayons.Length; i++)
 		{
 			crayons[i].Reset();
