@@ -48,11 +48,11 @@ public class Painting3D : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Prints the image centred on the texel, given as (row, column).
+	/// Prints the image centred on the texel.
 	/// </summary>
 	public void ImageAtTexel(Texture2D image, Vector2 texel)
 	{
-		drawer.Draw(image, new Vector2(texel.y, texel.x), false, modifyAlpha);
+		drawer.Draw(image, texel, false, modifyAlpha);
 		drawer.Apply();
 	}
 

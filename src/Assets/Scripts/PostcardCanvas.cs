@@ -139,7 +139,7 @@ public class PostcardCanvas : MonoBehaviour {
 
 		float xpos = (originalTexture.width)*(putPosition.x-canvasLeftDownPoint.position.x) / (canvasRightUpPoint.position.x - canvasLeftDownPoint.position.x);
 		
-		Vector3 texelPos = new Vector3(ypos,xpos,0);
+		Vector3 texelPos = new Vector3(xpos,ypos,0);
 
 		painting.ImageAtTexel(signet.stamp, texelPos);
 	}
