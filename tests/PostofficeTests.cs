@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -136,6 +137,26 @@ public class PostofficeTests
 		Assert.Equal(1f, Player.Find("StampSheep").transform.localScale.x, 3);
 		Assert.Equal(0f, stampTexture.mipMapBias);
 		Assert.Contains(Engine.Lines, l => l.EndsWith("sound: oneshot SelectAnimal SelectAnimal"));
+	}
+
+	[Fact]
+	public void AStampChosenOnTwoVisitsKeepsNoHandlerOfTheStampBoard()
+	{
+		Player player = Arrived();
+		for (int visit = 0; visit < 2; visit++)
+		{
+			player.Run("tap PostcardRack");
+			player.Wait(1.2f);
+			player.Run("tap StampBear");
+			player.Wait(2.5f);
+			Assert.IsType<PostcardScene>(SceneStepManager.sceneStepManager.currentScene);
+			player.Run("key Escape");
+			player.Wait(1.5f);
+		}
+
+		// the stamp's animation event keeps no handler of the stamp board once it has moved on
+		FieldInfo played = typeof(StampOnBoard).GetField("OnStampAnimationPlayed", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.Null(played.GetValue(Get<StampOnBoard>("StampBear")));
 	}
 
 	[Fact]

@@ -53,6 +53,7 @@ public class SceneStamp : IPostmanScene {
 	}
 	
 	void HandleOnStampAnimationPlayed(StampOnBoard stamp){
+		stamp.OnStampAnimationPlayed -= HandleOnStampAnimationPlayed;
 		MinigamesManager.minigamesManager.animalSelected = stamp.animalTypeAddressee;
 		GoToNextScene();
 	}
