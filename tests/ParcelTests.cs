@@ -146,6 +146,22 @@ public class ParcelTests
 	}
 
 	[Fact]
+	public void TwoTouchesLetGoBesideTheIdleLeverWiggleItOnceAndItStillPours()
+	{
+		Player player = AtTheFillingTable();
+		player.Run("tap 100 100");
+		player.Run("tap 100 120");
+		player.Wait(1f);
+		Assert.Equal(0f, Quaternion.Angle(Quaternion.identity, Player.Find("Lever").transform.localRotation), 3);
+
+		player.Run("press Lever");
+		player.Run("move 700 500");
+		player.Wait(3f);
+		player.Run("release");
+		Assert.True(MinigamesManager.minigamesManager.currentFillableBox.GetComponentInChildren<ParcelSceneBoxContent>().filboxSceneManager.isBucketFull);
+	}
+
+	[Fact]
 	public void TheLidDroppedBeforeTheTopGoesBack()
 	{
 		Player player = BoxFilled();

@@ -154,6 +154,7 @@ public class FillBoxLeverageRotator : MonoBehaviour
 		} else if (!ParcelSceneFillBox.instance.boxIsFull && sceneActive)
 		{
 			CancelInvoke("PlayWiggleEffect");
+			StopAllCoroutines();
 			StartCoroutine(WiggleEffect());
 			InvokeRepeating("PlayWiggleEffect", wiggleAttentionTime, wiggleAttentionTime);
 		}
