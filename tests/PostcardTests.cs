@@ -101,6 +101,16 @@ public class PostcardTests
 	}
 
 	[Fact]
+	public void LeavingTheLevelAtTheRackLeavesNoDragDetectorListeningToTouches()
+	{
+		Player player = AtRack();
+		player.Run("load intro");
+		player.Wait(1f);
+		player.Run("tap 100 100");
+		Assert.DoesNotContain(Engine.Lines, l => l.Contains("OnDragEnd"));
+	}
+
+	[Fact]
 	public void J24_ACrayonDrawsOnTheCardAndNextTakesThePostcardToTheScale()
 	{
 		Player player = AtTable();

@@ -14,6 +14,11 @@ public class DragDetector : MonoBehaviour {
 
         touchDetector = GetComponent<UnityInputDetectorBehaviour>();
 	}
+
+    void OnDestroy()
+    {
+        UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= OnDragEnd;
+    }
 	
 	// Update is called once per frame
 	void Update () {
