@@ -67,6 +67,11 @@ public class PlayRoomDragRotate : MonoBehaviour {
         input.OnTouchMove += OnDrag;
     }
 
+    private void OnDestroy()
+    {
+        Destroy(gameObjectToCaculateRotate);
+    }
+
     private void LateUpdate()
     {
         if(startRotating)
@@ -82,6 +87,11 @@ public class PlayRoomDragRotate : MonoBehaviour {
 
     private void OnDrag( UnityInputDetectorTouch touch )
     {
+        if(!startRotating)
+        {
+            return;
+        }
+
         rotateTarget.localRotation = targetLocalRotation;
 
         Vector3 currentPosInLocal = gameObjectToCaculateRotate.transform.InverseTransformPoint( touch.worldPosition );
