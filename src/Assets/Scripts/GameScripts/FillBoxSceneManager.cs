@@ -140,12 +140,12 @@ public class FillBoxSceneManager : MonoBehaviour {
 			//Change the volume of the foam based on leverage angle
 			float spawnFoamVolume = maxEmission * (leverageTransform.localEulerAngles.z / dragRotateLeverage.maxAngle);
 			if (foamSoundPlayer != null){
-				foamSoundPlayer.volume = spawnFoamVolume;
+				foamSoundPlayer.volume = leverageTransform.localEulerAngles.z / dragRotateLeverage.maxAngle;
 			}
 
 			for (int i = 0; i < particleSystemsTop.Length; i++)
 			{
-				particleSystemsTop[i].emissionRate = maxEmission;
+				particleSystemsTop[i].emissionRate = spawnFoamVolume;
 			}
 		}
 	}
@@ -294,8 +294,8 @@ public class FillBoxSceneManager : MonoBehaviour {
 	/// </summary>
 	public void ResetScene ()
 	{
-		StopParticles ();	
 		StopAllCoroutines ();
+		StopParticles ();	
 		TurnOffParticles ();
 		dragRotateLeverage.ResetLeverage ();
 	}
