@@ -216,7 +216,7 @@ public class FillableLidManager : MonoBehaviour
 			
 			bezierPath.orientToPath = false;
 			bezierPath.place (myTransform, percent);
-			myTransform.localRotation = new Quaternion (0, 0, 0, 0);
+			myTransform.localRotation = Quaternion.identity;
 			
 			//Stop if at the end of path
 			if (parcelBoxContentManager.filboxSceneManager.isBucketFull && bezierPath.pts [bezierPath.pts.Length - 1] == myTransform.position)
@@ -234,7 +234,7 @@ public class FillableLidManager : MonoBehaviour
 				LeanTweenParams param = new LeanTweenParams ();
 				param.onCompleteTarget = gameObject;
 				param.onComplete = "LidInPlace";
-				myTransform.localRotation = new Quaternion (0, 0, 0, 0);
+				myTransform.localRotation = Quaternion.identity;
 				LeanTween.move (gameObject, targetPosOnTop.position, repositionTime, param.ToHash ());
 				checkDistance = false;
 			}

@@ -88,7 +88,7 @@ public class ParcelBox : MonoBehaviour {
         animator.enabled = false;
 
         lidTransform.position = targetPosForLid.position;
-        lidTransform.rotation = new Quaternion(0,0,0,0);
+        lidTransform.rotation = Quaternion.identity;
     }
 
     public void PutLidToBasicPos()
