@@ -47,6 +47,11 @@ public class ParcelSceneLeverageManager : MonoBehaviour {
 		myTransform = transform;
 	}
 	
+	void OnDestroy()
+	{
+		UnityInputDetectorBehaviour.OnTouchReleaseAnywhere -= OnTouchRelease;
+	}
+	
 	public void OnTouch(UnityInputDetectorTouch touch)
 	{
 		isHolding = true;

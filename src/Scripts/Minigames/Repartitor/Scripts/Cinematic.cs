@@ -76,9 +76,9 @@ public class Cinematic : MonoBehaviour
             // destroy External dependencies
             cinematic = null;
             deliverableForAnimal = null;
-
-            UnityInputDetectorBehaviour.OnTouchAnywhere -= OnScreenClicked;
         }
+
+        UnityInputDetectorBehaviour.OnTouchAnywhere -= OnScreenClicked;
     }
 
     bool gaveGift = false;
