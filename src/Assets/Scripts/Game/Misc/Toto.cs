@@ -178,7 +178,8 @@ public class Toto : MonoBehaviour {
 			}
 
 			// stopping and fake-ing playing sound doesn't call play 
-			SoundManager.Stop("TotoTap");
+			SoundManager.Stop("TotoTap0");
+			SoundManager.Stop("TotoTap1");
 			SoundManager.PlayWithInspectorVolume("TotoTap" + randomPoolTap.GetAny());
 		}
 	}
