@@ -117,6 +117,7 @@ public class PostofficeScene : IPostmanScene {
 	void SetDeliverableReadyOnScale(){
 		if(MinigamesManager.minigamesManager.isDeliverableOnScale){
 			deliverableReady.collider.enabled = true;
+			deliverableReady.OnDeliverableClicked -= HandleOnDeliverableClicked;
 			deliverableReady.OnDeliverableClicked += HandleOnDeliverableClicked;
 		}else{
 			deliverableReady.collider.enabled = false;
