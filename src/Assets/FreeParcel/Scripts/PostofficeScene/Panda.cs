@@ -167,6 +167,7 @@ public class Panda : MonoBehaviour {
 	/// Takes the postcard from the scale; OnDeliverableTaken when it is in the panda's hand.
 	/// </summary>
 	public void GetPostcard(PostcardModel postcardModel) {
+		holdingGift = false;
 		TakeDeliverable(postcardModel.transform, "TakePostcard");
 	}
 
