@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Host.Scenes
 {
-	/// The guides of the map: the walkable ground of its NavMesh, the panda's NavMeshObstacle (carving while the
+	/// The guides of the map: the walkable ground of its NavMesh (the panda's own NavMeshObstacle carves while the
 	/// squirrel runs off after a cinematic), the squirrel (GuideManager, GuideControl and its NavMeshAgent) that a head
 	/// button of the HUD sends toward an animal, and the guide of the alternative FSM ("Guide": GuideBehaviour, GuideFSM)
 	/// that GuideTo sends. Both wait out of sight until called, on the layer that touches pass through.
@@ -14,7 +14,6 @@ namespace Host.Scenes
 			Bounds ground = new Bounds(new Vector3(450f, 0f, 50f), new Vector3(1100f, 0f, 400f));
 			foreach (string layer in new[] { "Guide", "Squirrel", "Default", "Grass" }) NavMesh.AddWalkableArea(ground, layer);
 			SceneKit.SoundSet("SquirrelInMapSounds", "SquirrelInMapSounds", true, 1f, "squirrelJump");
-			GameObject.FindWithTag("Player").AddComponent<NavMeshObstacle>();
 			Squirrel();
 			Guide();
 		}
