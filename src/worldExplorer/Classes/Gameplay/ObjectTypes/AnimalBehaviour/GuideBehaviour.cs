@@ -165,7 +165,7 @@ public class GuideBehaviour : MonoBehaviour {
     {
         path.ClearCorners();
         agent.CalculatePath(animal.position, path);
-        nextDirection = (path.corners[1] - transform.position).normalized;
+        if (path.corners.Length > 1) nextDirection = (path.corners[1] - transform.position).normalized;
         nextDirection = new Vector3(nextDirection.x, 0, nextDirection.z);
         agent.Stop(true);
     }
@@ -335,13 +335,13 @@ public class GuideBehaviour : MonoBehaviour {
     public void UpdateTailMovement ()
     {
         Vector2 currentForward = new Vector2(transform.forward.x, transform.forward.z);
-        float angle = Vector2.Angle(lastForward, currentForward);
+        float angle = Vector2.Angle(lastForward, currentForward) * Mathf.Sign(lastForward.y * currentForward.x - lastForward.x * currentForward.y);
         float actualTurnAngle = agent.angularSpeed * Time.deltaTime;
         if (System.Math.Abs(angle) >= actualTurnAngle / 2) {   // if turning detected
             animator.SetFloat("Turn", Mathf.Clamp(animator.GetFloat("Turn") + Mathf.Sign(angle) * actualTurnAngle / 45, -1, 1));
         } else {
             float sign = Mathf.Sign(animator.GetFloat("Turn"));
-            animator.SetFloat("Turn", Mathf.Clamp(animator.GetFloat("Turn") - sign * Time.deltaTime, 0, 1));
+            animator.SetFloat("Turn", Mathf.Clamp(animator.GetFloat("Turn") - sign * Time.deltaTime, Mathf.Min(sign, 0), Mathf.Max(sign, 0)));
         }
         lastForward = currentForward;
     }
