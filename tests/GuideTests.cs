@@ -142,4 +142,36 @@ public class GuideTests
 		Assert.False(Player.Find("SquirrelModel").GetComponent<Animator>().enabled);
 		Assert.True(Player.Find("SquirrelIcon").activeSelf);
 	}
+
+	[Fact]
+	public void CalledToAnotherAnimalWhileWaitingTheSquirrelStepsOffAndWaitsAgain()
+	{
+		Player player = Called();
+		player.Run("event CowHead Show");
+		player.Run("tap CowHead");
+		player.Wait(1f);
+		Assert.Equal("lookme", SquirrelState);
+		Assert.InRange(Vector3.Distance(Squirrel.position, Panda.position), 3f, 6.1f);
+	}
+
+	[Fact]
+	public void TheGuideTurningLeftTurnsItsTailLeftAndBack()
+	{
+		Player player = Map();
+		Transform guide = Player.Find("Guide").transform;
+		GuideBehaviour behaviour = guide.GetComponent<GuideBehaviour>();
+		Animator animator = guide.GetComponent<Animator>();
+		for (int i = 0; i < 30; i++) behaviour.UpdateTailMovement();
+		Assert.Equal(0f, animator.GetFloat("Turn"));
+		guide.rotation = Quaternion.Euler(0f, -10f, 0f);
+		behaviour.UpdateTailMovement();
+		float left = animator.GetFloat("Turn");
+		Assert.True(left < 0f);
+		behaviour.UpdateTailMovement();
+		Assert.True(animator.GetFloat("Turn") > left && animator.GetFloat("Turn") < 0f);
+
+		guide.rotation = Quaternion.identity;
+		behaviour.UpdateTailMovement();
+		Assert.True(animator.GetFloat("Turn") > 0f);
+	}
 }

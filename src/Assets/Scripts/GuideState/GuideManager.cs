@@ -540,8 +540,10 @@ public class GuideManager : MonoBehaviour
         }
 
         isWaitingForPanda   = true;
+        isFollowingPanda    = false;
         StartWavingAnimtion();
         StopRunningAnimation();
+        StopAllCoroutines();
         StartCoroutine(LookAroundDelay());
     }
 
@@ -605,11 +607,13 @@ public class GuideManager : MonoBehaviour
                     myTransform.position    = GetSpawnPointWhenAnimalIsVisible(targetTransform.position);
                     myTransform.LookAt(targetTransform);
                     isRunningTowardsTarget  = true;
+                    navMeshAgent.enabled    = true;
                     CalculatePathToTarget();
                 }
             }
             else
             {
+                navMeshAgent.enabled = true;
                 CalculatePathToTarget();
                 isRunningTowardsTarget = true;
             }
