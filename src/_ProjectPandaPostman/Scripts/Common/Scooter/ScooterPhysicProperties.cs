@@ -36,7 +36,7 @@ public  class ScooterPhysicProperties
 	
 	public static float HandbarRotationSpeed(float currentInclination)
 	{
-		return (_maxInclination-currentInclination)/_maxInclination*(_maxHandbarRotationSpeed-_minHandbarRotationSpeed)
+		return (_maxInclination-Mathf.Abs(currentInclination))/_maxInclination*(_maxHandbarRotationSpeed-_minHandbarRotationSpeed)
 		+_minHandbarRotationSpeed;
 	}
 	
