@@ -181,6 +181,34 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheRampLeftByHittingItsSideEndsTheRideOverTheRampOnce()
+	{
+		Player player = Map();
+		player.Press(new Vector2(1020f, 384f));
+		for (int i = 0; i < 600 && !(State is EngagingRampState); i++) player.Frame();
+		Assert.IsType<EngagingRampState>(State);
+		player.Wait(0.5f);
+		Assert.IsType<DrivingState>(State);
+		player.Wait(1f);
+		Assert.Equal(1, Count("anim: PandaModel jump_end"));
+	}
+
+	[Fact]
+	public void TheHandlebarTurnsAsFastToTheLeftAsToTheRight()
+	{
+		float[] angles = new float[2];
+		for (int side = 0; side < 2; side++)
+		{
+			Player player = Map();
+			Hold(player, side == 0 ? -6f : 6f, 12f);
+			player.Wait(0.5f);
+			angles[side] = Panda.GetComponent<ScooterHandlebarControl>().GetCurrentAngle();
+		}
+		Assert.True(angles[0] < 0f && angles[1] > 0f);
+		Assert.Equal(angles[1], -angles[0], 2);
+	}
+
+	[Fact]
 	public void J36_PassingAnAnimalThePandaLooksAndRingsAndRidingThroughTheBerryBushDropsBerries()
 	{
 		Player player = Map();

@@ -12,6 +12,7 @@ public class EngagingRampState : PandaState {
 	public EngagingRampState()
 	{
 		EnterState = EnterEngagingRampState;
+		ExitState = ExitEngagingRampState;
 
 		DoOnTriggerEnter = OnTriggerEnterStandard;
 		DoOnCollisionEnter = OnCollisionEnter;
@@ -53,6 +54,15 @@ public class EngagingRampState : PandaState {
 
 		StartCancelJumpTimer ();
 		yield return null;
+	}
+
+	private IEnumerator ExitEngagingRampState()
+	{
+		if (cancelTask != null) {
+			cancelTask.Stop ();
+			cancelTask = null;
+		}
+		yield break;
 	}
 		
 	void OnCollisionEnter(Collision collision)
