@@ -209,6 +209,28 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheShadowSegmentsFollowTheRidingPandaAtTheirSpacing()
+	{
+		Player player = Map();
+		ShadowManager shadow = new GameObject("PandaTrailShadow").AddComponent<ShadowManager>();
+		shadow.head = Panda;
+		shadow.pandaInside = new GameObject("PandaInside").transform;
+		shadow.pandaInside.parent = Panda;
+		shadow.segments = new Transform[] { new GameObject("Segment0").transform, new GameObject("Segment1").transform };
+		shadow.segmentSpacing = 2f;
+		shadow.speed = 100f;
+		shadow.fadeSpeed = 10f;
+		Ride(player, 10f, 0f, 40f, 1.5f);
+		for (int i = 0; i < 30; i++)
+		{
+			player.Frame();
+			Vector3 head = new Vector3(Panda.position.x, 0f, Panda.position.z);
+			Assert.InRange((head - shadow.segments[0].position).magnitude, 1.8f, 2.3f);
+			Assert.InRange((shadow.segments[0].position - shadow.segments[1].position).magnitude, 1.8f, 2.3f);
+		}
+	}
+
+	[Fact]
 	public void J36_PassingAnAnimalThePandaLooksAndRingsAndRidingThroughTheBerryBushDropsBerries()
 	{
 		Player player = Map();

@@ -72,12 +72,12 @@ public class ShadowManager : MonoBehaviour
 				distance %= segmentSpacing;
 			}
 			
-			segments[0].position = Vector3.MoveTowards(headPositions[1], headPositions[0], distance/segmentSpacing);
+			segments[0].position = Vector3.Lerp(headPositions[1], headPositions[0], distance/segmentSpacing);
 			if(headPositions[0] != headPositions[1] && head.position != headPositions[0])
 				segments[0].rotation = Quaternion.Slerp(Quaternion.LookRotation(headPositions[0] - headPositions[1]), Quaternion.LookRotation(head.position - headPositions[0]), distance/segmentSpacing);
 			for (int i = 1; i < segments.Length; i++)
 			{
-				segments[i].position = Vector3.MoveTowards(headPositions[i + 1], headPositions[i],distance/segmentSpacing);
+				segments[i].position = Vector3.Lerp(headPositions[i + 1], headPositions[i],distance/segmentSpacing);
 				if(headPositions[i] != headPositions[i+1] && headPositions[i-1] != headPositions[i])
 					segments[i].rotation = Quaternion.Slerp(Quaternion.LookRotation(headPositions[i] - headPositions[i + 1]), Quaternion.LookRotation(headPositions[i-1] - headPositions[i]), distance/segmentSpacing);
 			}	
