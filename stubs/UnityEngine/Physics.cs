@@ -53,7 +53,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; internal set; }
+		public Vector3 point { get; set; }
 		public Vector3 normal { get; internal set; }
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }

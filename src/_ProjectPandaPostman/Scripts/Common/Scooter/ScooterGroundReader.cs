@@ -226,6 +226,7 @@ public class ScooterGroundReader : MonoBehaviour
 		else
 		{
 			hitInfo.distance=rayDistance;
+			hitInfo.point=position+Vector3.down*rayDistance;
 		}
 		
 		return hitInfo;
