@@ -366,6 +366,7 @@ public class PandaPhysicManager : MonoBehaviour
 	
 	public void OnEnterJump()
 	{
+		StopAllCoroutines();
 		StartCoroutine(UseTimedPhysicMaterial(pandaPhysicMaterials.landingMaterialLifetime,pandaPhysicMaterials.landingMaterial));
 	}
 	
