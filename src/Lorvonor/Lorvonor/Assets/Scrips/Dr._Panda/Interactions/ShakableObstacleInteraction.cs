@@ -9,6 +9,13 @@ public class ShakableObstacleInteraction : ObstacleInteraction
 	public float shakeAngle = 8f;
 	public float shakeTime = 0.6f;
 
+	Quaternion rest;
+
+	void Awake()
+	{
+		rest = transform.localRotation;
+	}
+
 	public void Shake()
 	{
 		StopCoroutine("ShakeCoroutine");
@@ -17,7 +24,6 @@ public class ShakableObstacleInteraction : ObstacleInteraction
 
 	IEnumerator ShakeCoroutine()
 	{
-		Quaternion rest = transform.localRotation;
 		for (float t = 0f; t < shakeTime; t += Time.deltaTime) {
 			float angle = Mathf.Sin(t * 40f) * shakeAngle * (1f - t / shakeTime);
 			transform.localRotation = rest * Quaternion.Euler(angle, 0f, angle);
