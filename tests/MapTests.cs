@@ -181,6 +181,56 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheRampLeftByHittingItsSideEndsTheRideOverTheRampOnce()
+	{
+		Player player = Map();
+		player.Press(new Vector2(1020f, 384f));
+		for (int i = 0; i < 600 && !(State is EngagingRampState); i++) player.Frame();
+		Assert.IsType<EngagingRampState>(State);
+		player.Wait(0.5f);
+		Assert.IsType<DrivingState>(State);
+		player.Wait(1f);
+		Assert.Equal(1, Count("anim: PandaModel jump_end"));
+	}
+
+	[Fact]
+	public void TheHandlebarTurnsAsFastToTheLeftAsToTheRight()
+	{
+		float[] angles = new float[2];
+		for (int side = 0; side < 2; side++)
+		{
+			Player player = Map();
+			Hold(player, side == 0 ? -6f : 6f, 12f);
+			player.Wait(0.5f);
+			angles[side] = Panda.GetComponent<ScooterHandlebarControl>().GetCurrentAngle();
+		}
+		Assert.True(angles[0] < 0f && angles[1] > 0f);
+		Assert.Equal(angles[1], -angles[0], 2);
+	}
+
+	[Fact]
+	public void TheShadowSegmentsFollowTheRidingPandaAtTheirSpacing()
+	{
+		Player player = Map();
+		ShadowManager shadow = new GameObject("PandaTrailShadow").AddComponent<ShadowManager>();
+		shadow.head = Panda;
+		shadow.pandaInside = new GameObject("PandaInside").transform;
+		shadow.pandaInside.parent = Panda;
+		shadow.segments = new Transform[] { new GameObject("Segment0").transform, new GameObject("Segment1").transform };
+		shadow.segmentSpacing = 2f;
+		shadow.speed = 100f;
+		shadow.fadeSpeed = 10f;
+		Ride(player, 10f, 0f, 40f, 1.5f);
+		for (int i = 0; i < 30; i++)
+		{
+			player.Frame();
+			Vector3 head = new Vector3(Panda.position.x, 0f, Panda.position.z);
+			Assert.InRange((head - shadow.segments[0].position).magnitude, 1.8f, 2.3f);
+			Assert.InRange((shadow.segments[0].position - shadow.segments[1].position).magnitude, 1.8f, 2.3f);
+		}
+	}
+
+	[Fact]
 	public void J36_PassingAnAnimalThePandaLooksAndRingsAndRidingThroughTheBerryBushDropsBerries()
 	{
 		Player player = Map();
