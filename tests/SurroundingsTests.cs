@@ -79,6 +79,20 @@ public class SurroundingsTests
 	}
 
 	[Fact]
+	public void J44_ABirdFlyingBackTurnsToFaceItsPlace()
+	{
+		Player player = Map();
+		RideTo(player, -70f, -65f, 1f);
+		RideTo(player, -70f, -45f, 1.5f);
+		RideTo(player, -70f, -65f);
+		Transform bird = Player.Find("Bird1Model").transform;
+		for (int i = 0; i < 1200 && !(bird.position.y > 0.05f && bird.position.y < 1f); i++) player.Wait(1f / 60f);
+		Assert.InRange(bird.position.y, 0.05f, 1f);
+		// it flew back from the end of its path, right above the group, to its place 1 m west of it
+		Assert.InRange(Vector3.Angle(new Vector3(bird.forward.x, 0f, bird.forward.z), Vector3.left), 0f, 5f);
+	}
+
+	[Fact]
 	public void J45_TheWindmillTurnsNearThePandaAndTheBellRingsAfterTwoPasses()
 	{
 		Player player = Map();

@@ -145,6 +145,7 @@ shadow.Dissappear();
 
 LeanTween.cancel(bird);
 StopCoroutine("PlayIdleStandbyAnimation");
+CancelInvoke("StartIdle");
 
 state = FleeingBirdStates.Fly;
 
@@ -276,7 +277,7 @@ LeanTween.move(bird, initPosition, flyPath.returnTime, tweenParams.ToHash());
 // rotation start
 Vector3 initDir = initPosition - bird.transform.position;
 Quaternion birdRotation = bird.transform.rotation;
-birdRotation.y = Quaternion.LookRotation(initDir).y;
+birdRotation = Quaternion.Euler(birdRotation.eulerAngles.x, Quaternion.LookRotation(initDir).eulerAngles.y, birdRotation.eulerAngles.z);
 
 LeanTween.rotate(bird, birdRotation.eulerAngles, flyPath.returnTime * 0.5f);
 
@@ -314,7 +315,7 @@ LeanTween.move(bird, flyPath.path.vec3[0], duration, tweenParams.ToHash());
 // rotation start
 Vector3 dir = flyPath.path.vec3[0] - bird.transform.position;
 Quaternion birdRotation = bird.transform.rotation;
-birdRotation.y = Quaternion.LookRotation(dir).y;
+birdRotation = Quaternion.Euler(birdRotation.eulerAngles.x, Quaternion.LookRotation(dir).eulerAngles.y, birdRotation.eulerAngles.z);
 
 LeanTween.rotate(bird, birdRotation.eulerAngles, duration * 0.5f);
 
