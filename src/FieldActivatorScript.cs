@@ -48,7 +48,7 @@ public class FieldActivator : ActivableObject
 		thisCollider.enabled = true;
 		
 		//access the offset of the mainTexture of the object
-		basicOffset = fieldTexture1.renderer.material.GetTextureOffset("_RiddleTex");
+		basicOffset = fieldTexture1.renderer.material.GetTextureOffset("_MainTex");
 		
 		for (int i = 0; i < particlePrefabs.Count; i++)
 		{
@@ -56,7 +56,7 @@ public class FieldActivator : ActivableObject
 			particleTransforms.Add(particleSystems[i].transform);
 			particleSystems[i].transform.parent = thisTransform;
 			particleSystems[i].Stop();
-			particleAmounts.Add((float)(byte)particleSystems[i].emissionRate);
+			particleAmounts.Add((float)particleSystems[i].emissionRate);
 		}
 		
 		//storing the variables to make the particles work. since they are set to SimulationSpace -> World
@@ -144,7 +144,7 @@ public class FieldActivator : ActivableObject
 		Transform camTransform = fieldCamera.transform;
 		camTransform.parent = Camera.main.transform;
 		camTransform.localPosition = Vector3.zero;
-		camTransform.localRotation = new Quaternion(0f,0f,0f,0f);
+		camTransform.localRotation = Quaternion.identity;
 		fieldCamera.enabled = true;
 	}
 	

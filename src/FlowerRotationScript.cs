@@ -57,7 +57,7 @@ public class FlowerRotation : MonoBehaviour
 					rotationSpeedMax -= defaultRotationReduction * Time.deltaTime;
 				}
 				
-				currentRotationSpeed = rotationSpeedMax + 1f - rotationSpeedMax * (Mathf.Abs(myTransform.localRotation.z)/maxAngle * 1.0f);
+				currentRotationSpeed = rotationSpeedMax + 1f - rotationSpeedMax * Mathf.Clamp01(Mathf.Abs(customVector.z)/maxAngle * 1.0f);
 				
 				myTransform.Rotate(Vector3.forward, currentRotationSpeed * Time.deltaTime);
 				customVector.z += currentRotationSpeed * Time.deltaTime;
@@ -74,7 +74,7 @@ public class FlowerRotation : MonoBehaviour
 					rotationSpeedMax -= defaultRotationReduction * Time.deltaTime;
 				}
 				
-				currentRotationSpeed = rotationSpeedMax + 1f - rotationSpeedMax * (Mathf.Abs(myTransform.localRotation.z)/maxAngle * 1.0f);
+				currentRotationSpeed = rotationSpeedMax + 1f - rotationSpeedMax * Mathf.Clamp01(Mathf.Abs(customVector.z)/maxAngle * 1.0f);
 				
 				myTransform.Rotate(Vector3.back,currentRotationSpeed * Time.deltaTime);
 				customVector.z -= currentRotationSpeed * Time.deltaTime;

@@ -6,7 +6,7 @@ public class GroundParticle : MonoBehaviour
 	protected Transform particlesObject;
 	[System.NonSerialized]
 	public bool isPlaying;
-	ParticleSystem[] particles;
+	ParticleSystem[] particles = new ParticleSystem[0];
 	[SerializeField]
 	protected float particleMaxThreshold;
 	[SerializeField]

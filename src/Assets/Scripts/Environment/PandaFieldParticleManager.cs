@@ -81,7 +81,7 @@ public class PandaFieldParticleManager : MonoBehaviour
 		{
 			particleSystems = new List<ParticleSystem>(systems);
 			particleSystemTransforms = new List<Transform>(particleTransforms);
-			systems[0].Stop();
+			systems[i].Stop();
 		}
 	}
 }

@@ -49,6 +49,7 @@ public class MusicPlayer : MonoBehaviour
 			CancelInvoke("LoadAudioClip");
 			currentType = MusicType.Village;
 			PlayMuisc();
+			StopBirdSounds();
 		}
 	}
 	void OnDestroy () 

@@ -47,7 +47,8 @@ public class FloatingBox : MonoBehaviour
 			if(needUpdateWaterProperties)
 			{
 				river = GetRiverFrom(other);
-				UpdateFloatingProperties(river);
+				if(river != null)
+					UpdateFloatingProperties(river);
 			}
 			// clamp speed
 			rigidbody.velocity = Vector3.ClampMagnitude(rigidbody.velocity,maxMagnitude);
@@ -59,6 +60,7 @@ public class FloatingBox : MonoBehaviour
 		if(river != null)
 		{
 			needUpdateWaterProperties = true;
+			river = null;
 		}
 	}
 
