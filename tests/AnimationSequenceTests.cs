@@ -56,4 +56,26 @@ public class AnimationSequenceTests
 		player.Wait(1.1f);
 		Assert.False(sequence.isRunning);
 	}
+
+	[Fact]
+	public void AnActionForcedAsideNoLongerMovesTheSequenceOn()
+	{
+		Player player = new Player();
+		AnimationSequence sequence = Sequence(player);
+		sequence.AddLoopingAnimation("Idle", 0.1f, 1f);
+		sequence.AddOnceAnimation("Jump", "OnJumpFinished");
+		sequence.AddLoopingAnimation("Idle", 0.1f, 2f);
+		sequence.PlaySequence();
+		player.Wait(0.5f);
+		sequence.ForceToPlayNextAction();
+
+		player.Wait(0.7f);
+		Assert.Equal("Jump", sequence.GetCurrentAnimationName());
+		player.Wait(0.5f);
+		Assert.Equal("Idle", sequence.GetCurrentAnimationName());
+		player.Wait(1.6f);
+		Assert.True(sequence.isRunning);
+		player.Wait(0.4f);
+		Assert.False(sequence.isRunning);
+	}
 }

@@ -78,6 +78,11 @@ public class AnimationSequence : MonoBehaviour {
 	}
 
 	private void PlayNextAction() {
+		if(currentAnimationAction != null)
+		{
+			currentAnimationAction.OnAnimationActionFinished -= HandleOnAnimationActionFinished;
+		}
+
 		if(animationActionQueue.Count > 0) 
 		{
 			currentAnimationAction = animationActionQueue.Dequeue();
