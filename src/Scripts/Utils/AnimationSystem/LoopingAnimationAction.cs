@@ -58,7 +58,7 @@ public class LoopingAnimationAction : AnimationAction {
         animator.CrossFade(animationName, blendDuration);
 
         //Till duration
-        while(timeElapsed < duration && (repeats <= 0 || animator.GetCurrentAnimatorStateInfo(layer).normalizedTime < repeats)) {
+        while(timeElapsed < duration && (repeats <= 0 || !animator.GetCurrentAnimatorStateInfo(layer).IsName(animationName) || animator.GetCurrentAnimatorStateInfo(layer).normalizedTime < repeats)) {
             yield return null;
 
 			if(!paused) {
