@@ -143,6 +143,32 @@ public class Animals3Tests
 	}
 
 	[Fact]
+	public void TheSwingAndTheSeesawStartedAgainAfterAnInterruptEndOnce()
+	{
+		Player player = Near(AnimalType.Cow);
+		AnimalStateMachine machine = Player.Find("HippoCat").GetComponent<AnimalStateMachine>();
+		AnimalState swing = Player.Find("HippoCat").GetComponent<CatSwingHippoSlideState>();
+		AnimalState seesaw = Player.Find("HippoCat").GetComponent<CatHippoDoubleSwingState>();
+		int swingEnds = 0, seesawEnds = 0;
+		swing.OnStateFinish += s => swingEnds++;
+		seesaw.OnStateFinish += s => seesawEnds++;
+		player.Wait(2.5f);
+		machine.InterruptStateMachine();
+		machine.StartAtRandomState();
+		for (int i = 0; i < 30 * 60 && SceneKit.Get<AnimalState>(machine, "currentState") != seesaw; i++) player.Frame();
+		Assert.Equal(1, swingEnds);
+
+		player.Wait(2f);
+		machine.InterruptStateMachine();
+		machine.StartAtRandomState();
+		for (int i = 0; i < 60 * 60 && seesawEnds == 0; i++) player.Frame();
+		player.Wait(1f);
+		Assert.Equal(2, swingEnds);
+		Assert.Equal(1, seesawEnds);
+		Assert.Same(swing, SceneKit.Get<AnimalState>(machine, "currentState"));
+	}
+
+	[Fact]
 	public void PausingTheCowForACinematicPausesBothMachines()
 	{
 		Player player = Near(AnimalType.Cow);

@@ -13,6 +13,7 @@ public class CatHippoDoubleSwingState : AnimalState {
 
   public override void InterruptState() {
     base.InterruptState();
+    babyCat.OnSeesawDone -= OnSeesawDoneHandler;
     babyHippo.Interrupt();
     babyCat.Interrupt();
   }

@@ -13,6 +13,7 @@ public class CatSwingHippoSlideState : AnimalState {
 
   public override void InterruptState() {
     base.InterruptState();
+    babyCat.OnSwingDone -= OnSwingDoneHandler;
     babyHippo.Interrupt();
     babyCat.Interrupt();
   }
