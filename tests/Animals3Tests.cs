@@ -66,6 +66,18 @@ public class Animals3Tests
 		Assert.Equal(2, Count("anim: Bear BearPickUpShovel"));
 	}
 
+	[Fact]
+	public void AWaveWhileTheBearPicksUpTheShovelWaitsAndHeShovels()
+	{
+		Player player = Near(AnimalType.Bear);
+		Animator bear = T("Bear").GetComponent<Animator>();
+		for (int i = 0; i < 10 * 60 && bear.CurrentStateName() != "BearPickUpShovel"; i++) player.Frame();
+		player.Run("event BearWatchZone AnimalWaveAtPanda");
+		player.Wait(4f);
+		Assert.IsType<BearStateShovelingSnow>(SceneKit.Get<AnimalState>(AnimalMapScenes.GetAnimalFromType(AnimalType.Bear).animalStateMachine, "currentState"));
+		Assert.Equal(1, Count("sound: play BearVoiceHello BearVoiceHello"));
+	}
+
 	static Animator A(string name)
 	{
 		return Player.Find(name).GetComponent<Animator>();

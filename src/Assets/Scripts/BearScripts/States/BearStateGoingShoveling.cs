@@ -167,6 +167,7 @@ public class BearStateGoingShoveling : BearAnimalState {
 	
 	public void LeanTweanCompletedGoingShoveling(){
 		// Finished tween, pick up the shovel
+		canWave = false;
 		StartCoroutine(PickUpShovel());
 	}
 
