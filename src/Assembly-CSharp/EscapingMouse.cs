@@ -32,7 +32,7 @@ public class EscapingMouse : MonoBehaviour {
 	{
 		anAnimationSequence = anAnimator.gameObject.GetComponent<AnimationSequence>();
 		if (anAnimationSequence == null) {
-			anAnimationSequence = gameObject.AddComponent<AnimationSequence>();
+			anAnimationSequence = anAnimator.gameObject.AddComponent<AnimationSequence>();
 		}
 		anAnimationSequence.Initialize (anAnimator, 0);
 	}

@@ -121,7 +121,7 @@ public class BearStatePlayWithBird : BearAnimalState {
 
 		birdAnimationManager.myTransform.parent = defaultBirdTransform;
 		birdAnimationManager.myTransform.localPosition = Vector3.zero;
-		birdAnimationManager.myTransform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+		birdAnimationManager.myTransform.localRotation = Quaternion.identity;
 
 		StartCoroutine(SingingWithBird());
 	}

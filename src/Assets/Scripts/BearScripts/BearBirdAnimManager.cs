@@ -43,10 +43,10 @@ public class BearBirdAnimManager : MonoBehaviour {
 		myTransform.parent = targetPos;
 
 		myTransform.localPosition = Vector3.zero;
-		myTransform.localRotation = new Quaternion(0, 0, 0, 0);
+		myTransform.localRotation = Quaternion.identity;
 
 		myAnimator.transform.localPosition = Vector3.zero;
-		myAnimator.transform.localRotation = new Quaternion(0, 0, 0, 0);
+		myAnimator.transform.localRotation = Quaternion.identity;
 	}
 
 	public void Update(){

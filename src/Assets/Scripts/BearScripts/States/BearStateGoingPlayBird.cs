@@ -209,7 +209,7 @@ public class BearStateGoingPlayBird : BearAnimalState {
 		birdTransform = birdAnimationManager.myTransform;
 		birdTransform.parent = bearHandForBird;
 		birdTransform.localPosition = Vector3.zero;
-		birdTransform.rotation = new Quaternion(0, 0, 0, 0);
+		birdTransform.rotation = Quaternion.identity;
 		canWave = true;
 		rotatedTowardsTweenStart = false;
 		StopAllCoroutines();

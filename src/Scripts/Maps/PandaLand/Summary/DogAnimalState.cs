@@ -41,7 +41,7 @@ public class DogAnimalState : AnimalState {
   private void InitializeAnimationSequence(Animator anAnimator, out AnimationSequence anAnimationSequence) {
     anAnimationSequence = anAnimator.gameObject.GetComponent<AnimationSequence>();
     if (anAnimationSequence == null) {
-      anAnimationSequence = gameObject.AddComponent<AnimationSequence>();
+      anAnimationSequence = anAnimator.gameObject.AddComponent<AnimationSequence>();
     }
     anAnimationSequence.Initialize(anAnimator);
   }

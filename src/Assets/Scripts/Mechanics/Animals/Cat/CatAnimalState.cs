@@ -46,7 +46,7 @@ public class CatAnimalState : AnimalState
         anAnimationSequence = anAnimator.gameObject.GetComponent<AnimationSequence>();
         if (anAnimationSequence == null)
         {
-            anAnimationSequence = gameObject.AddComponent<AnimationSequence>();;
+            anAnimationSequence = anAnimator.gameObject.AddComponent<AnimationSequence>();;
         }
         anAnimationSequence.Initialize(anAnimator, 0);
     }

@@ -53,7 +53,7 @@ public class DogStateCleaning : DogAnimalState {
 
   void DetachBrush() {
     LeanTween.scale(brush.gameObject, Vector3.zero, 0.25f);
-    brush.parent = brushAttachPoint;
+    brush.parent = brushInitParent;
     brush.localPosition = Vector3.zero;
     brush.localRotation = Quaternion.identity;
   }
