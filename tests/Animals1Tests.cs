@@ -154,10 +154,10 @@ public class Animals1Tests
 		Assert.Equal(new[] { "Mouse1RunTable", "Mouse1Escape" }, Anims("Mouse1Path"));
 		Assert.Contains("jumpOffTheTable", Anims("Mouse1"));
 		Assert.Equal(2, Count("sound: play catYell catYell"));
-		// a runhit hits at 0.3 s, unless a loop the game's AnimationSequence left running (its idles last at random) ends it sooner
+		// each runhit plays on to its hit at 0.3 s
 		string[] cat = Engine.Lines.Where(l => l.Contains("anim: Cat ")).ToArray();
 		int hits = Enumerable.Range(0, cat.Length - 1).Count(i => cat[i].EndsWith(" runhit") && At(cat[i + 1]) - At(cat[i]) >= 0.3f);
-		Assert.InRange(hits, 1, 2);
+		Assert.Equal(2, hits);
 		Assert.Equal(hits, Count("sound: play catHittingBroom catHittingBroom"));
 		Assert.Equal(2, Count("sound: play mouse mouse loop"));
 	}
