@@ -66,6 +66,18 @@ public class Animals3Tests
 		Assert.Equal(2, Count("anim: Bear BearPickUpShovel"));
 	}
 
+	[Fact]
+	public void AWaveWhileTheBearPicksUpTheShovelWaitsAndHeShovels()
+	{
+		Player player = Near(AnimalType.Bear);
+		Animator bear = T("Bear").GetComponent<Animator>();
+		for (int i = 0; i < 10 * 60 && bear.CurrentStateName() != "BearPickUpShovel"; i++) player.Frame();
+		player.Run("event BearWatchZone AnimalWaveAtPanda");
+		player.Wait(4f);
+		Assert.IsType<BearStateShovelingSnow>(SceneKit.Get<AnimalState>(AnimalMapScenes.GetAnimalFromType(AnimalType.Bear).animalStateMachine, "currentState"));
+		Assert.Equal(1, Count("sound: play BearVoiceHello BearVoiceHello"));
+	}
+
 	static Animator A(string name)
 	{
 		return Player.Find(name).GetComponent<Animator>();
@@ -193,6 +205,32 @@ public class Animals3Tests
 		Assert.Equal(1, Count("anim: Seesaw CatOff"));
 		Assert.Equal("BabyCat", T("CatModel").parent.name);
 		Assert.Equal(2, Count("anim: BabyCat WalkingToSwingRoot"));
+	}
+
+	[Fact]
+	public void TheSwingAndTheSeesawStartedAgainAfterAnInterruptEndOnce()
+	{
+		Player player = Near(AnimalType.Cow);
+		AnimalStateMachine machine = Player.Find("HippoCat").GetComponent<AnimalStateMachine>();
+		AnimalState swing = Player.Find("HippoCat").GetComponent<CatSwingHippoSlideState>();
+		AnimalState seesaw = Player.Find("HippoCat").GetComponent<CatHippoDoubleSwingState>();
+		int swingEnds = 0, seesawEnds = 0;
+		swing.OnStateFinish += s => swingEnds++;
+		seesaw.OnStateFinish += s => seesawEnds++;
+		player.Wait(2.5f);
+		machine.InterruptStateMachine();
+		machine.StartAtRandomState();
+		for (int i = 0; i < 30 * 60 && SceneKit.Get<AnimalState>(machine, "currentState") != seesaw; i++) player.Frame();
+		Assert.Equal(1, swingEnds);
+
+		player.Wait(2f);
+		machine.InterruptStateMachine();
+		machine.StartAtRandomState();
+		for (int i = 0; i < 60 * 60 && seesawEnds == 0; i++) player.Frame();
+		player.Wait(1f);
+		Assert.Equal(2, swingEnds);
+		Assert.Equal(1, seesawEnds);
+		Assert.Same(swing, SceneKit.Get<AnimalState>(machine, "currentState"));
 	}
 
 	[Fact]
