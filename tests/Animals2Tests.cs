@@ -100,15 +100,15 @@ public class Animals2Tests
 		Assert.Equal(1, Count("sound: play elephantVoiceSkipping elephantVoiceSkipping"));
 	}
 
-	/// Paused (a cinematic) while his wave is held, he stops waving when resumed; later pauses resume his walk at once.
-	[Fact]
-	public void TheElephantWalksOnAtOnceWhenResumedAfterAHeldWave()
+	/// Paused (a cinematic) while its wave is held, the animal stops waving when resumed; later pauses resume its walk at
+	/// once. `waving` tells when its wave has begun.
+	static void ResumedAfterAHeldWave(AnimalType animal, string name, System.Func<bool> waving)
 	{
-		Player player = Near(AnimalType.Elephant, new Vector3(0f, 0f, -10f), 2f);
-		AnimalStateMachine machine = AnimalMapScenes.GetAnimalFromType(AnimalType.Elephant).animalStateMachine;
-		Animator path = Player.Find("Elephant").GetComponent<Animator>();
-		player.Run("event ElephantWatchZone AnimalWaveAtPanda");
-		Until(player, () => Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName() == "wave", 10f);
+		Player player = Near(animal, new Vector3(0f, 0f, -10f), 2f);
+		AnimalStateMachine machine = AnimalMapScenes.GetAnimalFromType(animal).animalStateMachine;
+		Animator path = Player.Find(name).GetComponent<Animator>();
+		player.Run("event " + name + "WatchZone AnimalWaveAtPanda");
+		Until(player, waving, 10f);
 		player.Wait(0.5f);
 		machine.PauseAnimations();
 		player.Wait(0.5f);
@@ -120,6 +120,12 @@ public class Animals2Tests
 		player.Wait(0.5f);
 		machine.PlayAnimations();
 		Assert.Equal(1f, path.speed);
+	}
+
+	[Fact]
+	public void TheElephantWalksOnAtOnceWhenResumedAfterAHeldWave()
+	{
+		ResumedAfterAHeldWave(AnimalType.Elephant, "Elephant", () => Player.Find("ElephantModel").GetComponent<Animator>().CurrentStateName() == "wave");
 	}
 
 	/// Interrupted as he picks up the rope, before he holds it, the elephant leaves the rope where it lies.
@@ -194,26 +200,11 @@ public class Animals2Tests
 		Assert.Equal("SheepHand", Player.Find("Brush").transform.parent.name);
 	}
 
-	/// Paused (a cinematic) while her wave is held, she stops waving when resumed; later pauses resume her walk at once.
 	[Fact]
 	public void TheSheepWalksOnAtOnceWhenResumedAfterAHeldWave()
 	{
-		Player player = Near(AnimalType.Sheep, new Vector3(0f, 0f, -10f), 2f);
-		AnimalStateMachine machine = AnimalMapScenes.GetAnimalFromType(AnimalType.Sheep).animalStateMachine;
-		Animator path = Player.Find("Sheep").GetComponent<Animator>();
-		player.Run("event SheepWatchZone AnimalWaveAtPanda");
-		player.Wait(0.5f);
-		machine.PauseAnimations();
-		player.Wait(0.5f);
-		machine.PlayAnimations();
-		Assert.Equal(0f, path.speed);
-		player.Wait(2.1f);
-		Assert.Equal(1f, path.speed);
+		ResumedAfterAHeldWave(AnimalType.Sheep, "Sheep", () => true);
 		Assert.True(Current(AnimalType.Sheep) is SheepStateGoingEating);
-		machine.PauseAnimations();
-		player.Wait(0.5f);
-		machine.PlayAnimations();
-		Assert.Equal(1f, path.speed);
 	}
 
 	/// Interrupted while she relaxes with her sunglasses on, the sheep's sunglasses are put back out of sight.
