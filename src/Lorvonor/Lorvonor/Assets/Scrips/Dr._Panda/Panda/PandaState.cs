@@ -90,7 +90,7 @@ public class PandaState : IInteractable
 
     protected void OnTriggerEnterStandard(Collider collider)
     {
-        IInteraction interaction = (IInteraction)collider.GetComponent<IInteraction>();
+        IInteraction interaction = collider.GetComponent<IInteraction>();
 
         if (interaction)
         {
@@ -100,7 +100,7 @@ public class PandaState : IInteractable
 
     protected void OnTriggerStayStandard(Collider collider)
     {
-        IInteraction interaction = (IInteraction)collider.GetComponent<IInteraction>();
+        IInteraction interaction = collider.GetComponent<IInteraction>();
 
         if (interaction)
         {
@@ -110,7 +110,7 @@ public class PandaState : IInteractable
 
     protected void OnTriggerExitStandard(Collider collider)
     {
-        IInteraction interaction = (IInteraction)collider.GetComponent<IInteraction>();
+        IInteraction interaction = collider.GetComponent<IInteraction>();
 
         if (interaction)
         {
@@ -124,7 +124,7 @@ public class PandaState : IInteractable
     /// <param name="collision"></param>
     protected void OnCollisionEnterStandard(Collision collision)
     {
-        IInteraction interaction = (IInteraction)collision.collider.GetComponent<IInteraction>();
+        IInteraction interaction = collision.collider.GetComponent<IInteraction>();
 
         if (interaction)
         {
