@@ -23,7 +23,7 @@ public class ScooterAnimation : MonoBehaviour {
 
   	void Awake ()
 	{
-		animator = GetComponent <Animator>() as Animator;
+		animator = GetComponent <Animator>();
 	}
 
 	void Start()
