@@ -17,7 +17,7 @@ public class HitTreeState : PandaState
 	{
 		 pandaPhysicManager.ChangePhysicsState (PhysicStateEnum.EmptyState);
 		pandaAnimationManager.Bump ();
-		Task task = new Task (ContinueDriving (1));
+		new Task (ContinueDriving (1));
 		yield return null;
 	}
 
