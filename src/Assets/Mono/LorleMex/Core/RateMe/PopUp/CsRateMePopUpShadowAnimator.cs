@@ -40,7 +40,7 @@ namespace LorleMex.RateMe.PopUp
 		private void AnimatePop(bool isPopUp)
 		{
 			float endAlpha = isPopUp ? 1.0f : 0.0f;
-			StartPopAnimationTask(EaseScaleTo(shadowMaterial.GetFloat("_Alpha"), endAlpha, 0.35f, !isPopUp));
+			StartPopAnimationTask(EaseAlphaTo(shadowMaterial.GetFloat("_Alpha"), endAlpha, 0.35f, !isPopUp));
 		}
 
 		private void StartPopAnimationTask(IEnumerator popAnimation)
@@ -53,7 +53,7 @@ namespace LorleMex.RateMe.PopUp
 			popAnimationTask = new CsTask(popAnimation, true);
 		}
 
-		private IEnumerator EaseScaleTo(float startAlpha, float endAlpha, float time, bool easeIn)
+		private IEnumerator EaseAlphaTo(float startAlpha, float endAlpha, float time, bool easeIn)
 		{
 			float progress = 0.0f;
 			
