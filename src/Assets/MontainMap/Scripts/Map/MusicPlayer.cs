@@ -31,7 +31,7 @@ public class MusicPlayer : MonoBehaviour
 		if (InGameUIMap.inGameUIMap != null)
 		// when touch to go to post office level, change music to village level.
 		InGameUIMap.inGameUIMap.OnButtonTouched += OnUIButtonTouched;
-		PlayMuisc();
+		PlayMusic();
 	}
 
 	private void OnUIButtonTouched(ButtonBase button)
@@ -48,7 +48,7 @@ public class MusicPlayer : MonoBehaviour
 		{
 			CancelInvoke("LoadAudioClip");
 			currentType = MusicType.Village;
-			PlayMuisc();
+			PlayMusic();
 			StopBirdSounds();
 		}
 	}
@@ -57,7 +57,7 @@ public class MusicPlayer : MonoBehaviour
 		CustomLoader.OnStartLoadSequence -= FadeOutMusic;
 	}
 
-	private void PlayMuisc()
+	private void PlayMusic()
 	{
 		StopCoroutine("Load");
 		// if AudioClip changed, fade out and fade in
@@ -93,7 +93,7 @@ public class MusicPlayer : MonoBehaviour
 		else
 		{
 			player.audio.clip = nextClip;
-			PlayMuisc();
+			PlayMusic();
 		}
 	}
 
@@ -121,7 +121,7 @@ public class MusicPlayer : MonoBehaviour
 		if (newClip != null)
 		{
 			player.audio.clip = newClip;
-			PlayMuisc();
+			PlayMusic();
 		}
 		else
 		{
@@ -136,7 +136,7 @@ public class MusicPlayer : MonoBehaviour
 		{
 			currentType = trigger.Type;
 			CancelInvoke("LoadAudioClip");
-			PlayMuisc();
+			PlayMusic();
 			if (trigger.Type == MusicType.Forest)
 			{
 				StartBirdSounds();
