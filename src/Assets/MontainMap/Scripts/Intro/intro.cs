@@ -88,7 +88,7 @@ public class Intro : MonoBehaviour {
 
 		loadScreen.OnLoadingScreenFadeOut += StartIntro;
 
-		panda.OnPandaThrowPaper += OnPandaThrowPepper;
+		panda.OnPandaThrowPaper += OnPandaThrowPaper;
 	}
 
 	private void StartIntro()
@@ -97,7 +97,7 @@ public class Intro : MonoBehaviour {
 		panda.ComeIn();
 	}
 
-	private void OnPandaThrowPepper()
+	private void OnPandaThrowPaper()
 	{
 		logo.FlyOut();
 	}
