@@ -24,10 +24,10 @@ public class IntroClock : MonoBehaviour {
 			int minute = DateTime.Now.Minute;
 			
 			float hourAngle = Constants.FloatRotation360 - (hour + minute / 60f) / 12f * Constants.FloatRotation360;
-			float minuteAnlge = Constants.FloatRotation360 - minute / 60f * Constants.FloatRotation360;
+			float minuteAngle = Constants.FloatRotation360 - minute / 60f * Constants.FloatRotation360;
 			
 			hourHand.localEulerAngles = new Vector3(Constants.FloatZeroValue, Constants.FloatZeroValue, hourAngle);
-			minuteHand.localEulerAngles = new Vector3(Constants.FloatZeroValue, Constants.FloatZeroValue, minuteAnlge);
+			minuteHand.localEulerAngles = new Vector3(Constants.FloatZeroValue, Constants.FloatZeroValue, minuteAngle);
 			yield return new WaitForSeconds(60f);
 			
 		}
