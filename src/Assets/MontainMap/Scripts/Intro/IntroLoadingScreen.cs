@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class IntroLoadingScreen : MonoBehaviour {
 	
-	public delegate void IntroLoadingScreenHander();
-	public event IntroLoadingScreenHander OnLoadingScreenFadeOut; 
+	public delegate void IntroLoadingScreenHandler();
+	public event IntroLoadingScreenHandler OnLoadingScreenFadeOut; 
 	
 	[SerializeField]
 	private tk2dSprite[] logoSprites;
