@@ -15,7 +15,7 @@ public static class Constants
 	public const float FloatPoint8 = 0.8f;
 	public const float FloatRotation360 = 360f;
 	public const float ConstFloatFour = 4f;
-	public const float ConstFloatOnepPoint2 = 1.2f;
+	public const float ConstFloatOnePoint2 = 1.2f;
 	public const int ConstInt2 = 2;
 	public const int ConstInt4 = 4;
 }

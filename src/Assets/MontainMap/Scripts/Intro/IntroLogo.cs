@@ -117,7 +117,7 @@ public class IntroLogo : MonoBehaviour {
 						LeanTweenType.once
 					};
 		SoundManager.Play("LogoStamp", string.Empty);
-		LeanTween.scale(stamp.gameObject,Vector3.one * Constants.ConstFloatOnepPoint2, Constants.FloatPoint1, hashTable);
+		LeanTween.scale(stamp.gameObject,Vector3.one * Constants.ConstFloatOnePoint2, Constants.FloatPoint1, hashTable);
 		
 		if (OnLogoAnimationFinish != null)
 		{
