@@ -67,14 +67,14 @@ public class PostcardScene : IPostmanScene {
 		ResetScene();
 		
 		shelf.TriggerTouch(false);
-		mipmapHelper.SwithToLowResTexture();
+		mipmapHelper.SwitchToLowResTexture();
 		SceneStepManager.sceneStepManager.GoToScene(SceneType.DrawPostcardScene, TransitionType.None, 1f);
 	}
 	
 	public override void ResetScene(){
 		base.ResetScene();
 		CancelInvoke();
-		mipmapHelper.SwithToLowResTexture();
+		mipmapHelper.SwitchToLowResTexture();
 		postcardHolderManager.DesactivatePostcardsHolderCollider();
 		fadeScreen.OnFadeInDone -= OnBlackScreenFadeIn;
 		InGameUIPostoffice.inGameUIPostoffice.OnButtonTouched -= OnUITouched;

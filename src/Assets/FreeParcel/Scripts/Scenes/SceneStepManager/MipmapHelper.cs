@@ -9,11 +9,11 @@ public class MipmapHelper : MonoBehaviour {
 	public float highResMipMapBias = -1f;
 	public float lowResMipMapBias = 0f;
 
-	public void SwithToHighResTexture() {
+	public void SwitchToHighResTexture() {
 		SetMipMapBias(highResMipMapBias);
 	}
 
-	public void SwithToLowResTexture() {
+	public void SwitchToLowResTexture() {
 		SetMipMapBias(lowResMipMapBias);
 	}
 

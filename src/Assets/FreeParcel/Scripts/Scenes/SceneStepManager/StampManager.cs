@@ -42,13 +42,13 @@ public class StampManager : MonoBehaviour {
 	
 	public void SetStampsHighRes(){
 		foreach (MipmapHelper mipmapHelper in stampMipmapHelpers) {
-			mipmapHelper.SwithToHighResTexture();
+			mipmapHelper.SwitchToHighResTexture();
 		}	
 	}
 	
 	public void SetStampsLowRes(){
 		foreach (MipmapHelper mipmapHelper in stampMipmapHelpers) {
-			mipmapHelper.SwithToLowResTexture();
+			mipmapHelper.SwitchToLowResTexture();
 		}	
 	}
 }

@@ -16,13 +16,13 @@ public class SceneStamp : IPostmanScene {
 	public override void InitializeScene(){
 		stampManager.OnStampSelected += OnStampSelected;
 		stampManager.DesactivateStampsCollider();
-        mipmapHelper.SwithToHighResTexture();
+        mipmapHelper.SwitchToHighResTexture();
         stampManager.SetStampsHighRes();
 	}
 
 	public override void ResetScene(){
 		base.ResetScene();
-        mipmapHelper.SwithToLowResTexture();
+        mipmapHelper.SwitchToLowResTexture();
         stampManager.SetStampsLowRes();
 		stampManager.OnStampSelected -= OnStampSelected;
 	}
