@@ -11,7 +11,7 @@ namespace LorleMex.RateMe
 
 		public static bool IsTimeForPopUp()
 		{
-			if (IsVerionAlreadyRated())
+			if (IsVersionAlreadyRated())
 			{
 				return false;
 			}
@@ -52,7 +52,7 @@ namespace LorleMex.RateMe
 			CsDataManager.GetDataManager().SetRateMeData(data);
 		}
 
-		public static bool IsVerionAlreadyRated()
+		public static bool IsVersionAlreadyRated()
 		{
 			CsDataRateMe data = CsDataManager.GetDataManager().GetRateMeData();
 			return data != null && data.ratedversion == PlatformChecker.GetData().bundleVersion;

@@ -36,7 +36,7 @@ namespace LorleMex.RateMe.PopUp
 
 		private void Start()
 		{
-			bool isVersionRated = CsRateMeManager.IsVerionAlreadyRated();
+			bool isVersionRated = CsRateMeManager.IsVersionAlreadyRated();
 			if(!isVersionRated)
 			{
 				StartTimer();
@@ -57,7 +57,7 @@ namespace LorleMex.RateMe.PopUp
 				{
 					timeLog = CreateTimeLog();
 
-					if(CsRateMeManager.IsVerionAlreadyRated())
+					if(CsRateMeManager.IsVersionAlreadyRated())
 					{
 						timeLog.Log("This version is already rated.");
 					}
@@ -86,7 +86,7 @@ namespace LorleMex.RateMe.PopUp
 			{
 				string timeInformation = "This version is already rated.";
 
-				bool isVersionRated = CsRateMeManager.IsVerionAlreadyRated();
+				bool isVersionRated = CsRateMeManager.IsVersionAlreadyRated();
 				if(!isVersionRated)
 				{
 					int playTimeRequired = (int) CsRateMeManager.GetPopUpPlayTimeRequired();
