@@ -63,10 +63,10 @@ public class TowerBellManager : ActivableObject {
 
     public void PlaySoundAndRotateBell(int rotationRepetitions) {
         CancelAllFunctions ();
-        StartCoroutine (PlaySoundAndRotateBellCourotine (rotationRepetitions));
+        StartCoroutine (PlaySoundAndRotateBellCoroutine (rotationRepetitions));
     }
 
-	public IEnumerator PlaySoundAndRotateBellCourotine(int rotationTimes) {
+	public IEnumerator PlaySoundAndRotateBellCoroutine(int rotationTimes) {
 		isRinging = true;
 		float loopLength = rotationTimes * 2;
 
