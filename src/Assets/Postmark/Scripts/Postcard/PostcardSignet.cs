@@ -89,8 +89,7 @@ public class PostcardSignet : MonoBehaviour {
 	}
 	
 	void TriggerDragCollider(bool trigger){
-		System.Collections.Generic.List<Collider> _colliders = drag.colliders;
-		foreach (Collider c in _colliders){
+		foreach (Collider c in drag.colliders){
 			c.enabled = trigger;
 		}
 	}
