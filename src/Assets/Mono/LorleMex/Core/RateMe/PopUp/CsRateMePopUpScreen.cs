@@ -42,8 +42,8 @@ namespace LorleMex
 			bool isScreenOverlayFree = !CsMainScreenOverlay.IsScreenCovering();
 			if(isScreenOverlayFree)
 			{
-				bool isRateMe = !rateMePopUp.IsScreenCovering();
-				isEmptyScreen = isRateMe;
+				bool isRateMePopUpFree = !rateMePopUp.IsScreenCovering();
+				isEmptyScreen = isRateMePopUpFree;
 			}
 				
 			return (isEmptyScreen);
