@@ -54,7 +54,7 @@ public class IntroLogo : MonoBehaviour {
 		else
 		{
 			writing = false;
-			Invoke("ShowStamp", 0.5f);
+			Invoke("ShowStamp", Constants.FloatHalf);
 		}
 	}
 	
@@ -62,7 +62,7 @@ public class IntroLogo : MonoBehaviour {
 	{
 		letter.renderer.enabled = true;
 		
-		float delay = 0.5f;
+		float delay = Constants.FloatHalf;
 		
 		LeanTweenParams move = new LeanTweenParams();
 		move.delay = delay;

@@ -32,7 +32,7 @@ public class IntroPanda : MonoBehaviour
 	
 	private void PlayRandomAnimation()
 	{
-		pandaAnimator.CrossFade(randomAnimationName[Random.Range(0, randomAnimationName.Length)], 0.1f, 0, 0.01f);
+		pandaAnimator.CrossFade(randomAnimationName[Random.Range(0, randomAnimationName.Length)], Constants.FloatPoint1, 0, Constants.FloatPoint01);
 	}
 	
 	private void PlayIdleAnimation()

@@ -112,7 +112,7 @@ public class Intro : MonoBehaviour {
 		startButton.DisableButton();
 		panda.OnStartButton();
 
-		Invoke("LoadPostOfficeLevel", 1f);
+		Invoke("LoadPostOfficeLevel", Constants.FloatOneValue);
 	}
 
 	private void LoadPostOfficeLevel()

@@ -152,12 +152,12 @@ public class MusicPlayer : MonoBehaviour
 	private void StartBirdSounds()
 	{
 		AudioSource sound = SoundManager.PlayWithInspectorVolume("birds", "PandaOnBikeSounds");
-		Invoke("StartBirdSounds", (sound != null ? sound.clip.length : 0f) + Mathf2.BetterRandomInt(3, 7));
+		Invoke("StartBirdSounds", (sound != null ? sound.clip.length : Constants.FloatZeroValue) + Mathf2.BetterRandomInt(3, 7));
 	}
 
 	private void StopBirdSounds()
 	{
-		SoundManager.Stop("birds", "PandaOnBikeSounds", 1f);
+		SoundManager.Stop("birds", "PandaOnBikeSounds", Constants.FloatOneValue);
 		CancelInvoke("StartBirdSounds");
 	}
 
