@@ -10,7 +10,7 @@ public class Scale : MonoBehaviour {
 		animator = GetComponent<Animator>();
 	}
 	
-	public void ActiveClickScale(){
+	public void ActivateClickScale(){
 		collider.enabled = true;
 	}
 	

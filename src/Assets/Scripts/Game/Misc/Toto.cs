@@ -310,7 +310,7 @@ public class Toto : MonoBehaviour {
 
 		LeanTween.rotate(gameObject, originalTransform.rotation.eulerAngles, 1f, ltParams.ToHash());
 
-		scale.ActiveClickScale();
+		scale.ActivateClickScale();
 	}
 
 	private void OnBackToDesk() {
@@ -348,7 +348,7 @@ public class Toto : MonoBehaviour {
 		LeanTween.cancel(gameObject);
 		totoAnimator.SetBool("onScale", false);
 		scale.PlayOutScaleIdle();
-		scale.ActiveClickScale();
+		scale.ActivateClickScale();
 		transform.parent = null;
 		transform.position = originalTransform.position;
 		transform.rotation = originalTransform.rotation;
