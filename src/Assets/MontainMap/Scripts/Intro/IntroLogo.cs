@@ -54,7 +54,7 @@ public class IntroLogo : MonoBehaviour {
 		else
 		{
 			writing = false;
-			Invoke("ShowStamp", 0.5f);
+			Invoke("ShowStamp", Constants.FloatHalf);
 		}
 	}
 	
@@ -62,7 +62,7 @@ public class IntroLogo : MonoBehaviour {
 	{
 		letter.renderer.enabled = true;
 		
-		float delay = 0.5f;
+		float delay = Constants.FloatHalf;
 		
 		LeanTweenParams move = new LeanTweenParams();
 		move.delay = delay;
@@ -117,7 +117,7 @@ public class IntroLogo : MonoBehaviour {
 						LeanTweenType.once
 					};
 		SoundManager.Play("LogoStamp", string.Empty);
-		LeanTween.scale(stamp.gameObject,Vector3.one * Constants.ConstFloatOnepPoint2, Constants.FloatPoint1, hashTable);
+		LeanTween.scale(stamp.gameObject,Vector3.one * Constants.ConstFloatOnePoint2, Constants.FloatPoint1, hashTable);
 		
 		if (OnLogoAnimationFinish != null)
 		{
