@@ -25,11 +25,11 @@ public class SplashParticle : GroundParticle
 			particleSystemList = new List<ParticleSystem> ();
 			for (int i = 0; i < numberOfParticleSystems; i++) 
 			{
-				ParticleSystem kk = GameObject.Instantiate (sideParticleSystem) as ParticleSystem;
-				kk.transform.parent = particleHolder.transform;
-                var pp = (kk.gameObject.AddComponent<SetRenderOrder>());
+				ParticleSystem sideParticleCopy = GameObject.Instantiate (sideParticleSystem) as ParticleSystem;
+				sideParticleCopy.transform.parent = particleHolder.transform;
+                var pp = (sideParticleCopy.gameObject.AddComponent<SetRenderOrder>());
                 pp.SetRenderingOrder(4000);
-				particleSystemList.Add (kk);
+				particleSystemList.Add (sideParticleCopy);
 			}
 			ResetParticlePosition ();
 		}
