@@ -27,8 +27,7 @@ public class SplashParticle : GroundParticle
 			{
 				ParticleSystem sideParticleCopy = GameObject.Instantiate (sideParticleSystem) as ParticleSystem;
 				sideParticleCopy.transform.parent = particleHolder.transform;
-                var pp = (sideParticleCopy.gameObject.AddComponent<SetRenderOrder>());
-                pp.SetRenderingOrder(4000);
+                sideParticleCopy.gameObject.AddComponent<SetRenderOrder>().SetRenderingOrder(4000);
 				particleSystemList.Add (sideParticleCopy);
 			}
 			ResetParticlePosition ();
