@@ -25,11 +25,10 @@ public class SplashParticle : GroundParticle
 			particleSystemList = new List<ParticleSystem> ();
 			for (int i = 0; i < numberOfParticleSystems; i++) 
 			{
-				ParticleSystem kk = GameObject.Instantiate (sideParticleSystem) as ParticleSystem;
-				kk.transform.parent = particleHolder.transform;
-                var pp = (kk.gameObject.AddComponent<SetRenderOrder>());
-                pp.SetRenderingOrder(4000);
-				particleSystemList.Add (kk);
+				ParticleSystem sideParticleCopy = GameObject.Instantiate (sideParticleSystem) as ParticleSystem;
+				sideParticleCopy.transform.parent = particleHolder.transform;
+                sideParticleCopy.gameObject.AddComponent<SetRenderOrder>().SetRenderingOrder(4000);
+				particleSystemList.Add (sideParticleCopy);
 			}
 			ResetParticlePosition ();
 		}
