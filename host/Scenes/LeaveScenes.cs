@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host.Scenes
 {
-	/// Leaving the post office for the map (J27, J39, J30). In the post office: the last station, where the panda
+	/// Leaving the post office for the map. In the post office: the last station, where the panda
 	/// takes the mail from the scale (its take and carry states, its hand) and walks out through the door. On the map:
 	/// the card branch of the panda's walk onto the bike (no box thrown), the scooter's basket (one floor a parcel,
 	/// stacked up behind the panda) and a MailFactory whose postcards refill the bag (it makes parcels too).

@@ -45,7 +45,7 @@ namespace Host.Scenes
 			return set;
 		}
 
-		/// J42, J6: the music player on the panda (its clips by region, the forest's birds), the music regions, and
+		/// The music player on the panda (its clips by region, the forest's birds), the music regions, and
 		/// the loader of the near sound sets.
 		static void Music(GameObject panda)
 		{
@@ -58,7 +58,7 @@ namespace Host.Scenes
 			SceneKit.Add<MusicTrigger>(Zone("ForestMusic", regions.transform, new Vector3(-70f, 0f, 40f), new Vector3(40f, 10f, 40f)), "type", MusicType.Forest);
 		}
 
-		/// J42, J65: the river along z = -60 from x = -50 to 50: its sound zone (volume by the distance to its middle
+		/// The river along z = -60 from x = -50 to 50: its sound zone (volume by the distance to its middle
 		/// line), its water (River), its ends, and a box on its bank with the bank's wall.
 		static void River()
 		{
@@ -94,7 +94,7 @@ namespace Host.Scenes
 			SceneKit.Object("JumpingSplash", holder.transform).AddComponent<ParticleSystem>().playOnAwake = false;
 		}
 
-		/// J44: a group of two birds hopping between their walk points, flying off along their path when something
+		/// A group of two birds hopping between their walk points, flying off along their path when something
 		/// comes within 8 m, with its sound set (BirdSounds<id>).
 		static void Birds(Vector3 position, int birdId)
 		{
@@ -128,7 +128,7 @@ namespace Host.Scenes
 			LoadedSounds("BirdSounds" + birdId, position, "birdFly");
 		}
 
-		/// J45: the windmill (its fan turns and sounds near the panda), the bell tower (rings after enough passes of
+		/// The windmill (its fan turns and sounds near the panda), the bell tower (rings after enough passes of
 		/// the panda) with its sound set, and the falling leaves (on when riding in, off when riding out).
 		static void Props()
 		{
@@ -146,7 +146,7 @@ namespace Host.Scenes
 				"particleSystem", falling, "triggerType", SkyFallingLeavesTrigger.TriggerType.TurnOff);
 		}
 
-		/// J63: a flock of three ducks on the NavMesh: their meadow (walk area) north of the pond (swim area), the
+		/// A flock of three ducks on the NavMesh: their meadow (walk area) north of the pond (swim area), the
 		/// pond's edge ("DuckJump") between them, each duck with its states, escape zone, voices and waves.
 		static void Ducks(Vector3 meadow)
 		{
@@ -198,7 +198,7 @@ namespace Host.Scenes
 			group.AddComponent<DuckGroup>();
 		}
 	
-		/// J43: a flower field of 20 x 20 m: its flowers, its ground texture, the sparks that follow the bike, the
+		/// A flower field of 20 x 20 m: its flowers, its ground texture, the sparks that follow the bike, the
 		/// shadow, the overlay camera.
 		static void FlowerField(Vector3 position)
 		{
@@ -223,7 +223,7 @@ namespace Host.Scenes
 				"distanceDelayMultiply", 1f, "beginingSpawnDecrease", 2f);
 		}
 
-		/// J64: a map duck on its meadow, with the pond south of it behind the water's edge (DuckWaterEntryCollider);
+		/// A map duck on its meadow, with the pond south of it behind the water's edge (DuckWaterEntryCollider);
 		/// it escapes from the panda coming within 5 m.
 		static void MapDuck(Vector3 meadow)
 		{

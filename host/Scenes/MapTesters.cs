@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host.Scenes
 {
-	/// The map with the developers' testers dropped in ("maptesters", J49): the AnimationControllerTester drives the
+	/// The map with the developers' testers dropped in ("maptesters"): the AnimationControllerTester drives the
 	/// panda's animations from the keys (in LateUpdate, after the scooter physics sets them; L looks at the rock, U stops);
 	/// the PhysicInfo label shows the scooter's physics; a TesterPanda (its own Animator: ride, idle_1, idle_2) carries
 	/// the AnimationTester's setters and the AnimatorHelper (1 and 2 crossfade to idle_1 and idle_2, 3 moves it along
