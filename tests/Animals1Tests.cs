@@ -4,7 +4,7 @@ using Host.Scenes;
 using UnityEngine;
 using Xunit;
 
-/// The animals on the map, part 1 (J50-J53, J56, J59): the "map" scene, the panda set down near an animal's loader,
+/// The animals on the map, part 1: the "map" scene, the panda set down near an animal's loader,
 /// the animal's additive scene and its state machine.
 public class Animals1Tests
 {
@@ -50,7 +50,7 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J50_RidingPastTheDogLoadsItsSceneTheDogWavesAndLeavingUnloadsIt()
+	public void RidingPastTheDogLoadsItsSceneTheDogWavesAndLeavingUnloadsIt()
 	{
 		Player player = new Player();
 		player.Start("map");
@@ -83,7 +83,7 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J51_TheAnimalLooksAtThePassingPandaWavesOnceSaysHelloAndPausesForCinematics()
+	public void TheAnimalLooksAtThePassingPandaWavesOnceSaysHelloAndPausesForCinematics()
 	{
 		Player player = Near(AnimalType.Dog, 1f);
 		Dog dog = (Dog)AnimalMapScenes.GetAnimalFromType(AnimalType.Dog);
@@ -113,7 +113,7 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J52_TheDogFetchesCleansPlacesAndPutsBackItsBone()
+	public void TheDogFetchesCleansPlacesAndPutsBackItsBone()
 	{
 		Player player = Near(AnimalType.Dog, 0.1f);
 		Transform bone = Player.Find("DogBone").transform, brush = Player.Find("DogBrush").transform;
@@ -136,7 +136,7 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J53_TheCatChasesTheMiceFromItsCake()
+	public void TheCatChasesTheMiceFromItsCake()
 	{
 		Player player = Near(AnimalType.Cat, 0.1f);
 		AnimalState start = Current(AnimalType.Cat); // the machine starts at random by either cake side
@@ -223,7 +223,7 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J59_TheRacoonChecksTheFruitAtHisStallAndWaves()
+	public void TheRacoonChecksTheFruitAtHisStallAndWaves()
 	{
 		Player player = Near(AnimalType.Racoon, 0.1f);
 		Until(player, () => Current(AnimalType.Racoon) is RacoonStateCheckFruits);
@@ -241,7 +241,7 @@ public class Animals1Tests
 	}
 
 	[Fact]
-	public void J56_TheHippoHammersShovelsCementAndLaysBricks()
+	public void TheHippoHammersShovelsCementAndLaysBricks()
 	{
 		Player player = Near(AnimalType.Hippo, 1f);
 		player.Run("event HippoWatchZone AnimalWaveAtPanda");

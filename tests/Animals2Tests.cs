@@ -4,7 +4,7 @@ using Host.Scenes;
 using UnityEngine;
 using Xunit;
 
-/// The pig and its yard ducks, the elephant, the monkey and the sheep on the map (J54, J55, J57, J60): the "map" scene
+/// The pig and its yard ducks, the elephant, the monkey and the sheep on the map: the "map" scene
 /// with the panda put by the animal's loader, which loads the animal's scene; waves sent as the watch zone sends them.
 public class Animals2Tests
 {
@@ -35,10 +35,10 @@ public class Animals2Tests
 		return SceneKit.Get<AnimalState>(AnimalMapScenes.GetAnimalFromType(animal).animalStateMachine, "currentState");
 	}
 
-	/// J54 (J7, J8): the door opens by itself, the ducks walk out, the pig walks to push it shut (waving at the panda on
+	/// The door opens by itself, the ducks walk out, the pig walks to push it shut (waving at the panda on
 	/// the way), the ducks run back in when he comes, he walks back and sits.
 	[Fact]
-	public void J54_ThePigPushesTheDoorShutAndTheYardDucksRunBackIn()
+	public void ThePigPushesTheDoorShutAndTheYardDucksRunBackIn()
 	{
 		Player player = Near(AnimalType.Pig, new Vector3(0f, 0f, -10f), 0.1f);
 		Duck[] ducks = Object.FindObjectsOfType<Duck>();
@@ -61,9 +61,9 @@ public class Animals2Tests
 		Assert.Equal(Player.Find("PigSitPosition").transform.position, pig.transform.position);
 	}
 
-	/// J54: a pen's way point whose only near point is the one the duck came from has no next point (the duck idles).
+	/// A pen's way point whose only near point is the one the duck came from has no next point (the duck idles).
 	[Fact]
-	public void J54_AWayPointNearOnlyTheLastOneGivesNoNextPoint()
+	public void AWayPointNearOnlyTheLastOneGivesNoNextPoint()
 	{
 		Near(AnimalType.Pig, new Vector3(0f, 0f, -10f), 0.1f);
 		DuckWayPoint corner = Player.Find("WayPointsIn0").GetComponent<DuckWayPoint>();
@@ -72,10 +72,10 @@ public class Animals2Tests
 		Assert.Null(corner.GetNextWayPointRandomly(last));
 	}
 
-	/// J55 (J9): the elephant lifts the dumbbells lying down (sweating), waves at the panda on his way to rest,
+	/// The elephant lifts the dumbbells lying down (sweating), waves at the panda on his way to rest,
 	/// drinks or wipes his face, skips rope (sweating standing) and goes back to rest.
 	[Fact]
-	public void J55_TheElephantLiftsRestsSkipsRopeAndSweats()
+	public void TheElephantLiftsRestsSkipsRopeAndSweats()
 	{
 		Player player = Near(AnimalType.Elephant, new Vector3(0f, 0f, -10f), 2f);
 		player.Run("event ElephantWatchZone AnimalWaveAtPanda");
@@ -142,10 +142,10 @@ public class Animals2Tests
 		Assert.Equal(place, rope.position);
 	}
 
-	/// J57 (J11): the monkey stands and waves at the panda, then grinds the rail (sparks while on it) or rides the
+	/// The monkey stands and waves at the panda, then grinds the rail (sparks while on it) or rides the
 	/// slope with a trick, and stands again in between.
 	[Fact]
-	public void J57_TheMonkeyGrindsTheRailOrRidesTheSlopeWithATrick()
+	public void TheMonkeyGrindsTheRailOrRidesTheSlopeWithATrick()
 	{
 		Player player = Near(AnimalType.Monkey, new Vector3(0f, 0f, -10f), 2f);
 		player.Run("event MonkeyWatchZone AnimalWaveAtPanda");
@@ -177,10 +177,10 @@ public class Animals2Tests
 		}
 	}
 
-	/// J60 (J14): the sheep walks to her seat (waving at the panda on the way), eats her sandwich, relaxes with her
+	/// The sheep walks to her seat (waving at the panda on the way), eats her sandwich, relaxes with her
 	/// sunglasses on, takes them off, walks to her easel and paints with the brush in her hand.
 	[Fact]
-	public void J60_TheSheepEatsRelaxesWithSunglassesAndPaints()
+	public void TheSheepEatsRelaxesWithSunglassesAndPaints()
 	{
 		Player player = Near(AnimalType.Sheep, new Vector3(0f, 0f, -10f), 2f);
 		Animator model = Player.Find("SheepModel").GetComponent<Animator>();

@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The bear (J58), the cow teacher with the baby monkey (J61), the baby cat and the baby hippo (J62) on the map: their
+/// The bear, the cow teacher with the baby monkey, the baby cat and the baby hippo on the map: their
 /// scenes are loaded by the map's loaders when the panda comes near, waves are sent as the panda's watch zone does.
 public class Animals3Tests
 {
@@ -36,7 +36,7 @@ public class Animals3Tests
 	}
 
 	[Fact]
-	public void J58_TheBearShovelsSnowSingsWithTheBirdReturnsItToTheNestAndWaves()
+	public void TheBearShovelsSnowSingsWithTheBirdReturnsItToTheNestAndWaves()
 	{
 		Player player = Near(AnimalType.Bear);
 		player.Wait(6f);
@@ -84,7 +84,7 @@ public class Animals3Tests
 	}
 
 	[Fact]
-	public void J61_TheCowSpinsTheBabyMonkeyThenTheyPlayCatchAndTheCowWaves()
+	public void TheCowSpinsTheBabyMonkeyThenTheyPlayCatchAndTheCowWaves()
 	{
 		Player player = Near(AnimalType.Cow);
 		player.Run("event CowWatchZone AnimalWaveAtPanda");
@@ -184,7 +184,7 @@ public class Animals3Tests
 	}
 
 	[Fact]
-	public void J62_TheBabyCatSwingsWhileTheBabyHippoSlidesThenTheySeesaw()
+	public void TheBabyCatSwingsWhileTheBabyHippoSlidesThenTheySeesaw()
 	{
 		Player player = Near(AnimalType.Cow);
 		player.Wait(2.5f);

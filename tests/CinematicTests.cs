@@ -4,8 +4,8 @@ using Host.Scenes;
 using UnityEngine;
 using Xunit;
 
-/// The delivery cinematic (J37, J40) on the "map", its additive scenes "cinematic" and "dogcinematic", and the
-/// CinematicTester (J49) in "cinematictester".
+/// The delivery cinematic on the "map", its additive scenes "cinematic" and "dogcinematic", and the
+/// CinematicTester in "cinematictester".
 public class CinematicTests
 {
 	static Transform Panda { get { return Player.Find("Panda").transform; } }
@@ -51,7 +51,7 @@ public class CinematicTests
 	}
 
 	[Fact]
-	public void J37_J40_AParcelForTheDogPlaysTheCinematicAndLeavesTheGiftByTheDogOnTheMap()
+	public void AParcelForTheDogPlaysTheCinematicAndLeavesTheGiftByTheDogOnTheMap()
 	{
 		Player player = RideToTheDog(ParcelOnTheBike);
 		Parcel parcel = (Parcel)Cinematic.deliverableForAnimal;
@@ -85,7 +85,7 @@ public class CinematicTests
 	}
 
 	[Fact]
-	public void J37_J40_APostcardForTheDogPlaysTheCinematicWhosePoseWaitsForATap()
+	public void APostcardForTheDogPlaysTheCinematicWhosePoseWaitsForATap()
 	{
 		Player player = RideToTheDog(f => f.GenerateMail(MailType.Postcard, AnimalType.Dog));
 		Assert.IsType<EmptyState>(PandaStateMachine.pandaStateMachine.currentState);
@@ -112,7 +112,7 @@ public class CinematicTests
 	}
 
 	[Fact]
-	public void J37_WithoutMailForTheDogNothingStarts()
+	public void WithoutMailForTheDogNothingStarts()
 	{
 		Player player = RideToTheDog(f => f.GenerateMail(MailType.Postcard, AnimalType.Cat));
 		Assert.True(Panda.position.z > 99f);
@@ -124,7 +124,7 @@ public class CinematicTests
 	}
 
 	[Fact]
-	public void J49_TheCinematicTesterOpenedOnItsOwnPlaysAParcelCinematicAndStopsWhenThePandaHasLeft()
+	public void TheCinematicTesterOpenedOnItsOwnPlaysAParcelCinematicAndStopsWhenThePandaHasLeft()
 	{
 		Player player = new Player();
 		player.Start("cinematictester");

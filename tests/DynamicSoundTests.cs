@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// J6: distance-based sound loading (DynamicSoundLoader, SoundDictionaryContainer, SoundHolder).
+/// Distance-based sound loading (DynamicSoundLoader, SoundDictionaryContainer, SoundHolder).
 public class DynamicSoundTests
 {
 	/// The sounds data prefab Resources holds at soundsdata/NAME: a SoundHolder naming its clips.

@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The guides of the map (J46, J47), built by the host's "map" builder and driven by its input commands: the panda
+/// The guides of the map, built by the host's "map" builder and driven by its input commands: the panda
 /// starts 54 m in front of the cat's guide position, facing it.
 public class GuideTests
 {
@@ -50,7 +50,7 @@ public class GuideTests
 	}
 
 	[Fact]
-	public void J46_TheCatsHeadSendsTheSquirrelAheadToTheCatWhereItWaves()
+	public void TheCatsHeadSendsTheSquirrelAheadToTheCatWhereItWaves()
 	{
 		Player player = Called();
 		Assert.Equal("lookme", SquirrelState);
@@ -73,7 +73,7 @@ public class GuideTests
 	}
 
 	[Fact]
-	public void J47_GuideToLeadsTheGuideThroughItsStates()
+	public void GuideToLeadsTheGuideThroughItsStates()
 	{
 		Player player = Map();
 		Transform guide = Player.Find("Guide").transform;

@@ -5,12 +5,12 @@ using LorleMex;
 using UnityEngine;
 using Xunit;
 
-/// The intro: the show (J1), its scenery (J2), level loading (J3), the settings bridge (J4), the overlay (J8),
-/// the parents lock (J10), test mode (J13) and tracking (J14).
+/// The intro: the show, its scenery, level loading, the settings bridge, the overlay,
+/// the parents lock, test mode and tracking.
 public class IntroTests
 {
 	[Fact]
-	public void J1_TheShowEndsWithTheStartButtonWhichSendsThePandaOffToThePostOffice()
+	public void TheShowEndsWithTheStartButtonWhichSendsThePandaOffToThePostOffice()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		player.Wait(5f);
@@ -30,7 +30,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J1_BackQuits()
+	public void BackQuits()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		player.Wait(2f);
@@ -39,7 +39,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J2_TheClockShowsTheTimeCloudsSwingAndThePandaFidgets()
+	public void TheClockShowsTheTimeCloudsSwingAndThePandaFidgets()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		DateTime now = DateTime.Now;
@@ -57,7 +57,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J2_CloudsWithTheirDefaultEdgesSwingBetweenThemEitherWay()
+	public void CloudsWithTheirDefaultEdgesSwingBetweenThemEitherWay()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		Transform counterClockwise = SceneKit.Add<IntroCloud>(SceneKit.Object("DefaultCloud")).transform;
@@ -72,7 +72,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J3_ALevelLoadStartsTheLoadSequenceAndKeepsWhatMustSurvive()
+	public void ALevelLoadStartsTheLoadSequenceAndKeepsWhatMustSurvive()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		int sequences = 0;
@@ -92,7 +92,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J4_SoundAndMusicSettingsAreSavedAndSetTheVolumesAtTheNextIntro()
+	public void SoundAndMusicSettingsAreSavedAndSetTheVolumesAtTheNextIntro()
 	{
 		string data = IntroKit.NewDataFolder();
 		Player player = IntroKit.Start(data);
@@ -114,7 +114,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J8_TheOverlaySlidesInOnTheFirstRunShowsAtOnceLaterAndBlocksTheGameWhileCovering()
+	public void TheOverlaySlidesInOnTheFirstRunShowsAtOnceLaterAndBlocksTheGameWhileCovering()
 	{
 		string data = IntroKit.NewDataFolder();
 		Player player = IntroKit.Start(data);
@@ -138,7 +138,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J10_OnlyTheRightAnswerOpensTheParentsPage()
+	public void OnlyTheRightAnswerOpensTheParentsPage()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		player.Wait(3f);
@@ -150,7 +150,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J10_AWrongAnswerCloseOrBackKeepsItLocked()
+	public void AWrongAnswerCloseOrBackKeepsItLocked()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		player.Wait(3f);
@@ -171,7 +171,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J13_TestModeTurnsOnTheConsoleTheLogAndTheRateMeCountdown()
+	public void TestModeTurnsOnTheConsoleTheLogAndTheRateMeCountdown()
 	{
 		Environment.SetEnvironmentVariable("POSTMAN_TEST_MODE", "1");
 		try
@@ -192,7 +192,7 @@ public class IntroTests
 	}
 
 	[Fact]
-	public void J14_UsageIsTracked()
+	public void UsageIsTracked()
 	{
 		Player player = IntroKit.Start(IntroKit.NewDataFolder());
 		player.Wait(3f);

@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// Leaving the post office for the map (J27, J39) and the scooter's basket (J30): the "postoffice" builder's last
+/// Leaving the post office for the map and the scooter's basket: the "postoffice" builder's last
 /// station, the level loader's join and the "map" builder's basket, driven by the input commands.
 public class LeaveTests
 {
@@ -38,7 +38,7 @@ public class LeaveTests
 	}
 
 	[Fact]
-	public void J27_WithTheBagFullThePandaTakesTheBoxFromTheScaleAndWalksOutThenTheMapLoads()
+	public void WithTheBagFullThePandaTakesTheBoxFromTheScaleAndWalksOutThenTheMapLoads()
 	{
 		Player player = PostofficeWithAnOldParcel();
 		Bag.bag.AddDeliverable(MailFactory.mailFactory.GenerateMail(MailType.Postcard, AnimalType.Dog));
@@ -57,7 +57,7 @@ public class LeaveTests
 	}
 
 	[Fact]
-	public void J39_OnTheMapTheBoxIsThrownOntoTheNextFloorThePandaGetsOnTheBikeTheBagIsRefilledAndTheBoxesStayForTheNextTrip()
+	public void OnTheMapTheBoxIsThrownOntoTheNextFloorThePandaGetsOnTheBikeTheBagIsRefilledAndTheBoxesStayForTheNextTrip()
 	{
 		Player player = PostofficeWithAnOldParcel();
 		player.RunScript(ParcelGame);
@@ -89,7 +89,7 @@ public class LeaveTests
 	}
 
 	[Fact]
-	public void J39_WithoutANewParcelThePandaComesOutWithTheCardAndThrowsNothing()
+	public void WithoutANewParcelThePandaComesOutWithTheCardAndThrowsNothing()
 	{
 		Player player = new Player();
 		player.Start("postoffice");
@@ -111,7 +111,7 @@ public class LeaveTests
 	}
 
 	[Fact]
-	public void J30_ParcelsStackOnTheBasketFloorsAndShiftDownWhenOneIsTaken()
+	public void ParcelsStackOnTheBasketFloorsAndShiftDownWhenOneIsTaken()
 	{
 		Player player = new Player();
 		player.Start("intro");

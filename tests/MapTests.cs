@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The map (J32-J36, J38, J41, J48), built by the host's "map" builder and driven by its input commands.
+/// The map, built by the host's "map" builder and driven by its input commands.
 public class MapTests
 {
 	static Player Map()
@@ -48,7 +48,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J32_HoldingATouchOnTheGroundRidesTowardItAndReleasingBrakesToIdle()
+	public void HoldingATouchOnTheGroundRidesTowardItAndReleasingBrakesToIdle()
 	{
 		Player player = Map();
 		Hold(player, 6f, 12f);
@@ -88,7 +88,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J33_RidingIntoWaterChangesTheRidingSoundAndAHardTurnAtSpeedSkids()
+	public void RidingIntoWaterChangesTheRidingSoundAndAHardTurnAtSpeedSkids()
 	{
 		Player player = Map();
 		Ride(player, 45f, -5f, 20f, 2f);
@@ -115,7 +115,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J34_RidingStraightIntoTheRockBouncesBackAndIntoTheTreeDropsItsItem()
+	public void RidingStraightIntoTheRockBouncesBackAndIntoTheTreeDropsItsItem()
 	{
 		Player player = Map();
 		RideInto<SmashingObstacleState>(player, 0f);
@@ -146,7 +146,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J35_TheRampGivesAJumpWithATrickAndALanding()
+	public void TheRampGivesAJumpWithATrickAndALanding()
 	{
 		Player player = Map();
 		Ride(player, 20f, 0f, 40f, 1.2f);
@@ -231,7 +231,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J36_PassingAnAnimalThePandaLooksAndRingsAndRidingThroughTheBerryBushDropsBerries()
+	public void PassingAnAnimalThePandaLooksAndRingsAndRidingThroughTheBerryBushDropsBerries()
 	{
 		Player player = Map();
 		GameObject dog = new GameObject("Dog");
@@ -273,7 +273,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J38_StoppingAtTheEntranceAfterLeavingThePostOfficeAreaLoadsThePostOffice()
+	public void StoppingAtTheEntranceAfterLeavingThePostOfficeAreaLoadsThePostOffice()
 	{
 		Player player = Map();
 		Ride(player, 0f, -9f, -20f, 0.5f);
@@ -291,7 +291,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J41_TheCameraFollowsThePandaAndLeansTowardTheTouch()
+	public void TheCameraFollowsThePandaAndLeansTowardTheTouch()
 	{
 		Player player = Map();
 		Transform camera = Camera.main.transform;
@@ -308,7 +308,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J41_SwitchedToFreeNavigationTheDragMovesTheCameraUntilItFollowsThePandaAgain()
+	public void SwitchedToFreeNavigationTheDragMovesTheCameraUntilItFollowsThePandaAgain()
 	{
 		Player player = Map();
 		Transform camera = Camera.main.transform;
@@ -339,7 +339,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void J48_TheHudShowsWhoHasMailSelectsAHeadAndGoesToThePostOffice()
+	public void TheHudShowsWhoHasMailSelectsAHeadAndGoesToThePostOffice()
 	{
 		Player player = Map();
 		Postcard card = new GameObject("Card").AddComponent<Postcard>();

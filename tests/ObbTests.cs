@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// J7: the expansion-file screen of Google Play builds (OBBDownloaderScene, OBBDownloader, CsLanguageSnippet).
+/// The expansion-file screen of Google Play builds (OBBDownloaderScene, OBBDownloader, CsLanguageSnippet).
 public class ObbTests
 {
 	const string StorageSetting = "POSTMAN_OBB_STORAGE";

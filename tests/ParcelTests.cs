@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The parcel minigame (J20-J22, J25) and the mail it makes (J28, J29), in the host's "postoffice" scene, driven by
+/// The parcel minigame and the mail it makes, in the host's "postoffice" scene, driven by
 /// its input commands from the counter.
 public class ParcelTests
 {
@@ -77,7 +77,7 @@ public class ParcelTests
 	}
 
 	[Fact]
-	public void J20_APickedToyPlaysAndNextPutsItIntoTheParcel()
+	public void APickedToyPlaysAndNextPutsItIntoTheParcel()
 	{
 		Player player = AtTheGiftShelves();
 		GiftType toy = Get<GiftHolder>("GiftHolder3").giftType;
@@ -100,7 +100,7 @@ public class ParcelTests
 	}
 
 	[Fact]
-	public void J21_ABoxPickedOnTheShelfAndConfirmedGoesIntoTheParcel()
+	public void ABoxPickedOnTheShelfAndConfirmedGoesIntoTheParcel()
 	{
 		Player player = AtTheBoxShelf();
 		Assert.False(Get<Renderer>("OkButton").enabled);
@@ -118,7 +118,7 @@ public class ParcelTests
 	}
 
 	[Fact]
-	public void J22_TheLeverPoursFoamUntilTheBoxIsFullThenTheLidClosesIt()
+	public void TheLeverPoursFoamUntilTheBoxIsFullThenTheLidClosesIt()
 	{
 		Player player = AtTheFillingTable();
 		FillableBox box = MinigamesManager.minigamesManager.currentFillableBox;
@@ -175,7 +175,7 @@ public class ParcelTests
 	}
 
 	[Fact]
-	public void J25_TotoLicksTheStampItShowsTheAnimalAndTheParcelGoesIntoTheBag()
+	public void TotoLicksTheStampItShowsTheAnimalAndTheParcelGoesIntoTheBag()
 	{
 		StampedParcel();
 		Parcel parcel = (Parcel)Bag.bag.GetDeliverableFor(AnimalType.Pig);
@@ -212,7 +212,7 @@ public class ParcelTests
 	}
 
 	[Fact]
-	public void J28_TheMailFactoryMakesParcelsGiftsBoxesAndPostcards()
+	public void TheMailFactoryMakesParcelsGiftsBoxesAndPostcards()
 	{
 		Counter();
 		Parcel parcel = (Parcel)Mail(MailType.ParcelWithGift, AnimalType.Cat);
@@ -229,7 +229,7 @@ public class ParcelTests
 	}
 
 	[Fact]
-	public void J29_TheBagKeepsItsMailAcrossLevels()
+	public void TheBagKeepsItsMailAcrossLevels()
 	{
 		Player player = StampedParcel();
 		player.Run("load map");

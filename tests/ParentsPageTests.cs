@@ -7,7 +7,7 @@ using LorleMex.ParentsPage;
 using UnityEngine;
 using Xunit;
 
-/// J12: the parents page, reached from the intro through the parents lock (CsParentsPage, its layers, toggles,
+/// The parents page, reached from the intro through the parents lock (CsParentsPage, its layers, toggles,
 /// info popup and home button).
 public class ParentsPageTests : IDisposable
 {

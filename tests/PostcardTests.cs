@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The postcard minigame (J23-J25), built by the host's "postoffice" builder and driven by its input commands.
+/// The postcard minigame, built by the host's "postoffice" builder and driven by its input commands.
 public class PostcardTests
 {
 	/// At the postcard rack, the bear chosen as the addressee.
@@ -57,7 +57,7 @@ public class PostcardTests
 	}
 
 	[Fact]
-	public void J23_TheRackSpinsWhenDraggedATappedCardComesToTheFrontAndTheScreenFadesToTheTable()
+	public void TheRackSpinsWhenDraggedATappedCardComesToTheFrontAndTheScreenFadesToTheTable()
 	{
 		Player player = AtRack();
 		Assert.IsType<PostcardScene>(SceneStepManager.sceneStepManager.currentScene);
@@ -111,7 +111,7 @@ public class PostcardTests
 	}
 
 	[Fact]
-	public void J24_ACrayonDrawsOnTheCardAndNextTakesThePostcardToTheScale()
+	public void ACrayonDrawsOnTheCardAndNextTakesThePostcardToTheScale()
 	{
 		Player player = AtTable();
 		Assert.False(Player.Find("Next").activeSelf);
@@ -169,7 +169,7 @@ public class PostcardTests
 	}
 
 	[Fact]
-	public void J25_TheStampLickedByTotoGoesOnThePostcardWhichGoesIntoTheBag()
+	public void TheStampLickedByTotoGoesOnThePostcardWhichGoesIntoTheBag()
 	{
 		Player player = AtTable();
 		RedStroke(player);

@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The post office (J15-J19, J26, J31), built by the host's "postoffice" builder and driven by its input commands.
+/// The post office, built by the host's "postoffice" builder and driven by its input commands.
 public class PostofficeTests
 {
 	/// The post office, once the panda has walked in and everyone idles (the story starts as the game flow starts it).
@@ -32,7 +32,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J15_TheCameraTravelsToTheNextStationWhichStartsOnArrival()
+	public void TheCameraTravelsToTheNextStationWhichStartsOnArrival()
 	{
 		Player player = Arrived();
 		player.Run("tap ParcelPile");
@@ -61,7 +61,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J16_ThePandaWalksInThroughTheDoorTotoWavesAndTheHintsWiggle()
+	public void ThePandaWalksInThroughTheDoorTotoWavesAndTheHintsWiggle()
 	{
 		Player player = new Player();
 		player.Start("postoffice");
@@ -86,7 +86,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J17_TotoJumpsWhenTappedLooksAtTheCameraAndClimbsTheScaleWhenIdle()
+	public void TotoJumpsWhenTappedLooksAtTheCameraAndClimbsTheScaleWhenIdle()
 	{
 		Player player = Arrived();
 		Transform head = Player.Find("TotoHead").transform;
@@ -106,7 +106,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J18_TappingThePostcardRackPicksThePostcardGameAndGoesToTheStampBoard()
+	public void TappingThePostcardRackPicksThePostcardGameAndGoesToTheStampBoard()
 	{
 		Player player = Arrived();
 		player.Run("tap PostcardRack");
@@ -119,7 +119,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J19_TappingAStampPopsItAndRecordsTheAddressee()
+	public void TappingAStampPopsItAndRecordsTheAddressee()
 	{
 		Player player = Arrived();
 		player.Run("tap ParcelPile");
@@ -160,7 +160,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J26_TappingTheMailOnTheScaleLoadsTheIntro()
+	public void TappingTheMailOnTheScaleLoadsTheIntro()
 	{
 		// the parcel made up to the stamp: the camera is back at the counter and the parcel's box lies on the scale
 		Player player = ParcelTests.StampedParcel();
@@ -172,7 +172,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J31_TheBackButtonReturnsToTheCounterThenLeavesForTheIntro()
+	public void TheBackButtonReturnsToTheCounterThenLeavesForTheIntro()
 	{
 		Player player = Arrived();
 		Assert.False(Player.Find("BackPOMainScene").activeSelf || Player.Find("Next").activeSelf);
@@ -193,7 +193,7 @@ public class PostofficeTests
 	}
 
 	[Fact]
-	public void J31_ToMapLeavesForTheMap()
+	public void ToMapLeavesForTheMap()
 	{
 		Player player = Arrived();
 		player.Run("tap ToMap");

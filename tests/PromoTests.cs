@@ -8,7 +8,7 @@ using LorleMex.Data;
 using UnityEngine;
 using Xunit;
 
-/// J9: the promotion server and the "more apps" splash (CsServerCaller, WWW, CsDataXmlParser, CsDataManager, CsSplash,
+/// The promotion server and the "more apps" splash (CsServerCaller, WWW, CsDataXmlParser, CsDataManager, CsSplash,
 /// CsLoadableImage, CsSplashAnimator, CsPromoPage), against the stand-in server on a free loopback port.
 public class PromoTests
 {

@@ -8,7 +8,7 @@ using LorleMex.RateMe.PopUp;
 using UnityEngine;
 using Xunit;
 
-/// J11: the rate-me popup of the main-screen overlay, its play-time timer and the review link behind the parents lock.
+/// The rate-me popup of the main-screen overlay, its play-time timer and the review link behind the parents lock.
 public class RateMeTests : IDisposable
 {
 	readonly string data = Path.Combine(Path.GetTempPath(), "postman-rateme-" + Guid.NewGuid().ToString("N"));

@@ -2,7 +2,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// J5: named sound playback through SoundDictionaryContainer, SoundManager and AudioVolumeControl.
+/// Named sound playback through SoundDictionaryContainer, SoundManager and AudioVolumeControl.
 public class SoundTests
 {
 	static Player Scene()

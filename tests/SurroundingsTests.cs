@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The map's surroundings (J42-J45, J63-J65, J6), built by the host's "map" builder; the panda rides from place to place.
+/// The map's surroundings, built by the host's "map" builder; the panda rides from place to place.
 public class SurroundingsTests
 {
 	static Player Map()
@@ -32,7 +32,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J42_AMusicRegionCrossfadesTheMusicAndTheForestPlaysBirds()
+	public void AMusicRegionCrossfadesTheMusicAndTheForestPlaysBirds()
 	{
 		Player player = Map();
 		Assert.Equal(1, Count("sound: play Music Village loop"));
@@ -48,7 +48,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J42_TheRiverSoundsLouderTheNearerThePanda()
+	public void TheRiverSoundsLouderTheNearerThePanda()
 	{
 		Player player = Map();
 		RideTo(player, 0f, -45f);
@@ -62,7 +62,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J44_TheBirdsHopFlyOffWhenThePandaComesAndLandWhenItLeaves()
+	public void TheBirdsHopFlyOffWhenThePandaComesAndLandWhenItLeaves()
 	{
 		Player player = Map();
 		Vector3 start = Player.Find("Bird1Model").transform.position;
@@ -79,7 +79,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J44_ABirdFlyingBackTurnsToFaceItsPlace()
+	public void ABirdFlyingBackTurnsToFaceItsPlace()
 	{
 		Player player = Map();
 		RideTo(player, -70f, -65f, 1f);
@@ -93,7 +93,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J45_TheWindmillTurnsNearThePandaAndTheBellRingsAfterTwoPasses()
+	public void TheWindmillTurnsNearThePandaAndTheBellRingsAfterTwoPasses()
 	{
 		Player player = Map();
 		Quaternion rest = Player.Find("WindmillFan").transform.rotation;
@@ -116,7 +116,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J6_TheNearSoundSetsLoadAndTheFarOnesUnload()
+	public void TheNearSoundSetsLoadAndTheFarOnesUnload()
 	{
 		Player player = Map();
 		Assert.Null(Get<AudioSource>("birdFly").clip);
@@ -129,7 +129,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J63_TheDuckFlockFleesIntoThePondAndComesBack()
+	public void TheDuckFlockFleesIntoThePondAndComesBack()
 	{
 		Player player = Map();
 		RideTo(player, -70f, -70f, 3f);
@@ -150,7 +150,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J65_ABoxPushedIntoTheRiverFloatsToTheNearestEnd()
+	public void ABoxPushedIntoTheRiverFloatsToTheNearestEnd()
 	{
 		Player player = Map();
 		RideTo(player, 20f, -42f, 1f);
@@ -167,7 +167,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J43_RidingThroughTheFlowerFieldStartsItsSparksSoundAndCameraUntilLeavingIt()
+	public void RidingThroughTheFlowerFieldStartsItsSparksSoundAndCameraUntilLeavingIt()
 	{
 		Player player = Map();
 		RideTo(player, 100f, -125f);
@@ -189,7 +189,7 @@ public class SurroundingsTests
 	}
 
 	[Fact]
-	public void J64_AMapDuckEscapesFromThePandaIntoThePond()
+	public void AMapDuckEscapesFromThePandaIntoThePond()
 	{
 		Player player = Map();
 		RideTo(player, 500f, -80f, 1f);
@@ -201,9 +201,9 @@ public class SurroundingsTests
 		Assert.True(Player.Find("MapDuckBody").transform.position.z < -113f);
 	}
 
-	/// J64: the map duck sent to a point slows down within its stop distance of it and stops there.
+	/// The map duck sent to a point slows down within its stop distance of it and stops there.
 	[Fact]
-	public void J64_AMapDuckSlowsDownNearThePointItMovesTo()
+	public void AMapDuckSlowsDownNearThePointItMovesTo()
 	{
 		Player player = Map();
 		Get<MapDuck>("MapDuck").enabled = false; // no new wander targets: one move

@@ -3,7 +3,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// The testers and debug tools (J49), built by the host's "maptesters" builder (the map with the testers) and driven
+/// The testers and debug tools, built by the host's "maptesters" builder (the map with the testers) and driven
 /// by its input commands.
 public class TestersTests
 {
@@ -16,7 +16,7 @@ public class TestersTests
 	}
 
 	[Fact]
-	public void J49_TheAnimationControllerTesterDrivesThePandasAnimationsFromTheKeys()
+	public void TheAnimationControllerTesterDrivesThePandasAnimationsFromTheKeys()
 	{
 		Player player = MapTesters();
 		Animator panda = Player.Find("PandaModel").GetComponent<Animator>();
@@ -43,7 +43,7 @@ public class TestersTests
 	}
 
 	[Fact]
-	public void J49_ThePathTesterGoesAlongItsPathAndSaysPathOver()
+	public void ThePathTesterGoesAlongItsPathAndSaysPathOver()
 	{
 		Player player = MapTesters();
 		Transform tester = Player.Find("PathTester").transform;
