@@ -6,7 +6,7 @@ namespace Host.Scenes
 	/// AnimalMapSceneLoader when the panda comes near: each animal with its states' cycle, its model and path
 	/// animators (clip lengths, loops and the events the states wait for), its head and body turning to the panda,
 	/// its props and sound dictionary, and its watch and mail zones.
-	public static class AnimalScenes1
+	public static partial class AnimalScenes
 	{
 		/// The dog: stands idle, fetches its bone, goes to clean it, places it around three times, puts it back, goes back to idle.
 		public static void Dog()

@@ -5,7 +5,7 @@ namespace Host.Scenes
 	/// The additive scenes of the pig and its yard ducks, the elephant, the monkey and the sheep ("<animal>inmapscene"),
 	/// laid out where their loader stands on the map (as the scenes were made), each with its animal, states and their
 	/// cycle, the animators' clip tables with the events the states wait for, props and sound dictionary.
-	public static class AnimalScenes2
+	public static partial class AnimalScenes
 	{
 		/// The pig plays his game boy by the duck pen; the pen's door opens, the ducks walk out, the pig walks over
 		/// (along PigPushPath) to push the door shut, the ducks run back in when he comes, and he walks back to sit.

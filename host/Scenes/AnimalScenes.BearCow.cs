@@ -5,7 +5,7 @@ namespace Host.Scenes
 	/// The additive scenes of the bear ("bearinmapscene") and of the cow teacher's playground ("cowinmapscene"). Each
 	/// is authored where its loader stands on the map (MapScene.AnimalPlace), as the states keep world points they
 	/// read in Awake. Animators hold the clips the states play, with the events the clips send.
-	public static class AnimalScenes3
+	public static partial class AnimalScenes
 	{
 		/// The bear (its model Animator on the bear itself, where the states take its clip events), the snow pile
 		/// with the shovel, the tree with the bird's nest: shovelling, walking to the bird, singing with it, back.
