@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Host
 {
-	/// The scene builders, by the names Application.LoadLevel and PostmanLoader use. Each scene's issue adds its builder here.
+	/// The scene builders, by the names Application.LoadLevel and PostmanLoader use.
 	public static class SceneRegistry
 	{
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)

@@ -14,7 +14,7 @@ namespace Host.Scenes
 		/// The HUD's layer: only the HUD's camera draws it.
 		const int UILayer = 5;
 
-		/// Every sound the post office plays in these jobs.
+		/// Every sound the post office plays.
 		static readonly string[] Sounds =
 		{
 			"TotoTap0", "TotoTap1", "TotoWave", "TotoLaugh", "TotoClimbScale", "TotoDownScale",
