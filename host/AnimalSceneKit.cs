@@ -26,7 +26,7 @@ namespace Host
 			GameObject watch = SceneKit.Object(animalType + "WatchZone", scene.transform, localPosition);
 			SceneKit.Sphere(watch, watchRadius, true);
 			GameObject mail = SceneKit.Object(animalType + "MailZone", scene.transform, localPosition + new Vector3(0f, 0f, -2f));
-			watch.layer = mail.layer = 2; // Ignore Raycast, as the map's zones: touches on the ground pass them
+			watch.layer = mail.layer = Scenes.MapScene.ZoneLayer; // Ignore Raycast, as the map's zones: touches on the ground pass them
 			SceneKit.Sphere(mail, mailRadius, true);
 			AnimalMailInteraction mailInteraction = mail.AddComponent<AnimalMailInteraction>();
 			T animal = SceneKit.Add<T>(go, "animalType", animalType, "giftPosition", gift, "animalMailInteraction", mailInteraction);

@@ -15,7 +15,7 @@ namespace Host.Scenes
 		{
 			GameObject panda = SceneKit.Object("Panda", null, position);
 			panda.tag = "Player";
-			panda.layer = 2;
+			panda.layer = MapScene.ZoneLayer;
 			Transform t = panda.transform;
 			Transform pandaPosition = SceneKit.Object("PandaPosition", t, new Vector3(0f, -0.5f, 0f)).transform;
 			Transform head = SceneKit.Object("PandaHeadPoint", t, new Vector3(0f, 1.6f, 0f)).transform;
