@@ -254,7 +254,6 @@ namespace Host
 			Frame();
 		}
 
-		/// A GameObject by name or by the end of its path ("Parent/Child"), active or not.
 		/// An event's argument: the named object (or its component) when the method takes an object, else the text.
 		static object EventArgument(GameObject target, string method, string text)
 		{
@@ -268,6 +267,7 @@ namespace Host
 			return text;
 		}
 
+		/// A GameObject by name or by the end of its path ("Parent/Child"), active or not.
 		public static GameObject Find(string name)
 		{
 			return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && PathOf(g).EndsWith(name) && (PathOf(g) == name || PathOf(g).EndsWith("/" + name)))
