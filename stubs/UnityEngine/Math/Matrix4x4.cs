@@ -134,11 +134,11 @@ namespace UnityEngine
 			result.x = m00 * v.x + m01 * v.y + m02 * v.z + m03;
 			result.y = m10 * v.x + m11 * v.y + m12 * v.z + m13;
 			result.z = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-			float num = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			num = 1f / num;
-			result.x *= num;
-			result.y *= num;
-			result.z *= num;
+			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
+			w = 1f / w;
+			result.x *= w;
+			result.y *= w;
+			result.z *= w;
 			return result;
 		}
 

@@ -67,9 +67,9 @@ namespace UnityEngine
 
 		public void Normalize()
 		{
-			float num = magnitude;
-			if (num > kEpsilon)
-				this = this / num;
+			float mag = magnitude;
+			if (mag > kEpsilon)
+				this = this / mag;
 			else
 				this = zero;
 		}

@@ -85,9 +85,9 @@ namespace UnityEngine
 
 		public static Vector4 Normalize(Vector4 a)
 		{
-			float num = a.magnitude;
-			if (num > kEpsilon)
-				return a / num;
+			float mag = a.magnitude;
+			if (mag > kEpsilon)
+				return a / mag;
 			return zero;
 		}
 
