@@ -262,7 +262,7 @@ namespace Host
 				MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(i => i.Name == method && i.GetParameters().Length == 1);
 				Type p = m == null ? null : m.GetParameters()[0].ParameterType;
 				GameObject named = text != null && (p == typeof(GameObject) || typeof(Component).IsAssignableFrom(p)) ? Find(text) : null;
-				if (named != null) return p == typeof(GameObject) ? named : (object)named.GetComponent(p);
+				if (named != null) return p == typeof(GameObject) ? named : named.GetComponent(p);
 			}
 			return text;
 		}
