@@ -157,7 +157,7 @@ public class GuideTests
 	[Fact]
 	public void TheGuideTurningLeftTurnsItsTailLeftAndBack()
 	{
-		Player player = Map();
+		Map();
 		Transform guide = Player.Find("Guide").transform;
 		GuideBehaviour behaviour = guide.GetComponent<GuideBehaviour>();
 		Animator animator = guide.GetComponent<Animator>();

@@ -323,7 +323,7 @@ namespace UnityEngine
 				float length = Mathf.Max(s.length, 1e-4f);
 				if (s.loop)
 				{
-					float lo = from, to = l.time;
+					float to = l.time;
 					int cycles = Mathf.FloorToInt(to / length) - Mathf.FloorToInt(from / length);
 					float start = from % length;
 					if (cycles == 0) AnimationEvent.Fire(s.events, start, to % length, gameObject);
