@@ -9,7 +9,7 @@ namespace Host.Scenes
 	{
 		/// The bear (its model Animator on the bear itself, where the states take its clip events), the snow pile
 		/// with the shovel, the tree with the bird's nest: shovelling, walking to the bird, singing with it, back.
-		public static void BuildBear()
+		public static void Bear()
 		{
 			AnimalMapScene scene = Place(AnimalSceneKit.Scene(AnimalType.Bear), AnimalType.Bear);
 			Bear bear = AnimalSceneKit.Animal<Bear>(scene, AnimalType.Bear, new Vector3(3f, 0f, 0f));
@@ -68,7 +68,7 @@ namespace Host.Scenes
 		/// The cow teacher's playground: the cow (the first machine: spinning the baby monkey, playing catch with him),
 		/// the ball, and the baby cat and baby hippo (the second machine: swing and slide, then the seesaw). Each
 		/// character has a root Animator (its walks) and a model Animator on a child (its moves).
-		public static void BuildCow()
+		public static void Cow()
 		{
 			AnimalMapScene scene = Place(AnimalSceneKit.Scene(AnimalType.Cow), AnimalType.Cow);
 			Cow cow = AnimalSceneKit.Animal<Cow>(scene, AnimalType.Cow, Vector3.zero);
