@@ -254,7 +254,6 @@ namespace Host
 			Frame();
 		}
 
-		/// A GameObject by name or by the end of its path ("Parent/Child"), active or not.
 		/// An event's argument: the named object (or its component) when the method takes an object, else the text.
 		static object EventArgument(GameObject target, string method, string text)
 		{
@@ -263,11 +262,12 @@ namespace Host
 				MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(i => i.Name == method && i.GetParameters().Length == 1);
 				Type p = m == null ? null : m.GetParameters()[0].ParameterType;
 				GameObject named = text != null && (p == typeof(GameObject) || typeof(Component).IsAssignableFrom(p)) ? Find(text) : null;
-				if (named != null) return p == typeof(GameObject) ? named : (object)named.GetComponent(p);
+				if (named != null) return p == typeof(GameObject) ? named : named.GetComponent(p);
 			}
 			return text;
 		}
 
+		/// A GameObject by name or by the end of its path ("Parent/Child"), active or not.
 		public static GameObject Find(string name)
 		{
 			return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && PathOf(g).EndsWith(name) && (PathOf(g) == name || PathOf(g).EndsWith("/" + name)))

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Host
 {
-	/// The scene builders, by the names Application.LoadLevel and PostmanLoader use. Each scene's issue adds its builder here.
+	/// The scene builders, by the names Application.LoadLevel and PostmanLoader use.
 	public static class SceneRegistry
 	{
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)
@@ -17,16 +17,16 @@ namespace Host
 			{ "parentspage", Scenes.ParentsPageScene.Build },
 			{ "postoffice", Scenes.PostofficeScene.Build },
 			{ "map", Scenes.MapScene.Build },
-			{ "doginmapscene", Scenes.AnimalScenes1.Dog },
-			{ "catinmapscene", Scenes.AnimalScenes1.Cat },
-			{ "piginmapscene", Scenes.AnimalScenes2.Pig },
-			{ "bearinmapscene", Scenes.AnimalScenes3.BuildBear },
-			{ "racooninmapscene", Scenes.AnimalScenes1.Racoon },
-			{ "hippoinmapscene", Scenes.AnimalScenes1.Hippo },
-			{ "elephantinmapscene", Scenes.AnimalScenes2.Elephant },
-			{ "monkeyinmapscene", Scenes.AnimalScenes2.Monkey },
-			{ "cowinmapscene", Scenes.AnimalScenes3.BuildCow },
-			{ "sheepinmapscene", Scenes.AnimalScenes2.Sheep },
+			{ "doginmapscene", Scenes.AnimalScenes.Dog },
+			{ "catinmapscene", Scenes.AnimalScenes.Cat },
+			{ "piginmapscene", Scenes.AnimalScenes.Pig },
+			{ "bearinmapscene", Scenes.AnimalScenes.Bear },
+			{ "racooninmapscene", Scenes.AnimalScenes.Racoon },
+			{ "hippoinmapscene", Scenes.AnimalScenes.Hippo },
+			{ "elephantinmapscene", Scenes.AnimalScenes.Elephant },
+			{ "monkeyinmapscene", Scenes.AnimalScenes.Monkey },
+			{ "cowinmapscene", Scenes.AnimalScenes.Cow },
+			{ "sheepinmapscene", Scenes.AnimalScenes.Sheep },
 			{ "maptesters", Scenes.MapTesters.Build },
 			{ "cinematic", Scenes.CinematicScenes.Build },
 			{ "cinematictester", Scenes.CinematicScenes.Tester },
