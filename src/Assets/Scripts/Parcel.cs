@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// A parcel: a box and the gift in it, made in the post office and carried in the bag.
 /// Box and gift are children of the parcel so they go where it goes.
-/// (The basket and cinematic parts come with the map.)
 /// </summary>
 public class Parcel : IDeliverable
 {

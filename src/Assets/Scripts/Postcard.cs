@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// A postcard, picked on the rack and drawn on at the table. Its model (the card with its stamp) is a child
 /// that may go on the scale and come back; the painting component goes on the model, whose texture is drawn on.
-/// (The cinematic parts come with the map.)
 /// </summary>
 public class Postcard : IDeliverable
 {
