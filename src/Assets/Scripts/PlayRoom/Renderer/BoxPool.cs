@@ -6,7 +6,7 @@ public class BoxPool : MonoBehaviour {
     private CustomRandomList<ParcelBox> randomList;
     private List<ParcelBox> parcelBoxList = new List<ParcelBox>();
 
-    public void GenerateGifts()
+    public void GenerateBoxes()
     {
         System.Array boxTypeTable = System.Enum.GetValues(typeof(BoxType));
         for(int i = 0; i < boxTypeTable.Length; ++i)

@@ -22,7 +22,7 @@ public class ParcelSceneBox : IPostmanScene {
 
     void Start()
     {
-        boxPool.GenerateGifts();
+        boxPool.GenerateBoxes();
         foreach (Transform place in boxPlaces)
         {
             Transform touchedPlace = place;
