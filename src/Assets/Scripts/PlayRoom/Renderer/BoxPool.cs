@@ -11,12 +11,12 @@ public class BoxPool : MonoBehaviour {
         System.Array boxTypeTable = System.Enum.GetValues(typeof(BoxType));
         for(int i = 0; i < boxTypeTable.Length; ++i)
         {
-            ParcelBox giftInstance = MailFactory.mailFactory.GenerateBox((BoxType)boxTypeTable.GetValue(i));
+            ParcelBox boxInstance = MailFactory.mailFactory.GenerateBox((BoxType)boxTypeTable.GetValue(i));
 
-            parcelBoxList.Add(giftInstance);
-            giftInstance.transform.parent = transform;
+            parcelBoxList.Add(boxInstance);
+            boxInstance.transform.parent = transform;
 
-            giftInstance.ShowShadow();
+            boxInstance.ShowShadow();
 
         }
 
@@ -25,28 +25,28 @@ public class BoxPool : MonoBehaviour {
 
     public void TakeBackBox()
     {
-        foreach(ParcelBox parcelGift in parcelBoxList)
+        foreach(ParcelBox parcelBox in parcelBoxList)
         {
-            transform.AddChild(parcelGift.transform);
-            parcelGift.transform.position = transform.position;
-            parcelGift.transform.rotation = transform.rotation;
+            transform.AddChild(parcelBox.transform);
+            parcelBox.transform.position = transform.position;
+            parcelBox.transform.rotation = transform.rotation;
 
-            parcelGift.animator.Play("EmptyState");
+            parcelBox.animator.Play("EmptyState");
 
-            parcelGift.PutLidToBasicPos();
+            parcelBox.PutLidToBasicPos();
         }
     }
 
     public List<ParcelBox> GetBoxInRandomOrder( int numberOfBox )
     {
-        List<ParcelBox> randomGift = new List<ParcelBox>();
+        List<ParcelBox> randomBoxes = new List<ParcelBox>();
 
         randomList.Reset();
         for(int i = 0; i < numberOfBox; i++)
         {
-            randomGift.Add(randomList.GetAny());
+            randomBoxes.Add(randomList.GetAny());
         }
         
-        return randomGift;
+        return randomBoxes;
     }
 }
