@@ -34,8 +34,7 @@ public class Bag : MonoBehaviour
 
     public IDeliverable GetDeliverableFor(AnimalType animalType)
     {
-        IDeliverable letter = this.deliverableList.Find(o => o.addressee == animalType);
-        return letter;
+        return this.deliverableList.Find(o => o.addressee == animalType);
     }
 
     public bool ContainDeliverableFor(AnimalType animalType)

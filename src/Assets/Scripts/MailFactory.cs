@@ -142,13 +142,11 @@ public class MailFactory : MonoBehaviour
 
     private ParcelGift GetRandomParcelGift()
     {
-        ParcelGift aGift = this.giftGenerator.GenerateRandomGift();
-        return aGift;
+        return this.giftGenerator.GenerateRandomGift();
     }
 
     private ParcelBox GetRandomParcelBox()
     {
-        ParcelBox aBox = this.boxGenerator.GenerateRandomBox();
-        return aBox;
+        return this.boxGenerator.GenerateRandomBox();
     }
 }
