@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PostcardHolderManager : MonoBehaviour {
 
-	public delegate void PostcardHolderManagerHandler(PostcardHolder parcelHolder);
+	public delegate void PostcardHolderManagerHandler(PostcardHolder postcardHolder);
 	public event PostcardHolderManagerHandler OnPostcardHolderSelected;
 
 	public Transform showPostcardPoint;
