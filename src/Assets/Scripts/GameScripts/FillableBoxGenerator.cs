@@ -23,24 +23,24 @@ public class FillableBoxGenerator : MonoBehaviour {
 	/// therefore this function searches for the FillableBox prefab inside of fillableBoxPrefabArray variable
 	public FillableBox GenerateFillableBox (BoxType boxType)
 	{
-		FillableBox fillablePrefab = GetParcelGiftByType (boxType);
+		FillableBox fillablePrefab = GetFillableBoxByType (boxType);
 		FillableBox instantiatedBox = (FillableBox)Instantiate (fillablePrefab, transform.position, transform.rotation);
 		
 		return instantiatedBox;
 	}
 	
 	/// <summary>
-	/// Gets the parcel gift by type.
+	/// Gets the fillable box by type.
 	/// </summary>
 	/// <returns>
-	/// The parcel gift by type.
+	/// The fillable box by type.
 	/// </returns>
 	/// <param name='boxType'>
 	/// Box type.
 	/// </param>
 	/// 
 	/// Searching a specific prefab FillableBox by boxType
-	FillableBox GetParcelGiftByType (BoxType boxType)
+	FillableBox GetFillableBoxByType (BoxType boxType)
 	{
 		foreach (FillableBox prefab in fillableBoxPrefabArray) 
 		{
