@@ -166,18 +166,18 @@ public class ParcelSceneFillBox : IPostmanScene
 	/// </summary>
 	void InitializeFillableBox ()
 	{
-		FillableBox boxPrefab = fillableBoxGenerator.GenerateFillableBox (MinigamesManager.minigamesManager.parcelInCreation.parcelBox.boxType);
-		boxPrefab.lidManager.Setup(fillableBoxLidCreator.targetPos, fillableBoxLidCreator.spawnPos, fillableBoxLidCreator.targetPosOnTop, lidPath);
-		boxLidManager = boxPrefab.lidManager;
+		FillableBox fillableBox = fillableBoxGenerator.GenerateFillableBox (MinigamesManager.minigamesManager.parcelInCreation.parcelBox.boxType);
+		fillableBox.lidManager.Setup(fillableBoxLidCreator.targetPos, fillableBoxLidCreator.spawnPos, fillableBoxLidCreator.targetPosOnTop, lidPath);
+		boxLidManager = fillableBox.lidManager;
 		defaultLidParent = boxLidManager.transform.parent;
 		boxLidManager.transform.parent = transform;
-		ParcelGift giftPrefab = MailFactory.mailFactory.GenerateGift (MinigamesManager.minigamesManager.parcelInCreation.parcelGift.giftType);
-		giftPrefab.PlaceInFillableBox(boxPrefab.giftPosition);
-		parcelFillableBoxObject = boxPrefab.gameObject;
+		ParcelGift gift = MailFactory.mailFactory.GenerateGift (MinigamesManager.minigamesManager.parcelInCreation.parcelGift.giftType);
+		gift.PlaceInFillableBox(fillableBox.giftPosition);
+		parcelFillableBoxObject = fillableBox.gameObject;
 		
 		parcelFillableBoxObject.SetActive(false);
 		boxLidManager.enabled = false;
-		MinigamesManager.minigamesManager.currentFillableBox = boxPrefab;
+		MinigamesManager.minigamesManager.currentFillableBox = fillableBox;
 		
 		if (!sceneStarted)
 		{
