@@ -24,9 +24,7 @@ public class FillableBoxGenerator : MonoBehaviour {
 	public FillableBox GenerateFillableBox (BoxType boxType)
 	{
 		FillableBox fillablePrefab = GetFillableBoxByType (boxType);
-		FillableBox instantiatedBox = (FillableBox)Instantiate (fillablePrefab, transform.position, transform.rotation);
-		
-		return instantiatedBox;
+		return (FillableBox)Instantiate (fillablePrefab, transform.position, transform.rotation);
 	}
 	
 	/// <summary>
