@@ -302,7 +302,7 @@ public class GuideBehaviour : MonoBehaviour {
      *      This function will check if the guide's position is within the
      * viewport, allowing a small offset.
      */
-    public bool IsGuideOffScreen ()
+    public bool IsGuideOnScreen ()
     {
         return IsInViewport(transform.position, OFFSET);
     }

@@ -33,7 +33,7 @@ public class GuideLeavingState : IGuideState {
 
     bool IsAnimalOffScreen ()
     {
-        return !guideBehaviour.IsGuideOffScreen();
+        return !guideBehaviour.IsGuideOnScreen();
     }
 
     void Despawn ()
