@@ -19,7 +19,7 @@ public class SmashingObstacleState : PandaState
 		pandaPhysicManager.BumpPandaBackwards();
 		pandaAnimationManager.Bump();
 		
-		Task returnDriving = new Task(ReturnDriving(1f), true);
+		new Task(ReturnDriving(1f), true);
 		yield return null;		
 	}
 	

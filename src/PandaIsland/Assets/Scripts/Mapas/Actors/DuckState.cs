@@ -114,11 +114,9 @@ public class DuckState : MonoBehaviour
 
 	protected void SetRandomSwimDestionation()
 	{
-		bool success = false;
 		Vector3 destination = stateMachine.duckMoveAreasManager.GetPathToWater();
 		agent.enabled = true;
 		SetAgentDestination(destination);
-		success = true;
 	}
 
 	protected void SetAgentDestination(Vector3 destination)
