@@ -56,7 +56,7 @@ public class FieldActivator : ActivableObject
 			particleTransforms.Add(particleSystems[i].transform);
 			particleSystems[i].transform.parent = thisTransform;
 			particleSystems[i].Stop();
-			particleAmounts.Add((float)particleSystems[i].emissionRate);
+			particleAmounts.Add(particleSystems[i].emissionRate);
 		}
 		
 		//storing the variables to make the particles work. since they are set to SimulationSpace -> World
@@ -92,7 +92,7 @@ public class FieldActivator : ActivableObject
 			flowersToRotate[i].gameObject.SetActive(true);
 		}
 		
-		(renderer as MeshRenderer).enabled = true;
+		renderer.enabled = true;
 		base.ActivateObject();
 	}
 	
@@ -107,7 +107,7 @@ public class FieldActivator : ActivableObject
 			flowersToRotate[i].gameObject.SetActive(false);
 		}
 		
-		(renderer as MeshRenderer).enabled = false;
+		renderer.enabled = false;
 		base.DeactivateObject();
 	}
 	
