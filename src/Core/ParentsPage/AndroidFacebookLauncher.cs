@@ -49,8 +49,8 @@ namespace LorleMex.ParentsPage
 
 		private static AndroidJavaObject CreateUriFromUriString(string uriString)
 		{
-			AndroidJavaClass jsonUri = new AndroidJavaClass("android.net.Uri");
-			AndroidJavaObject uri = jsonUri.CallStatic<AndroidJavaObject>("parse", uriString);
+			AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+			AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", uriString);
 			
 			return (uri);
 		}
