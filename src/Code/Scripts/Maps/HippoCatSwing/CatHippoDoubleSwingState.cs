@@ -8,7 +8,7 @@ public class CatHippoDoubleSwingState : AnimalState {
 
   void Awake() {
     base.Awake();
-    EnterState = CatSwingHippoSlide;
+    EnterState = PlaySeesaw;
   }
 
   public override void InterruptState() {
@@ -18,7 +18,7 @@ public class CatHippoDoubleSwingState : AnimalState {
     babyCat.Interrupt();
   }
 
-  IEnumerator CatSwingHippoSlide() {
+  IEnumerator PlaySeesaw() {
     babyCat.OnSeesawDone += OnSeesawDoneHandler;
 
     babyCat.StartPlaySeesaw();
