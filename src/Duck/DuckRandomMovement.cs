@@ -183,10 +183,10 @@ targetPosition.y = transform.position.y;
 
 if (Application.isEditor){
 
-GameObject _j = GameObject.CreatePrimitive(PrimitiveType.Cube);
-_j.transform.position = targetPosition;
-_j.transform.name = "DuckTestCube";
-_j.collider.isTrigger = true;
+GameObject testCube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+testCube.transform.position = targetPosition;
+testCube.transform.name = "DuckTestCube";
+testCube.collider.isTrigger = true;
 }
 
 }
