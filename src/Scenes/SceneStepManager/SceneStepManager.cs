@@ -16,7 +16,7 @@ public class SceneStepManager : MonoBehaviour
 	// Current scene
 	public IPostmanScene currentScene { get; private set; }
 
-	private bool GoingToScene = false;
+	private bool goingToScene = false;
 
 	// The main camera, needed by all scenes as a place holder
 	public Camera sceneCamera { get; set; }
@@ -95,13 +95,13 @@ public class SceneStepManager : MonoBehaviour
 	/// 		Transition type
 	public void GoToScene(SceneType nextSceneType, TransitionType transition, float transitionTime = 1f)
 	{
-		if(!GoingToScene) 
+		if(!goingToScene) 
 		{
 			IPostmanScene nextScene = sceneList.Find(o => o.GetSceneType() == nextSceneType);
 		
 			if(nextScene != null)
 			{
-				GoingToScene = true;
+				goingToScene = true;
 				currentScene = nextScene;
 				nextScene.InitializeScene();
 				
@@ -121,9 +121,9 @@ public class SceneStepManager : MonoBehaviour
 
 	public void CancelGoToScene()
 	{
-		if(GoingToScene)
+		if(goingToScene)
 		{
-			GoingToScene = false;
+			goingToScene = false;
 
 			CameraHelper.StopCameraMove();
 
@@ -135,7 +135,7 @@ public class SceneStepManager : MonoBehaviour
 	/// \brief	If the camera is ready, starts scene, usually this is called after a camera transition
 	private void HandleOnCameraReady()
 	{
-		GoingToScene = false;
+		goingToScene = false;
 		currentScene.StartScene();
 		CameraHelper.OnCameraReady -= HandleOnCameraReady;
 	}
