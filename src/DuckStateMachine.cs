@@ -178,16 +178,16 @@ public class DuckStateMachine : MonoBehaviour
 	
 	public void SinkModelToWater()
 	{
-		Vector3 modelTransform = model.transform.localPosition;
-		modelTransform.y -= depthInWater;
-		model.transform.localPosition = modelTransform;
+		Vector3 modelPosition = model.transform.localPosition;
+		modelPosition.y -= depthInWater;
+		model.transform.localPosition = modelPosition;
 	}
 	
 	public void ReturnModelPosition()
 	{
-		Vector3 modelTransform = model.transform.localPosition;
-		modelTransform.y += depthInWater;
-		model.transform.localPosition = modelTransform;
+		Vector3 modelPosition = model.transform.localPosition;
+		modelPosition.y += depthInWater;
+		model.transform.localPosition = modelPosition;
 	}
 	
 	
